@@ -1,0 +1,69 @@
+using System;
+using System.Windows.Forms;
+namespace CyvoLix
+{
+    /// <summary>
+    /// The value accepted here is any IProperties object. It is shown as text only; there is no
+    /// dialog and no in-place editing.
+    /// </summary>
+    public class PropObjDataDesc : clsPropertyDesc,ICloneable
+    {
+        protected override void clsInit()
+        {
+            objProperty = new PropObjData();
+        }
+
+        public PropObjDataDesc()
+        {
+            
+        }
+
+
+        public PropObjDataDesc(int idx, bool common, object sample)
+            : base(idx, common, sample)
+        {
+        }
+
+         #region ICloneable Members
+
+        object System.ICloneable.Clone()
+        {
+            return Clone2();
+        }
+ 
+        #endregion
+
+        /// <summary>
+        /// Null is rejected. Any IProperties is accepted, even though reads convert non-IPerformer
+        /// values to ObjData.
+        /// </summary>
+        public static bool IsValidValue(object v)
+        {
+            if (v != null)
+            {
+                if (v is IProperties)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        public override bool showSelectionDialog(Form frmOwner, ref object retValue)
+        {
+        return false;
+        }
+
+        public override bool allowInPlaceEditing()
+        {
+            return false;
+        }
+
+        public override bool useSelectionDialog()
+        {
+            return false;
+        }
+     
+    }
+ 
+}
