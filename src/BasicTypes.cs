@@ -193,7 +193,9 @@ namespace CyvoLix
 	public delegate void fnOnAdjustControlID(int newID, int oldID);
 	public delegate int fnRegistertypes(clsTypes objTypes);
 	public delegate void fnSimpleNotify();
+#if DUPLICATE_COPY // built from epPropertyWnd.cs, beside the property window that raises it
 	public delegate void fnBeforeNamechange(object sender, NameEventArgs e, System.Windows.Forms.Form dlgOwner);
+#endif
 
 	/// <summary>
 	/// previousState is the window state before the resize, so handlers can tell which transition

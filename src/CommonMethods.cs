@@ -279,7 +279,7 @@ namespace CyvoLix
 		/// <param name="catName"></param>
 		/// <param name="subsetID"></param>
 		/// <param name="subName"></param>
-		public clsUIMessages(ushort nCount, ushort catID, string catName, ushort subsetID, string subName)
+		public clsUIMessages(int nCount, ushort catID, string catName, ushort subsetID, string subName)
 		{			
 			// The size is fixed at nCount; SetDefault and DefaultText throw
 			// IndexOutOfRangeException for an index at or above nCount. With nCount 0, every index
@@ -300,7 +300,7 @@ namespace CyvoLix
 		/// </summary>
 		/// <param name="index">the index for the message, normally a control id</param>
 		/// <param name="text">the default text</param>
-		public void SetDefault(ushort index, string text)
+		public void SetDefault(int index, string text)
 		{	txtUI[index] = text;		
 		}
 		/// <summary>

@@ -198,6 +198,35 @@ namespace CyvoLix
 			return subs;
 		}
 		/// <summary>
+		/// Reads the section names that start with session into a buffer of nMaxSize characters.
+		/// When the names do not fit, nMaxSize is set to 0 and null is returned so the caller can
+		/// try a larger buffer; a file without sections also gives null.
+		/// </summary>
+		public static unsafe string[] getSessions(string ini,string session,ref uint nMaxSize)
+		{
+			sbyte[] buf=new sbyte[nMaxSize];
+			uint n;
+			fixed(sbyte* p=buf)
+			{
+				n=GetPrivateProfileSectionNames(p,nMaxSize,ini);
+			}
+			if(n==0) return null;
+			if(n>=nMaxSize-2)
+			{
+				nMaxSize=0;
+				return null;
+			}
+			byte[] bytes=new byte[n];
+			Buffer.BlockCopy(buf,0,bytes,0,(int)n);
+			System.Collections.ArrayList names=new System.Collections.ArrayList();
+			foreach(string name in System.Text.Encoding.Default.GetString(bytes).Split('\0'))
+			{
+				if(name.Length>0 && name.StartsWith(session))
+					names.Add(name);
+			}
+			return (string[])names.ToArray(typeof(string));
+		}
+		/// <summary>
 		/// Records the current file, section and item names. Returns true if any of them changed and all of them are available.
 		/// </summary>
 		/// <returns></returns>
@@ -992,7 +1021,7 @@ namespace CyvoLix
 			Init();
 			clsPerformerSerializer objPSerializer=new clsPerformerSerializer(this);
 			objPSerializer.Load(info,context);
-			short version=objPSerializer.VERSION;
+			short version=(short)objPSerializer.VERSION;
 			loadSections();
 		}
 		/// <summary>

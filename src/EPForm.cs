@@ -1489,7 +1489,7 @@ namespace CyvoLix
                 return clsAppGlobals.objUIText.GetText(ep.objCtrlTypes, (ushort)0);
             }
         }
-        string Iepid.InstanceName
+        public string InstanceName
         {
             get
             {
@@ -1529,7 +1529,7 @@ namespace CyvoLix
                 sDesc = value;
             }
         }
-        int Iepid.ID
+        public int ID
         {
             get
             {
@@ -1967,7 +1967,7 @@ namespace CyvoLix
             }
             return "";
         }
-        clsPropertyDesc IProperties.GetDescObject(int index)
+        public clsPropertyDesc GetDescObject(int index)
         {
             if (propDescs != null)
             {
@@ -2666,7 +2666,7 @@ namespace CyvoLix
                 }
             }
         }
-        bool IProperties.Changed
+        public bool Changed
         {
             get
             {

@@ -533,7 +533,7 @@ namespace CyvoLix {
 			Init();
 			clsPerformerSerializer ser=new clsPerformerSerializer(this);
 			ser.Load(info,context);
-			short version=ser.VERSION;
+			short version=(short)ser.VERSION;
 		}
 		private static void InitUIRes()
 		{

@@ -12,7 +12,9 @@ namespace CyvoLix
 	public enum enumChildCreation {NotCreate = 0, Create, CreateNoRecursive};
 	public enum enumDBType {SQLServer = 0, OleDB};
 
+#if DUPLICATE_COPY // built from epPropertyWnd.cs, where a public class exposes it
 	internal enum enumEditType:int {NORMAL=0, EDIT, LIST, DIALOG};
+#endif
 	public enum enumLogicType {Equal = 0, NotEqual, Contains, Included, BeginWith, EndWith, Larger, Smaller, LargerEqual, SmallerEqual};
 	/// <summary>
 	/// Starts with the same values as enumLogicType (Equal through SmallerEqual, 0 to 9), so the

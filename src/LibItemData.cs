@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Data;
 using System.Collections.Specialized;
 
-using EP.Data.OleDb;
 namespace CyvoLix
 {
     public class LibItemData

@@ -5,7 +5,6 @@ using System.Data;
 using System.Windows.Forms;
 using Microsoft.Win32;
 
-using neurons;
 
 namespace CyvoLix
 {

@@ -1,5 +1,4 @@
 using System;
-using EPDatabases;
 using System.IO;
 using System.Text;
 using System.Runtime.Serialization;

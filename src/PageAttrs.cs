@@ -75,7 +75,7 @@ namespace CyvoLix
         /// </summary>
         public void SetPageSize(float dpiX, float dpiY, double width, double height)
         {
-            if (PageSize == enumPA_size.UserDefine)
+            if (PageSize == enumPA_size.Custom)
             {
                 switch (Unit )
                 {
@@ -124,7 +124,7 @@ namespace CyvoLix
             {
                 double nRet = 0;
 
-                if (PageSize != enumPA_size.UserDefine)
+                if (PageSize != enumPA_size.Custom)
                 {
                     switch (PageSize)
                     {
@@ -175,7 +175,7 @@ namespace CyvoLix
             }
             set
             {
-                if (PageSize == enumPA_size.UserDefine)
+                if (PageSize == enumPA_size.Custom)
                 {
                     nPageWidth = value;
                 }
@@ -190,7 +190,7 @@ namespace CyvoLix
             {
                 double nRet = 0;
 
-                if (PageSize != enumPA_size.UserDefine)
+                if (PageSize != enumPA_size.Custom)
                 {
                     switch (PageSize)
                     {
@@ -241,7 +241,7 @@ namespace CyvoLix
             }
             set
             {
-                if (PageSize == enumPA_size.UserDefine)
+                if (PageSize == enumPA_size.Custom)
                 {
                     nPageHeight = value;
                 }

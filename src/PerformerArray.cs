@@ -1618,7 +1618,7 @@ namespace CyvoLix
 			
 			ps.Load( info, context );
 			
-			short ver = ps.VERSION;
+			short ver = (short)ps.VERSION;
 		}
 
 		#endregion

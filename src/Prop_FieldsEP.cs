@@ -3,7 +3,6 @@ using System.Data;
 using System.Windows.Forms;
 using System.Collections;
 using System.Runtime.Serialization;
-using EPDatabases;
 namespace CyvoLix
 {
 	//*********************************************************************

@@ -8,9 +8,6 @@ namespace CyvoLix
 	using System.Windows.Forms;
 	using System.Runtime.Serialization;
 
-	using CORE;
-	using CONTROLS;
-	using GLOBAL;
 
 	[Serializable()] public class PropertyArray: IPerformer, Iepid, IProperties, System.Runtime.Serialization.ISerializable, IUIResource
 	{

@@ -11,6 +11,11 @@ namespace CyvoLix
 		public int         PageID = 0;
 		public int         PerformerID = 0;
 		public int		   PropID = 0;
+		/// <summary>
+		/// Parameter positions of the AssignActions method: the event, then the actions.
+		/// </summary>
+		public const short Event = 0;
+		public const short Action = 1;
 
 		public PropertyID() { }
 

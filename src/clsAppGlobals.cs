@@ -17,6 +17,11 @@ namespace CyvoLix
         public const string IPERFORMER = "IPerformer";
 
         /// <summary>
+        /// Indexes in ep.objCtrlTypes.
+        /// </summary>
+        public enum AppResIDs { RES_CTRLCAT_ONPAGE = 7 };
+
+        /// <summary>
         /// NotifyFramework object used to close property and action windows.
         /// </summary>
         public static fnSimpleNotify       ClosePropertyWindow    = null;

@@ -29,7 +29,7 @@ namespace CyvoLix
 		}
 
 		// 'Final' so no derrived classes to override
-		clsEPBaseEvent IEvent.getBaseEvent()
+		public clsEPBaseEvent getBaseEvent()
 		{
 			return objEvent;
 		}

@@ -1,10 +1,7 @@
 using System;
-using ep.core;
-using ep;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Runtime.Serialization;
-using ep.navprops;
 
 
 namespace CyvoLix

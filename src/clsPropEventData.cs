@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using System.Data;
-using ExpertPerformer.Controls;
 
 namespace CyvoLix
 {

@@ -8,7 +8,6 @@ using System.IO;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using System.Runtime.Serialization;
-using ExpertPerformer.Controls;
 
 namespace CyvoLix
 {

@@ -6,8 +6,6 @@ using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using System.Data;
 
-using EPRemote;
-using EPHInterface;
 
 
 namespace CyvoLix

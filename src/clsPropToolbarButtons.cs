@@ -98,6 +98,11 @@ namespace CyvoLix
 		{
 		}
 
+		public System.Collections.IEnumerator GetEnumerator()
+		{
+			return (buttons == null ? new clsToolbarButton[0] : buttons).GetEnumerator();
+		}
+
 		/// <summary>
 		/// count of button.
 		/// </summary>

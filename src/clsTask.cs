@@ -270,7 +270,7 @@ namespace CyvoLix
         } 
 
         #region ICloneable Members
-        object ICloneable.Clone()
+        public object Clone()
 		{
 			lock (clonedTasks)
 			{

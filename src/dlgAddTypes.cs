@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.IO;
 using System.Diagnostics;
-using ep;
 
 namespace CyvoLix {
 	//=========================================================
@@ -13,7 +12,7 @@ namespace CyvoLix {
 	/// <summary>
 	/// Dialog to add DLL files to the list of Engine Performer types
 	/// </summary>
-	public class dlgAddTypes : System.Windows.Forms.Form, ep.IUIText
+	public class dlgAddTypes : System.Windows.Forms.Form, IUIText
 		{
 		//=========================================================
 		//=========================================================
@@ -339,7 +338,7 @@ namespace CyvoLix {
             if (nResult == enumAddFileResult.OK)
             {
                 // Add file
-                clsAssemblyReg objAssemblyReg = new clsAssemblyReg(0, sFile, NODE_TYPES.TYPE_ASSEMBLY);
+                clsAssemblyReg objAssemblyReg = new clsAssemblyReg(0, sFile, 0);
                 clsTypeAssembly objAssembly = this.objTypes.CreateAssemblyRec(objAssemblyReg);
 
                 // Check that classes of interest in the file
@@ -661,7 +660,7 @@ namespace CyvoLix {
 		public IUIText[] GetAllUI()
 			{
 			IUIText[] arrText = new IUIText[1];
-			arrText[0] = this as ep.IUIText;
+			arrText[0] = this as IUIText;
 			return arrText;
 			}
 

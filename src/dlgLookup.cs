@@ -118,7 +118,7 @@ namespace CyvoLix
 				this.ds=new DataSet("LookupDS");
 				switch(qry.ServerType)
 				{
-					case((ushort)ep.EPServerType.MSAccess):
+					case((byte)ep.EPServerType.MSAccess):
 					{
 						OleDbCommand cmd=(OleDbCommand)qry.MakeOleDbCommand(clsAppGlobals.nLangCode,null);
 						OleDbDataAdapter adp = new OleDbDataAdapter(cmd);
@@ -128,7 +128,7 @@ namespace CyvoLix
 						done=true;
 						break;
 					}
-					case((ushort)ep.EPServerType.SQLServer):
+					case((byte)ep.EPServerType.SQLServer):
 					{
 						SqlCommand cmd=(SqlCommand)qry.MakeOleDbCommand(clsAppGlobals.nLangCode,null);
 						SqlDataAdapter adp = new SqlDataAdapter(cmd);
@@ -136,7 +136,7 @@ namespace CyvoLix
 						done=true;
 						break;
 					}
-					case((ushort)ep.EPServerType.ODBC):
+					case((byte)ep.EPServerType.ODBC):
 					{
 						OdbcCommand cmd=(OdbcCommand)qry.MakeOleDbCommand(clsAppGlobals.nLangCode,null);
 						OdbcDataAdapter adp = new OdbcDataAdapter(cmd);

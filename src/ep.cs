@@ -9,6 +9,21 @@ namespace CyvoLix
 {
     public class ep
     {
+        /// <summary>
+        /// EPConnectionString.ServerType values.
+        /// </summary>
+        public enum EPServerType { MSAccess = 0, SQLServer = 1, ODBC = 2 };
+        /// <summary>
+        /// Indexes in objCtrlTypes.
+        /// </summary>
+        public enum ObjectType { PerformerFlow = 8 };
+        public const int Performer = 8;
+        /// <summary>
+        /// One more than the index of the message in objMsg.
+        /// </summary>
+        public const int IDM_Msg_BadImageFile = 76;
+        public const int IDM_Msg_BadIcon = 96;
+
         public static clsUIMessages objMsg = new clsUIMessages(99,0,"System",300,"Messages");
         public static clsUIMessages objUIForms = new clsUIMessages(89,0,"System",8000,"Dialogue boxes");
         public static clsUIMessages objButtons = new clsUIMessages(39,0,"System",6800,"Toolbar");

@@ -163,7 +163,7 @@ namespace CyvoLix
                         bool bReload = false;
                         // If the performer reports that other properties changed as well, the
                         // whole list is rebuilt; otherwise a repaint is enough.
-                        objPerformer.OnPropertyChange(p.Index,query[lstEdit.SelectedIndex].Value,out bReload);
+                        objPerformer.OnPropertyChange(p.Index,query[lstEdit.SelectedIndex].Value,ref bReload);
                         if(bReload)
                         {
                             setPerformer(objPerformer);
@@ -682,7 +682,7 @@ namespace CyvoLix
                         if(p.showSelectionDialog(FindForm(),ref a))
                         {
                             bool bRedraw = false;
-                            objPerformer.OnPropertyChange(btEdit.m_nIndex,a,out bRedraw);
+                            objPerformer.OnPropertyChange(btEdit.m_nIndex,a,ref bRedraw);
 
                             if(OnPropertyChanged!=null)
                             {
@@ -916,7 +916,7 @@ namespace CyvoLix
                         prop.FromString(s);
 
                         bool bRedraw = false;
-                        objPerformer.OnPropertyChange(txtEdit.m_nIndex,s,out bRedraw);
+                        objPerformer.OnPropertyChange(txtEdit.m_nIndex,s,ref bRedraw);
 
                         if(OnPropertyChanged!=null)
                         {
