@@ -66,7 +66,7 @@ namespace CyvoLix
 	/// </summary>
 	public class Performer
 	{
-		public enum enumEPFunctions { Execute_action_list = -1 };
+		public enum enumEPFunctions { Execute_action_list = -100 };
 	}
 
 	public class EPConstants

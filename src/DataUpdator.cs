@@ -196,7 +196,7 @@ namespace CyvoLix
                         // run, yet the call still reports success with zero rows.
                         switch (sql.dbConnect.ServerType)
 						{
-							case (ushort)ServerTypes.ACCESS:{
+							case (byte)ServerTypes.ACCESS:{
                                 OleDbConnection objConn = (OleDbConnection)conn;
                                 OleDbCommand objComm = objConn.CreateCommand();
                                 objComm.CommandText = strSQL;
@@ -211,7 +211,7 @@ namespace CyvoLix
                                 ret = objComm.ExecuteNonQuery();
 								break;
 							}
-							case (ushort)ServerTypes.SQLSERVER:
+							case (byte)ServerTypes.SQLSERVER:
 							{
 								SqlConnection objConn = (SqlConnection)conn;
 								SqlCommand objComm = objConn.CreateCommand();
@@ -227,7 +227,7 @@ namespace CyvoLix
 								ret = objComm.ExecuteNonQuery();
 								break;
 							}
-							case (ushort)ServerTypes.ODBC:
+							case (byte)ServerTypes.ODBC:
 							{
 								OdbcConnection objConn = (OdbcConnection)conn;
 								OdbcCommand objComm = objConn.CreateCommand();

@@ -899,15 +899,16 @@ namespace CyvoLix
 		
 		public void GetObjectData(SerializationInfo info, StreamingContext context)
 		{
-			info.AddValue ("c", cur, typeof(Cursor));
+			// Only the name is kept: a stock Cursor cannot be serialized under Mono, and the name
+			// finds the same cursor in the cursor list on loading.
 			info.AddValue ("s", Name);
 		}
         protected EPCursor(SerializationInfo info, StreamingContext context)
 		{
 			try
 			{
-			    cur = (Cursor)info.GetValue ("c", typeof(Cursor));
 			    Name = info.GetString ("s");
+			    cur = ((EPCursor)new clsPropCursorDesc().GetSelectionList()[clsPropCursorDesc.ToInt(this)].Value).cur;
 			}
 			catch
 			{

@@ -1,0 +1,231 @@
+using System;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Runtime.Serialization;
+using System.Windows.Forms;
+
+namespace CyvoLix
+{
+	/// <summary>
+	/// A straight line from P1 to P2.
+	/// </summary>
+	[Serializable]
+	public class clsDrawLine : clsDrawing, ISerializable
+	{
+		public Point P1;
+		public Point P2;
+		public float width = 1f;
+		public Color color = Color.Black;
+
+		private const int ID_P1 = 2;
+		private const int ID_P2 = 3;
+		private const int ID_Width = 4;
+		private const int ID_Color = 5;
+
+		public clsDrawLine()
+		{
+			name = "Line";
+			sDesc = "This performer represents a line.";
+		}
+
+		public override Rectangle Bounds()
+		{
+			return DrawingDesign.Bounds(this, width);
+		}
+
+		public override void Draw(Graphics g)
+		{
+			Pen pen = new Pen(color, width);
+			g.DrawLine(pen, P1, P2);
+			pen.Dispose();
+		}
+
+		public override void AddToPath(GraphicsPath path)
+		{
+			GraphicsPath line = new GraphicsPath();
+			line.AddLine(P1, P2);
+			DrawingDesign.AddStroke(path, line, width);
+			line.Dispose();
+		}
+
+		public override bool HitTest(Control owner, int x, int y)
+		{
+			return DrawingDesign.HitTest(this, x, y);
+		}
+
+		public override void ConvertOrigin(Point pt)
+		{
+			P1.Offset(-pt.X, -pt.Y);
+			P2.Offset(-pt.X, -pt.Y);
+		}
+
+		public override void ConvertToScreen(Point pt)
+		{
+			P1.Offset(pt.X, pt.Y);
+			P2.Offset(pt.X, pt.Y);
+		}
+
+		public override string Help()
+		{
+			return "Click the start point, then the end point of the line.";
+		}
+
+		public override DialogResult dlgDrawingsMouseDown(object sender, MouseEventArgs e, ref int nStep, dlgDrawings owner)
+		{
+			Point pt = new Point(e.X, e.Y);
+			if(nStep == 0)
+			{
+				P1 = pt;
+				P2 = pt;
+				nStep++;
+				return DialogResult.None;
+			}
+			P2 = pt;
+			nStep++;
+			return DialogResult.OK;
+		}
+
+		public override bool dlgDrawingsMouseMove(object sender, MouseEventArgs e, ref int nStep, dlgDrawings owner)
+		{
+			if(nStep != 1)
+				return false;
+			P2 = new Point(e.X, e.Y);
+			return true;
+		}
+
+		public override DrawingDesign CreateDesigner(Form owner)
+		{
+			PrepareDesign(owner);
+			designer = new DrawingDesign(this, owner, 2);
+			SetMarks();
+			return designer;
+		}
+
+		public override void SetMarks()
+		{
+			if(designer != null)
+			{
+				designer.SetMark(0, P1);
+				designer.SetMark(1, P2);
+			}
+		}
+
+		public override void OnMouseMove(DrawingMark sender, MouseEventArgs e)
+		{
+			if(sender.Index == 0)
+				P1 = designer.GetPoint(0);
+			else
+				P2 = designer.GetPoint(1);
+			sender.Parent.Invalidate();
+		}
+
+		#region properties
+		protected override void initPropCount()
+		{
+			nPropCount = 6;
+		}
+
+		protected override void initProperties()
+		{
+			base.initProperties();
+			propDescs[ID_P1] = new clsPropPointDesc(ID_P1, false, null);
+			propDescs[ID_P2] = new clsPropPointDesc(ID_P2, false, null);
+			propDescs[ID_Width] = new clsPropertyDesc(ID_Width, false, 1f);
+			propDescs[ID_Color] = new clsEPcolorDesc(ID_Color, false, Color.Black);
+			PROPNames[ID_P1] = "StartPoint";
+			PROPDescs[ID_P1] = "The starting point of the line";
+			PROPNames[ID_P2] = "EndPoint";
+			PROPDescs[ID_P2] = "The ending point of the line";
+			PROPNames[ID_Width] = "LineWidth";
+			PROPDescs[ID_Width] = "The width of the line";
+			PROPNames[ID_Color] = "Color";
+			PROPDescs[ID_Color] = "The color of the line";
+			finishInitProperties();
+		}
+
+		/// <summary>
+		/// The fields are the values: each read refreshes the property from its field.
+		/// </summary>
+		public override clsPropertyDesc this[int index]
+		{
+			get
+			{
+				switch(index)
+				{
+					case ID_P1:
+						propDescs[ID_P1].objProperty.setTypeAndValue(P1);
+						break;
+					case ID_P2:
+						propDescs[ID_P2].objProperty.setTypeAndValue(P2);
+						break;
+					case ID_Width:
+						propDescs[ID_Width].objProperty.setTypeAndValue(width);
+						break;
+					case ID_Color:
+						propDescs[ID_Color].objProperty.setTypeAndValue(color);
+						break;
+				}
+				return base[index];
+			}
+		}
+
+		public override void OnPropertyChange(int index, object rawData, ref bool bReload)
+		{
+			switch(index)
+			{
+				case ID_P1:
+					P1 = clsPropPoint.ToPoint(propDescs[ID_P1].objProperty.getCoreValue());
+					break;
+				case ID_P2:
+					P2 = clsPropPoint.ToPoint(propDescs[ID_P2].objProperty.getCoreValue());
+					break;
+				case ID_Width:
+					width = clsProperty.ToFloat(propDescs[ID_Width].objProperty.getCoreValue());
+					break;
+				case ID_Color:
+					color = clsProperty.ToColor(propDescs[ID_Color].objProperty.getCoreValue());
+					break;
+				default:
+					base.OnPropertyChange(index, rawData, ref bReload);
+					break;
+			}
+			SetMarks();
+			if(DesignPage != null)
+				DesignPage.Invalidate();
+		}
+		#endregion
+
+		public override void Copy(clsDrawing obj)
+		{
+			base.Copy(obj);
+			clsDrawLine d = obj as clsDrawLine;
+			if(d != null)
+			{
+				P1 = d.P1;
+				P2 = d.P2;
+				width = d.width;
+				color = d.color;
+			}
+		}
+
+		public override void GetObjectData(SerializationInfo info, StreamingContext context)
+		{
+			base.GetObjectData(info, context);
+			info.AddValue("x1", P1.X);
+			info.AddValue("y1", P1.Y);
+			info.AddValue("x2", P2.X);
+			info.AddValue("y2", P2.Y);
+			info.AddValue("w", width);
+			info.AddValue("c", color.ToArgb());
+		}
+
+		protected clsDrawLine(SerializationInfo info, StreamingContext context)
+			: base(info, context)
+		{
+			P1 = new Point(info.GetInt32("x1"), info.GetInt32("y1"));
+			P2 = new Point(info.GetInt32("x2"), info.GetInt32("y2"));
+			width = info.GetSingle("w");
+			color = Color.FromArgb(info.GetInt32("c"));
+		}
+	}
+}
