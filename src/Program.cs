@@ -5,24 +5,35 @@ using System.Windows.Forms;
 namespace CyvoLix
 {
 	/// <summary>
-	/// The program's start: sets the globals the code reads, sends exceptions, log and trace lines
-	/// to a log file and stderr instead of a blocking box, and shows a page.
+	/// The program's start and host: sets the globals the code reads, sends exceptions, log and
+	/// trace lines to a log file and stderr instead of a blocking box, joins the hooks of
+	/// clsAppGlobals and clsTask to the open project (a LibItemData), the task engine and a page
+	/// ring, and plays a project (/run file) or shows a page.
 	/// </summary>
 	public class Program
 	{
 		public static string sLogFile = "";
+		public static LibItemData objProject = null;
+		public static clsPageRing pageRing = new clsPageRing(100);
 
 		[STAThread]
 		public static void Main(string[] args)
 		{
 			Init();
 			Application.EnableVisualStyles();
-			EPForm page = new EPForm();
-			Application.Run(page);
+			if(args.Length >= 2 && string.Compare(args[0], "/run", true) == 0)
+			{
+				Open(args[1]);
+				Application.Run(Run());
+			}
+			else
+			{
+				Application.Run(new EPForm());
+			}
 		}
 
 		/// <summary>
-		/// The globals every part of the code expects to find set.
+		/// The globals and hooks every part of the code expects to find set.
 		/// </summary>
 		public static void Init()
 		{
@@ -34,7 +45,115 @@ namespace CyvoLix
 			clsAppGlobals.WriteLog = new fnSingString(WriteLog);
 			clsAppGlobals.WriteTrace = new fnSingString(WriteLog);
 			clsAppGlobals.RunMode = true;
+
+			clsTask.OnExecuteTask = new fnExecuteTask(clsTaskEngine.ExecuteTask);
+			clsTask.OnExecuteAction = new fnExecuteAction(clsTaskEngine.ExecuteAction);
+			clsAppGlobals.RequestFindPerformer = new fnFindPerformer(FindPerformer);
+			clsAppGlobals.OnLoadEventHandler = new fnLoadEventHandler(LoadEventHandler);
+			clsAppGlobals.FillTaskByID = new fnFillTask(FillTask);
+			clsAppGlobals.GetPageByID = new fnGetPageByID(GetPage);
+			clsAppGlobals.ParsePerformerID = new fnFindPerformerID(ParsePerformerID);
+			clsAppGlobals.GetActionTaskID = new fnDBgetActionTaskname(GetActionTaskName);
+			clsAppGlobals.GetPageNameByInstanceID = new fnGetnameByID(GetPageName);
+			clsAppGlobals.LoadConnectionString = new fnLoadConnectionString(LoadConnection);
+			clsAppGlobals.AddPageToPageRing = new fnNotifyFramework(AddPage);
+			clsAppGlobals.OnShowPage = new fnIntNotify(OnShowPage);
+			clsAppGlobals.OnPageShow = new NotifyFramework(OnPageShow);
 		}
+
+		/// <summary>
+		/// Loads a project and makes it the one the hooks look in.
+		/// </summary>
+		public static void Open(string sFile)
+		{
+			objProject = clsProjectFile.Load(sFile, new fnLoadedRecords(SetProject));
+		}
+		private static void SetProject(LibItemData lib)
+		{
+			objProject = lib;
+			lib.objApp = new clsApplication(pageRing);
+		}
+
+		/// <summary>
+		/// The first page of the project, made the ring's current page and ready to show.
+		/// </summary>
+		public static EPForm Run()
+		{
+			EPForm first = objProject.Performers[0] as EPForm;
+			pageRing.SetCurPage(first, false);
+			first.OnBeforeShow();
+			first.StartOnShow();
+			return first;
+		}
+
+		#region hooks
+		private static IPerformer FindPerformer(int PageID, int ctrlID, bool bCreate, bool bShow)
+		{
+			if(objProject == null)
+				return null;
+			return objProject.findPerformer(PageID, ctrlID, bCreate, bShow);
+		}
+		private static clsTask LoadEventHandler(bool IsAction, int ID)
+		{
+			return objProject == null ? null : objProject.GetTask(ID, IsAction);
+		}
+		private static clsTask FillTask(int ID)
+		{
+			return LoadEventHandler(false, ID);
+		}
+		private static EPForm GetPage(int PageID)
+		{
+			return FindPerformer(PageID, 0, false, false) as EPForm;
+		}
+		/// <summary>
+		/// A page is (its ID, 0); the application is (0, 0); any other performer is (its page, its ID).
+		/// </summary>
+		private static void ParsePerformerID(IPerformer p, out int PageID, out int ctrlID)
+		{
+			if(p is EPForm)
+			{
+				PageID = p.ID;
+				ctrlID = 0;
+			}
+			else
+			{
+				PageID = p.ParentID;
+				ctrlID = p.ID;
+			}
+		}
+		private static string GetActionTaskName(int ID, bool IsTask)
+		{
+			clsTask t = LoadEventHandler(!IsTask, ID);
+			return t == null ? "" : t.sTaskName;
+		}
+		private static string GetPageName(int ID)
+		{
+			EPForm page = GetPage(ID);
+			return page == null ? "" : page.InstanceName;
+		}
+		private static void LoadConnection(EPConnectionString cnn)
+		{
+			EPConnectionString saved = objProject == null ? null : objProject.GetDBConnection(cnn.ConnectionID);
+			if(saved != null)
+				cnn.CopyConnection(saved);
+		}
+		private static void AddPage(EPForm frm, IPerformer item)
+		{
+			pageRing.AddPage(frm);
+		}
+		private static void OnShowPage(int nID)
+		{
+			pageRing.SetCurPage(nID);
+			pageRing.OnShowPage(nID);
+		}
+		private static bool OnPageShow(object sender)
+		{
+			EPForm page = sender as EPForm;
+			if(page != null)
+				page.StartOnShow();
+			return true;
+		}
+		#endregion
 
 		private static void OnException(object sender, string sTrace, string sMsg)
 		{

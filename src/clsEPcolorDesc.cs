@@ -16,7 +16,11 @@ namespace CyvoLix
 		public clsEPcolorDesc()
 		{
 		}
-		public clsEPcolorDesc(int idx, bool common, object sample) : base(idx, common, sample)
+		/// <summary>
+		/// A sample that is not a Color (performers pass 0 for their text color) keeps the
+		/// default, black.
+		/// </summary>
+		public clsEPcolorDesc(int idx, bool common, object sample) : base(idx, common, sample is Color ? sample : null)
 		{
 		}
 		object ICloneable.Clone()

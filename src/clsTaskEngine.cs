@@ -1,0 +1,50 @@
+using System;
+
+namespace CyvoLix
+{
+	/// <summary>
+	/// Runs the tasks events fire: the enable condition picks the then-list (objActions) or the
+	/// else-list (objActions2); each action runs its performer's method, an entry that stands for
+	/// a task runs that task, and actions marked Skip or disabled by their own condition are
+	/// passed over.
+	/// </summary>
+	public class clsTaskEngine
+	{
+		public static void ExecuteTask(clsTask task, object sender, EPSTDEventArgs e, int nEventID, ActionNotify debugger)
+		{
+			if(task == null)
+				return;
+			clsAction[] acts = task.Enabled ? task.objActions : task.objActions2;
+			if(acts == null)
+				return;
+			for(int i = 0; i < acts.Length; i++)
+			{
+				clsAction act = acts[i];
+				if(act == null || act.Skip)
+					continue;
+				if(act.nMethodID == (int)Performer.enumEPFunctions.Execute_action_list)
+					ExecuteTask(act.objTask, sender, e, nEventID, debugger);
+				else if(act.Enabled)
+					clsTask.OnExecuteAction(act, sender, e, nEventID);
+			}
+		}
+
+		public static void ExecuteAction(clsAction act, object sender, EPSTDEventArgs e, int nEventID)
+		{
+			IPerformer p = act.Performer;
+			if(p == null)
+			{
+				clsAppGlobals.WriteTraceInfo(act, "performer not found");
+				return;
+			}
+			try
+			{
+				p.DO(act, sender, e);
+			}
+			catch(Exception ex)
+			{
+				clsAppGlobals.NotifyException(p, ex);
+			}
+		}
+	}
+}
