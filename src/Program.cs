@@ -28,8 +28,55 @@ namespace CyvoLix
 			}
 			else
 			{
-				Application.Run(new EPForm());
+				frmDesigner d = Design();
+				if(args.Length == 1)
+					d.OpenProject(args[0]);
+				else
+					d.NewProject();
+				Application.Run(d);
 			}
+		}
+
+		/// <summary>
+		/// The designer window and the hooks the designer parts call: new performer IDs, names,
+		/// the property window, design mode for the pages, and the main window's messages.
+		/// </summary>
+		public static frmDesigner Design()
+		{
+			clsAppGlobals.RunMode = false;
+			frmDesigner d = new frmDesigner();
+			clsAppGlobals.objMainMsg = new clsUIMessages(35, 0, "System", 9500, "Designer");
+			clsAppGlobals.objMainMsg.SetDefault(33, "Name");
+			clsAppGlobals.objMainMsg.SetDefault(34, "The name is already in use. Please choose a different name and try again");
+			clsAppGlobals.GetNewPerformerID = new fnGetIntInfo(GetNewPerformerID);
+			clsAppGlobals.onPerformerNameChange = new NotifyFramework(d.RefreshNames);
+			clsAppGlobals.hfnOpenPropertyWindow = new EventHandler(d.OpenPropertyWindow);
+			clsAppGlobals.InDesignMode = new NotifyFramework(InDesignMode);
+			clsAppGlobals.OnGetUIdesigner = new fnGetUIdesigner(GetUIdesigner);
+			clsAppGlobals.OnRequestMainForm = new fnGetSpecialFormByID(GetMainForm);
+			designer = d;
+			return d;
+		}
+		private static frmDesigner designer = null;
+		private static int GetNewPerformerID(object sender)
+		{
+			return ((EPForm)sender).GetMaximumIDUsed() + 1;
+		}
+		private static bool InDesignMode(object sender)
+		{
+			return !clsAppGlobals.RunMode;
+		}
+		/// <summary>
+		/// The designer told of a performer's changes is the container holding it, if it is one.
+		/// </summary>
+		private static IEPUIDesigner GetUIdesigner(IPerformer p, EPForm page)
+		{
+			Control c = p as Control;
+			return c == null ? null : c.Parent as IEPUIDesigner;
+		}
+		private static Form GetMainForm(int ID)
+		{
+			return designer;
 		}
 
 		/// <summary>

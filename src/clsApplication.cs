@@ -9,7 +9,7 @@ namespace CyvoLix
 	/// between the pages the page ring has shown: Back to the page shown before the current one,
 	/// Next to the page shown after it.
 	/// </summary>
-	public class clsApplication : IPerformer, Iepid, IProperties
+	internal class clsApplication : IPerformer, Iepid, IProperties
 	{
 		public const int IDM_Back = 0;
 		public const int IDM_Next = 1;

@@ -68,10 +68,9 @@ namespace CyvoLix
 			objEvtListSplit.OnSplitFinish = new NotifyFramework(OnEvtSplitFinish);
 			columnMover = new FRMTCover(objEvtListSplit);
 			columnMover.TopLevel = true;
-			// Showing and hiding once creates the cover window up front, so a drag only needs to
-			// make it visible.
-			columnMover.Show();
-			columnMover.Hide();
+			// The cover window is created up front without showing it (a Show at once followed by
+			// a Hide leaves it on screen under Mono), so a drag only needs to make it visible.
+			columnMover.CreateControl();
 
 			btEdit.BackColor = Color.LightGray;
 			btEdit.Click +=new EventHandler(CellButtonClick);
@@ -351,6 +350,9 @@ namespace CyvoLix
 		{
 			objPerformer = p;
 			objMultiEvent = em;
+			// The list is filled between BeginUpdate and EndUpdate: under Mono each added item
+			// repaints at once, and a paint with a partial list would reload it again.
+			BeginUpdate();
 			Items.Clear();
 			if (em != null)
 			{
@@ -373,6 +375,7 @@ namespace CyvoLix
 					Items.Add (p.getEventByIndex(i));
 				}
 			}
+			EndUpdate();
 			btEdit.Hide();
 			btDelete.Hide();
 			Invalidate();
@@ -388,12 +391,14 @@ namespace CyvoLix
 		{
 			// Always lists the performer's own events and drops any multi-event selection.
 			objMultiEvent = null;
+			BeginUpdate();
 			Items.Clear();
 			int nCount = objPerformer.getEventCount();
 			for (int i = 0; i < nCount; i++)
 			{
 				Items.Add (objPerformer.getEventByIndex(i));
 			}
+			EndUpdate();
 			btEdit.Hide();
 			btDelete.Hide();
 			Invalidate();

@@ -6,13 +6,13 @@ namespace CyvoLix
 	/// Runs the tasks events fire: the enable condition picks the then-list (objActions) or the
 	/// else-list (objActions2); each action runs its performer's method, an entry that stands for
 	/// a task runs that task, and actions marked Skip or disabled by their own condition are
-	/// passed over.
+	/// passed over. Tasks run only while the project plays, not while it is designed.
 	/// </summary>
 	public class clsTaskEngine
 	{
 		public static void ExecuteTask(clsTask task, object sender, EPSTDEventArgs e, int nEventID, ActionNotify debugger)
 		{
-			if(task == null)
+			if(task == null || !clsAppGlobals.RunMode)
 				return;
 			clsAction[] acts = task.Enabled ? task.objActions : task.objActions2;
 			if(acts == null)

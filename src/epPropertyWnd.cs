@@ -107,8 +107,7 @@ namespace CyvoLix
             // is dragged, so it can capture the mouse across the whole control.
             columnMover = new FRMTCover(this);
             columnMover.TopLevel = true;
-            columnMover.Show();
-            columnMover.Hide();
+            columnMover.CreateControl();
         }
 
         protected override void OnResize(EventArgs e)

@@ -17,6 +17,7 @@ namespace CyvoLix.Tests
 		public const int IDM_PageShow = 20;
 		public const int IDM_SetProp = 1;
 		public const int ID_BoxText = 7;
+		public const int IDM_AppBack = 0;
 
 		public static string Make(bool bCondition)
 		{
@@ -45,7 +46,7 @@ namespace CyvoLix.Tests
 			lib.SaveAction(show);
 			clsAction back = new clsAction();
 			back.sName = "Back";
-			back.nMethodID = clsApplication.IDM_Back;
+			back.nMethodID = IDM_AppBack;
 			lib.SaveAction(back);
 
 			int task = lib.CreateTask(1, lib.ItemID, "OnPage1Click");
