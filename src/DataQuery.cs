@@ -13,7 +13,7 @@ using System.Windows.Forms;
 namespace CyvoLix
 {
 	[Serializable()]
-	public class DataQuery : IPerformer, Iepid, IProperties, ISerializable, IUIResource, IJet, IDataBinder, IDeserialize2
+	public class DataQuery : IPerformer, Iepid, IProperties, ISerializable, IUIResource, IJet, IDataBinder, IDeserialize2, EPTable
 	{
 		private const short VERSION = 1;
 		protected string TableName = "";
@@ -407,6 +407,41 @@ namespace CyvoLix
 				return dataSet.ds.Tables[0];
 			return null;
 		}
+
+		#region EPTable Members
+
+		/// <summary>
+		/// Takes a copy of t (a table belongs to one data set only) as the query's rows, makes its
+		/// first row current and tells the bound performers, as a requery does.
+		/// </summary>
+		public void LinkToTable(DataTable t)
+		{
+			DataTable tbl = t.Copy();
+			tbl.TableName = this.TableName;
+			this.dataSet = new EPDataSet();
+			this.dataSet.ds = new System.Data.DataSet( "DataSource");
+			this.dataSet.ds.Tables.Add( tbl );
+			this.nRowIndex = -1;
+			propDescs[ID_CurRowIndex].objProperty.setProperty( tbl.Rows.Count > 0 ? 0 : -1 );
+			EventArgs oCause = new EventArgs();
+			if ( OnRequery != null )
+				OnRequery(this, oCause);
+			eQuery.epHandler(this, oCause);
+			FireOnRowIndexChange();
+		}
+
+		public int GetBlobFieldIndex(string fieldName, bool isBinary)
+		{
+			DataTable tbl = GetTable();
+			if ( tbl != null && tbl.Columns.Contains( fieldName ) )
+			{
+				DataColumn c = tbl.Columns[fieldName];
+				if ( c.DataType == ( isBinary ? typeof(byte[]) : typeof(string) ) )
+					return c.Ordinal;
+			}
+			return -1;
+		}
+		#endregion
 
 		public FieldList Fields
 		{
@@ -1027,6 +1062,7 @@ namespace CyvoLix
 								}//if ds
 							}//if val
 						}
+						object o = this[ID_Fields];
 					}
 						break;
 				}

@@ -182,7 +182,16 @@ namespace CyvoLix
 		{
 			EPConnectionString saved = objProject == null ? null : objProject.GetDBConnection(cnn.ConnectionID);
 			if(saved != null)
+			{
+				// CopyConnection takes the strings only: a connection read back by its ID also
+				// needs its server type, qualifier delimiter, name, account and TOP setting.
 				cnn.CopyConnection(saved);
+				cnn.Name = saved.Name;
+				cnn.ServerType = saved.ServerType;
+				cnn.Delimeter = saved.Delimeter;
+				cnn.AllowTop = saved.AllowTop;
+				cnn.UserAccount = saved.UserAccount;
+			}
 		}
 		private static void AddPage(EPForm frm, IPerformer item)
 		{

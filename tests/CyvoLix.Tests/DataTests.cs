@@ -1,0 +1,112 @@
+using System;
+using System.Data;
+using System.Data.OleDb;
+using System.Windows.Forms;
+using Xunit;
+
+namespace CyvoLix.Tests
+{
+	/// <summary>
+	/// The database jobs J12-J16, each in a project saved, reopened and played through the start,
+	/// against the PostgreSQL server tests/dbserver starts (see DataProject for its settings).
+	/// </summary>
+	public class DataTests
+	{
+		public DataTests()
+		{
+			Program.Init();
+			DataProject.Exec("DROP TABLE IF EXISTS items",
+				"CREATE TABLE items(id serial PRIMARY KEY, name varchar(40), qty int)",
+				"INSERT INTO items(name, qty) VALUES ('apple', 3), ('banana', 7), ('cherry', 12), ('pear', 5)");
+		}
+
+		private static IPerformer Find(int id)
+		{
+			return Program.objProject.findPerformer(((EPForm)Program.objProject.Performers[0]).ID, id, false, false);
+		}
+		private static object Prop(int id, int propertyID)
+		{
+			return ((IProperties)Find(id)).getProperty(propertyID, null);
+		}
+		private static void Press(int id)
+		{
+			DataProject.Press((Control)Find(id));
+		}
+
+		[Fact]
+		public void QueryMovesNarrowsAndBoundBoxFollows()
+		{
+			DataProject p = new DataProject();
+			EPQuery sql = DataProject.Query("SELECT id, name, qty FROM items WHERE qty >= @minqty ORDER BY id");
+			// as the parameters dialog leaves them
+			sql.Parameters["minqty"].OleDbType = OleDbType.Integer;
+			sql.Parameters["minqty"].Value = 0;
+			DataQuery q = p.AddQuery(10, "qItems", sql);
+			EPQueryFilter f = p.Add(new EPQueryFilter(), 11, "qfItems");
+			p.Bind(p.AddBox(5, 10, 10, ""), q, "name");
+			p.OnEvent(p.AddBox(6, 10, 60, "Next"), DataProject.IDE_BoxMouseUp, p.Task("next", p.Action(q, 11)));
+			p.OnEvent(p.AddBox(7, 10, 110, "Last"), DataProject.IDE_BoxMouseUp, p.Task("last", p.Action(q, 13)));
+			p.OnEvent(p.AddBox(8, 10, 160, "Search"), DataProject.IDE_BoxMouseUp, p.Task("search",
+				p.Action(q, 15, DataProject.Field("name"), new clsProperty("CHER"), new PropLogicType(enumLogicType.BeginWith), new clsProperty(false))));
+			p.OnEvent(p.AddBox(9, 10, 210, "Qty >= 5"), DataProject.IDE_BoxMouseUp, p.Task("narrow",
+				p.Action(q, 3, DataProject.Field("minqty"), new clsProperty(5)), p.Action(q, 2)));
+			p.OnEvent(p.AddBox(12, 10, 260, "Not pear"), DataProject.IDE_BoxMouseUp, p.Task("filter",
+				p.Action(f, 2, new clsProperty("name <> 'pear'")), p.Action(q, 9, p.Ref(f, 2, null)), p.Action(q, 2)));
+
+			Program.Open(p.Save("data-query"));
+			Program.Run().Show();
+			Assert.Equal(4, Prop(10, DataQuery.ID_RowCount));
+			Assert.Equal("apple", Prop(5, DataProject.ID_BoxText));
+			Press(6);
+			Assert.Equal("banana", Prop(5, DataProject.ID_BoxText));
+			Press(7);
+			Assert.Equal("pear", Prop(5, DataProject.ID_BoxText));
+			Press(8);
+			Assert.Equal("cherry", Prop(5, DataProject.ID_BoxText));
+			Press(9);
+			Assert.Equal(3, Prop(10, DataQuery.ID_RowCount));
+			Assert.Equal("banana", Prop(5, DataProject.ID_BoxText));
+			Press(12);
+			Assert.Equal(2, Prop(10, DataQuery.ID_RowCount));
+			Assert.Equal("cherry", ((DataQuery)Find(10)).GetTable().Rows[1]["name"]);
+		}
+	
+		[Fact]
+		public void UpdatorChangesTableFinishesAndBadStatementRaisesError()
+		{
+			DataProject.Exec("DROP TABLE IF EXISTS picked", "CREATE TABLE picked(name varchar(40))");
+			DataProject p = new DataProject();
+			DataQuery items = p.AddQuery(10, "qItems", DataProject.Query("SELECT name, qty FROM items ORDER BY id"));
+			DataQuery check = p.AddQuery(11, "qCheck", DataProject.Query("SELECT name, qty FROM items WHERE name = 'apple'"));
+			DataQuery picked = p.AddQuery(12, "qPicked", DataProject.Query("SELECT name FROM picked"));
+			DataUpdator update = p.AddUpdator(20, "duQty", "UPDATE items SET qty = @qty WHERE name = @name", "qty", OleDbType.Integer);
+			DataUpdator insert = p.AddUpdator(21, "duPick", "INSERT INTO picked(name) VALUES (@name)");
+			DataUpdator bad = p.AddUpdator(22, "duBad", "UPDATE nosuch SET qty = @qty", "qty", OleDbType.Integer);
+			p.Bind(p.AddBox(5, 10, 10, ""), check, "qty");
+			clsGroupBox result = p.AddBox(6, 10, 60, "");
+			p.OnEvent(p.AddBox(7, 10, 110, "Update"), DataProject.IDE_BoxMouseUp, p.Task("update",
+				p.Action(update, 3, DataProject.Field("qty"), new clsProperty(42)),
+				p.Action(update, 3, DataProject.Field("name"), new clsProperty("apple")), p.Action(update, 2)));
+			p.OnEvent(update, DataUpdator.IDE_Finish, p.Task("updated", p.Action(check, 2), p.SetText(result, new clsProperty("done"))));
+			int pick = p.Task("pick", p.Action(insert, 3, DataProject.Field("name"), p.Ref(items, DataQuery.ID_Fields, "name")), p.Action(insert, 2));
+			p.OnEvent(p.AddBox(8, 10, 160, "Pick all"), DataProject.IDE_BoxMouseUp, p.Task("pickAll",
+				p.Action(items, 6, DataProject.Actions(pick, true)), p.Action(picked, 2)));
+			p.OnEvent(p.AddBox(9, 10, 210, "Bad"), DataProject.IDE_BoxMouseUp, p.Task("bad",
+				p.Action(bad, 3, DataProject.Field("qty"), new clsProperty(1)), p.Action(bad, 2)));
+			p.OnEvent(bad, DataUpdator.IDE_Error, p.Task("failed", p.SetText(result, p.Ref(bad, DataUpdator.ID_ErrorMsg, null))));
+
+			Program.Open(p.Save("data-updator"));
+			Program.Run().Show();
+			Assert.Equal("3", Prop(5, DataProject.ID_BoxText));
+			Press(7);
+			Assert.Equal("42", Prop(5, DataProject.ID_BoxText));
+			Assert.Equal("done", Prop(6, DataProject.ID_BoxText));
+			Assert.Equal(1, Prop(20, DataUpdator.ID_Rows));
+			Press(8);
+			Assert.Equal(4, Prop(12, DataQuery.ID_RowCount));
+			Press(9);
+			Assert.Equal(true, Prop(22, DataUpdator.ID_Error));
+			Assert.Contains("nosuch", (string)Prop(6, DataProject.ID_BoxText));
+		}
+	}
+}
