@@ -242,7 +242,8 @@ namespace CyvoLix
 
 						// The table to write to is taken from the first sort field. Without a
 						// table name the grid is forced read-only, since there would be nothing to
-						// update.
+						// update. TableName is upper-cased for comparing names; the statements
+						// write the name as the sort field has it, for servers that tell case.
 						TableName = pivotDesc.sortFields[0].FromTableName;
 						if(TableName.Length == 0)
 						{
@@ -932,7 +933,7 @@ namespace CyvoLix
 			PivotDefine pivotDesc = propDescs[(int)ID_LinkFields].objProperty.getCoreValue() as PivotDefine;
 
 			// create select text
-			string sCommand = "SELECT 1 FROM " + Sep1 + TableName + Sep2 + " WHERE " + Sep1 + pivotDesc.sortFields[0].Name + Sep2 + "=?";
+			string sCommand = "SELECT 1 FROM " + Sep1 + pivotDesc.sortFields[0].FromTableName + Sep2 + " WHERE " + Sep1 + pivotDesc.sortFields[0].Name + Sep2 + "=?";
 			for(int i=1; i<pivotDesc.sortFields.Count; i++)
 				sCommand += " AND " + Sep1 + pivotDesc.sortFields[i].Name + Sep2 + "=?";
 			if(!pivotDesc.valueField.ReadOnly)
@@ -1028,7 +1029,7 @@ namespace CyvoLix
 			PivotDefine pivotDesc = propDescs[(int)ID_LinkFields].objProperty.getCoreValue() as PivotDefine;
 
 			// create delete text
-			string sCommand = "DELETE FROM " + Sep1 + TableName + Sep2 + " WHERE " + Sep1 + pivotDesc.sortFields[0].Name + Sep2 + "=?";
+			string sCommand = "DELETE FROM " + Sep1 + pivotDesc.sortFields[0].FromTableName + Sep2 + " WHERE " + Sep1 + pivotDesc.sortFields[0].Name + Sep2 + "=?";
 			for(int i=1; i<pivotDesc.sortFields.Count; i++)
 				sCommand += " AND "+ Sep1 + pivotDesc.sortFields[i].Name + Sep2 + "=?";
 			if(!wholeRow && !pivotDesc.valueField.ReadOnly)
@@ -1125,7 +1126,7 @@ namespace CyvoLix
 			Sep1 = qData.GetConnection().NameSep1;
 			Sep2 = qData.GetConnection().NameSep2;
 
-			string sCommand = "UPDATE " + Sep1 + TableName + Sep2 + " SET ";
+			string sCommand = "UPDATE " + Sep1 + pivotDesc.sortFields[0].FromTableName + Sep2 + " SET ";
 
 			switch(qData.ServerType)
 			{
@@ -1294,7 +1295,7 @@ namespace CyvoLix
 			int nServerType = qData.ServerType;
 			PivotDefine pivotDesc = propDescs[(int)ID_LinkFields].objProperty.getCoreValue() as PivotDefine;
 
-			string sCommand = "INSERT INTO " + Sep1 + TableName + Sep2 + " (";
+			string sCommand = "INSERT INTO " + Sep1 + pivotDesc.sortFields[0].FromTableName + Sep2 + " (";
 
 			switch(nServerType)
 			{

@@ -12,6 +12,11 @@ namespace CyvoLix.Tests
 	/// </summary>
 	public class DataTests
 	{
+		// EPPivotTable's ColumnQuery, DataQuery and LinkFields properties
+		private const int ID_PivotColumnQuery = 10;
+		private const int ID_PivotDataQuery = 11;
+		private const int ID_PivotDefine = 14;
+
 		public DataTests()
 		{
 			Program.Init();
@@ -107,6 +112,53 @@ namespace CyvoLix.Tests
 			Press(9);
 			Assert.Equal(true, Prop(22, DataUpdator.ID_Error));
 			Assert.Contains("nosuch", (string)Prop(6, DataProject.ID_BoxText));
+		}
+	
+		[Fact]
+		public void PivotShowsCrossTabAndWritesEditBack()
+		{
+			DataProject.Exec("DROP TABLE IF EXISTS sales", "DROP TABLE IF EXISTS months",
+				"CREATE TABLE months(month int, title varchar(10))",
+				"INSERT INTO months VALUES (1, 'Jan'), (2, 'Feb'), (3, 'Mar')",
+				"CREATE TABLE sales(region varchar(20), month int, amount int)",
+				"INSERT INTO sales VALUES ('North', 1, 10), ('North', 2, 20), ('South', 1, 5), ('South', 3, 7)");
+			DataProject p = new DataProject();
+			EPPivotTable pivot = p.Add(new EPPivotTable(), 30, "pvSales");
+			IProperties props = pivot;
+			props.setProperty(1, null, 180);
+			props.setProperty(2, null, 10);
+			props.setProperty(3, null, 400);
+			props.setProperty(4, null, 200);
+			props.setProperty(ID_PivotColumnQuery, null, DataProject.Query("SELECT month, title FROM months ORDER BY month"));
+			EPQuery data = DataProject.Query("SELECT region, month, amount FROM sales");
+			props.setProperty(ID_PivotDataQuery, null, data);
+			// as the pivot dialog leaves it
+			PivotDefine def = new PivotDefine();
+			def.valueField = (EPField)data.Fields["amount"].Clone();
+			def.titleField = "title";
+			def.linkFields = new FieldList();
+			def.linkFields.AddField((EPField)data.Fields["month"].Clone());
+			def.sortFields = new FieldList();
+			def.sortFields.AddField((EPField)data.Fields["region"].Clone());
+			props.setProperty(ID_PivotDefine, null, def);
+			p.OnEvent(p.AddBox(5, 10, 10, "Save"), DataProject.IDE_BoxMouseUp, p.Task("save", p.Action(pivot, 10), p.Action(pivot, 9)));
+
+			Program.Open(p.Save("data-pivot"));
+			Program.Run().Show();
+			pivot = (EPPivotTable)Find(30);
+			DataTable t = (DataTable)pivot.DataSource;
+			Assert.Equal(new object[] { "North", 10, 20, DBNull.Value }, t.Rows[0].ItemArray);
+			Assert.Equal(new object[] { "South", 5, DBNull.Value, 7 }, t.Rows[1].ItemArray);
+			Assert.Equal("Feb", pivot.TableStyles[0].GridColumnStyles[2].HeaderText);
+			// the user edits two cells: North's January (a stored record) and South's February (none yet)
+			pivot.CurrentCell = new DataGridCell(0, 1);
+			t.Rows[0][1] = 11;
+			pivot.CurrentCell = new DataGridCell(1, 2);
+			t.Rows[1][2] = 9;
+			Press(5);
+			t = (DataTable)pivot.DataSource;
+			Assert.Equal(new object[] { "North", 11, 20, DBNull.Value }, t.Rows[0].ItemArray);
+			Assert.Equal(new object[] { "South", 5, 9, 7 }, t.Rows[1].ItemArray);
 		}
 	}
 }
