@@ -80,6 +80,8 @@ namespace CyvoLix
 			        this.bAppend,
 			        this.EncodingType,
 			        this.BufferSize);
+                // Lines end in CR LF, the only line end clsTextReader splits on, on every system.
+                sw.NewLine = "\r\n";
 
                 StringBuilder sb;
                 // headers

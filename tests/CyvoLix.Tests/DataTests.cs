@@ -160,5 +160,31 @@ namespace CyvoLix.Tests
 			Assert.Equal(new object[] { "North", 11, 20, DBNull.Value }, t.Rows[0].ItemArray);
 			Assert.Equal(new object[] { "South", 5, 9, 7 }, t.Rows[1].ItemArray);
 		}
+	
+		[Fact]
+		public void QueryRowsRoundTripThroughTextFiles()
+		{
+			DataProject.Exec("UPDATE items SET name = 'kiwi, gold' WHERE name = 'pear'");
+			DataProject p = new DataProject();
+			DataQuery q = p.AddQuery(10, "qItems", DataProject.Query("SELECT name, qty FROM items ORDER BY id"));
+			foreach(enumSourceTextDelimiter delim in new enumSourceTextDelimiter[] { enumSourceTextDelimiter.Comma, enumSourceTextDelimiter.TAB })
+			{
+				DTDestTextFile dest = new DTDestTextFile();
+				dest.sFile = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "items-" + delim + ".txt");
+				System.IO.File.Delete(dest.sFile);
+				dest.delimiter = delim;
+				dest.HasHeader = true;
+				dest.ReceiveData(q.GetTable(), false);
+				DTSSourceText src = new DTSSourceText();
+				src.sFile = dest.sFile;
+				src.delimiter = delim;
+				src.HasHeader = true;
+				DataTable t = src.DataSource;
+				Assert.Equal(new string[] { "name", "qty" }, new string[] { t.Columns[0].ColumnName, t.Columns[1].ColumnName });
+				Assert.Equal(4, t.Rows.Count);
+				Assert.Equal(new object[] { "apple", "3" }, t.Rows[0].ItemArray);
+				Assert.Equal(new object[] { "kiwi, gold", "5" }, t.Rows[3].ItemArray);
+			}
+		}
 	}
 }
