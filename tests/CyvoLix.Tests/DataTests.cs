@@ -20,7 +20,7 @@ namespace CyvoLix.Tests
 		public DataTests()
 		{
 			Program.Init();
-			DataProject.Exec("DROP TABLE IF EXISTS items",
+			DataProject.Exec("DROP TABLE IF EXISTS items CASCADE",
 				"CREATE TABLE items(id serial PRIMARY KEY, name varchar(40), qty int)",
 				"INSERT INTO items(name, qty) VALUES ('apple', 3), ('banana', 7), ('cherry', 12), ('pear', 5)");
 		}
@@ -185,6 +185,49 @@ namespace CyvoLix.Tests
 				Assert.Equal(new object[] { "apple", "3" }, t.Rows[0].ItemArray);
 				Assert.Equal(new object[] { "kiwi, gold", "5" }, t.Rows[3].ItemArray);
 			}
+		}
+	
+		/// <summary>
+		/// StoredProc runs procedures through OleDb only, which Mono lacks; the ODBC path runs a
+		/// PostgreSQL function as a query, and its result set is handed on as EPStoredProc hands
+		/// one to the performer of its Table property, through EPTable.
+		/// </summary>
+		[Fact]
+		public void FunctionResultSetIsHandedToBoundTable()
+		{
+			DataProject.Exec("CREATE OR REPLACE FUNCTION items_in_stock() RETURNS TABLE(name varchar, qty int)"
+				+ " AS $$ SELECT name, qty FROM items WHERE qty > 0 ORDER BY id $$ LANGUAGE sql");
+			DataProject p = new DataProject();
+			EPQuery sql = DataProject.Query("SELECT name, qty FROM items_in_stock() WHERE name LIKE @prefix");
+			sql.Parameters["prefix"].Value = "b%";
+			p.AddQuery(10, "qFunction", sql);
+			p.Bind(p.AddBox(5, 10, 10, ""), p.AddQuery(11, "qShown", DataProject.Query("SELECT name, qty FROM items")), "name");
+
+			Program.Open(p.Save("data-function"));
+			Program.Run().Show();
+			EPTable shown = (EPTable)Find(11);
+			shown.LinkToTable(((DataQuery)Find(10)).GetTable());
+			Assert.Equal(1, Prop(11, DataQuery.ID_RowCount));
+			Assert.Equal("banana", Prop(5, DataProject.ID_BoxText));
+			Assert.Equal(0, shown.GetBlobFieldIndex("name", false));
+			Assert.Equal(-1, shown.GetBlobFieldIndex("qty", false));
+		}
+
+		[Fact]
+		public void ConnectionListsTablesViewsAndFieldsOverOdbc()
+		{
+			DataProject.Exec("CREATE OR REPLACE VIEW v_items AS SELECT name, qty FROM items");
+			EPConnectionString cn = DataProject.Connection();
+			Assert.Contains("items", Array.ConvertAll(cn.ODBC_GetTables(), t => t.TableName));
+			Assert.Contains("items", Array.ConvertAll(cn.GetTables().Select(), r => (string)r["Table_Name"]));
+			DatabaseView view = Array.Find(cn.ODBC_GetViews(), v => v.ViewName == "v_items");
+			Assert.Equal("qty", view.fields[1].Name);
+			FieldList f = cn.ODBC_GetFields("items");
+			Assert.Equal(new string[] { "id", "name", "qty" }, new string[] { f[0].Name, f[1].Name, f[2].Name });
+			Assert.True(f[0].IsIdentity && f[0].Indexed);
+			Assert.Equal(OleDbType.VarWChar, f[1].OleDbType);
+			Assert.Equal(40, f[1].DataSize);
+			Assert.Equal(OleDbType.Integer, f[2].OleDbType);
 		}
 	}
 }
