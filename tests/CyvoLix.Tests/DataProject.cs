@@ -34,7 +34,7 @@ namespace CyvoLix.Tests
 			get
 			{
 				return "Driver={" + Setting("DRIVER", "PostgreSQL Unicode") + "};Server=" + Setting("HOST", "127.0.0.1")
-					+ ";Port=" + Setting("PORT", "5432") + ";Database=" + Setting("NAME", "cyvolix") + ";";
+					+ ";Port=" + Setting("PORT", "5433") + ";Database=" + Setting("NAME", "cyvolix") + ";";
 			}
 		}
 
