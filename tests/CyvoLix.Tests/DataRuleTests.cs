@@ -19,7 +19,8 @@ namespace CyvoLix.Tests
 
 		private static EPQuery Parse(string sql)
 		{
-			EPQuery q = new QueryParser().ParseQuery(sql, out sql);
+			string err;
+			EPQuery q = new QueryParser().ParseQuery(sql, out err);
 			q.SetConnection(DataProject.Connection());
 			return q;
 		}
