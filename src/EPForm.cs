@@ -4006,6 +4006,7 @@ namespace CyvoLix
             {
                 IEventPlug bp;
                 bp = ((IPerformer)this).getEventByID(3).getBaseEvent();
+                bp.Plug(new EPSTDEvent(runKeyDown));
                 bp = ((IPerformer)this).getEventByID(4).getBaseEvent();
                 bp.Plug(new EPSTDEvent(runKeyUp));
             }

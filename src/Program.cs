@@ -59,6 +59,12 @@ namespace CyvoLix
 			clsAppGlobals.AddPageToPageRing = new fnNotifyFramework(AddPage);
 			clsAppGlobals.OnShowPage = new fnIntNotify(OnShowPage);
 			clsAppGlobals.OnPageShow = new NotifyFramework(OnPageShow);
+			clsAppGlobals.OnRequestQuite = new NotifyFramework(RequestQuit);
+			// The kiosk exit key sequence (typed on a page at run time) comes from the setting
+			// CYVOLIX_EXITCODE in the environment; without it there is none.
+			string exitKeys = Environment.GetEnvironmentVariable("CYVOLIX_EXITCODE");
+			if(!string.IsNullOrEmpty(exitKeys))
+				clsAppGlobals.SetExitCode(exitKeys);
 		}
 
 		/// <summary>
@@ -151,6 +157,22 @@ namespace CyvoLix
 			EPForm page = sender as EPForm;
 			if(page != null)
 				page.StartOnShow();
+			return true;
+		}
+		/// <summary>
+		/// The exit key sequence was typed: the project's pages close, which ends a /run.
+		/// </summary>
+		private static bool RequestQuit(object sender)
+		{
+			if(objProject != null && objProject.Performers != null)
+			{
+				for(int i = 0; i < objProject.Performers.Length; i++)
+				{
+					EPForm page = objProject.Performers[i] as EPForm;
+					if(page != null && !page.IsDisposed)
+						page.Close();
+				}
+			}
 			return true;
 		}
 		#endregion

@@ -165,11 +165,11 @@ namespace CyvoLix
 				a.e = e;
 			}
 
+			// An attached delegate (a page plugs its own key handlers) fires the designed actions
+			// itself; otherwise they run here, only in run mode.
 			if (objEvent.EPEvent != null)
 				objEvent.EPEvent( sender, a );
-			
-			// Designed actions run only in run mode, after the attached delegate.
-			if (clsAppGlobals.RunMode)
+			else if (clsAppGlobals.RunMode)
 				objEvent.FireEvent( sender, a);
 		}
 		

@@ -31,6 +31,15 @@ namespace CyvoLix
 
 		public static void ExecuteAction(clsAction act, object sender, EPSTDEventArgs e, int nEventID)
 		{
+			// An action kept in a performer's property (a Switch case) is saved by its header
+			// alone (clsAction.GetObjectData): its parameters are those of the project's action
+			// with the same ID.
+			if(act.methodParams == null && clsAppGlobals.OnLoadEventHandler != null)
+			{
+				clsTask saved = clsAppGlobals.OnLoadEventHandler(true, act.nID);
+				if(saved != null)
+					act = saved.objActions[0];
+			}
 			IPerformer p = act.Performer;
 			if(p == null)
 			{
