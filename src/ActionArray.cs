@@ -541,9 +541,8 @@ namespace CyvoLix
 									else
 									{
 										// Rebuilds orderList without the removed position. The
-										// stored slot numbers above the removed slot are left as
-										// they are, so after array.RemoveAt they may point one
-										// past their item or past the end.
+										// stored slot numbers above the removed slot move down by
+										// one, as array.RemoveAt moved their items.
 										int [] aa = new int[orderList.Length-1];
 										for(int i=0; i<orderList.Length; i++)
 										{
@@ -551,6 +550,11 @@ namespace CyvoLix
 												aa[i] = orderList[i];
 											else if(i > pos)
 												aa[i-1] = orderList[i];
+										}
+										for(int i=0; i<aa.Length; i++)
+										{
+											if(aa[i] > orderList[pos])
+												aa[i]--;
 										}
 										orderList = aa;
 									}

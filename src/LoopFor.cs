@@ -397,10 +397,12 @@ namespace CyvoLix
                                             // never carries over.
                                             nLoopIndex = clsProperty.ToInt(propDescs[ID_StartIndex].objProperty.
                                                 getCoreValue());
-                                            // bClosing is checked before each pass so that closing
-                                            // the form stops the loop between passes. It does not
+                                            propDescs[ID_Break].objProperty.setProperty(false);
+                                            // bClosing and Break are checked before each pass so
+                                            // that closing the form or an action setting Break
+                                            // stops the loop between passes. They do not
                                             // interrupt a task already running.
-                                            while(!bClosing)
+                                            while(!bClosing && !clsProperty.ToBool(propDescs[ID_Break].objProperty.getCoreValue()))
                                             {
                                                 // EndIndex is read again on every pass, so actions
                                                 // or event handlers that change it during the loop
@@ -420,7 +422,7 @@ namespace CyvoLix
                                                 // Step is also read again on every pass. If
                                                 // StartIndex is greater than EndIndex, the actions
                                                 // never run. A step of zero or less only ends
-                                                // through OnClosing setting bClosing.
+                                                // through Break or OnClosing setting bClosing.
                                                 nLoopIndex += clsProperty.ToInt(propDescs[ID_Step].objProperty.getCoreValue());
                                             }
                                         }

@@ -792,6 +792,15 @@ namespace CyvoLix
 										}
 									}
 									
+									// slots above the removed one moved down by one
+									for ( int i = 0; i < ol.Length; i++ )
+									{
+										if ( ol[i] > orderList[Idx] )
+										{
+											ol[i]--;
+										}
+									}
+									
 									orderList = ol;
 								}
 							}

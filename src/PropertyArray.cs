@@ -229,17 +229,17 @@ namespace CyvoLix
 			// Append
 			objMethods[2] = new clsMethod("AppendItem", "Append an item to the end of the item list", 2, 1);
 			objMethods[2].setParamDesc(0, "Item", "The item to append.");
-			objMethods[2].setParameterType(0, new clsPropPerformerDesc(0, false, null));
+			objMethods[2].setParameterType(0, new clsPropPerformerPropDesc(0, false, null));
 			// Insert
 			objMethods[3] = new clsMethod("InsertItem", "Insert an item to a specified location", 3, 2);
 			objMethods[3].setParamDesc(0, "Item", "The item to insert.");
-			objMethods[3].setParameterType(0, new clsPropPerformerDesc(0, false, null));
+			objMethods[3].setParameterType(0, new clsPropPerformerPropDesc(0, false, null));
 			objMethods[3].setParamDesc(1, "Index", "The location to insert the item.");
 			objMethods[3].setParameterType(1, new clsPropertyDesc(1, false, 0));
 			// Replace
 			objMethods[4] = new clsMethod("ReplaceItem", "Replace the selected item with a new item", 4, 1);
 			objMethods[4].setParamDesc(0, "Item", "The new item to replace the selected item.");
-			objMethods[4].setParameterType(0, new clsPropPerformerDesc(0, false, null));
+			objMethods[4].setParameterType(0, new clsPropPerformerPropDesc(0, false, null));
 			// Remove
 			objMethods[5] = new clsMethod("RemoveItem", "Remove an item from the item list", 5, 1);
 			objMethods[5].setParamDesc(0, "Index", "The index of the item to be removed.");
@@ -579,13 +579,13 @@ namespace CyvoLix
 						}
 						break;
 					case IDM_Append:
-						this.AppendItem(objAction.methodParams[0].getCoreValue());
+						this.AppendItem(objAction.methodParams[0].getValue());
 						break;
 					case IDM_Insert:
 						index = clsProperty.ToInt(objAction.methodParams[1].getCoreValue());
 						if (index >= 0)
 						{
-							object o = objAction.methodParams[0].getCoreValue();
+							object o = objAction.methodParams[0].getValue();
 							if (o is clsPerformerProp)
 							{
 								if (array == null)
@@ -617,7 +617,7 @@ namespace CyvoLix
 							index = clsProperty.ToInt(propDescs[PropertyArray.ID_CurIndex].objProperty.getCoreValue());
 							if (index >= 0 && index < array.Count)
 							{
-								object o = objAction.methodParams[0].getCoreValue();
+								object o = objAction.methodParams[0].getValue();
 								if (o is clsPerformerProp)
 								{
 									if (orderList != null)

@@ -14,6 +14,10 @@ namespace CyvoLix
 		{
 			if(task == null)
 				return;
+			// A loop runs its task with no event arguments; the performers its actions reach read
+			// the arguments of the event running them (Switch, the arrays: e.EventID).
+			if(e == null)
+				e = new EPSTDEventArgs();
 			clsAction[] acts = task.Enabled ? task.objActions : task.objActions2;
 			if(acts == null)
 				return;

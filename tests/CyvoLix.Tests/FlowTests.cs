@@ -189,5 +189,81 @@ namespace CyvoLix.Tests
 			clsAppGlobals.SetExitCode(null);
 			Assert.True(page.IsDisposed);
 		}
+	
+		private static LogicExp Compare(clsPerformerProp left, enumLogicType2 logic, object value)
+		{
+			LogicExp x = new LogicExp();
+			x.SetValue(left);
+			x.SetLogic(logic);
+			PropertyValue v = new PropertyValue();
+			v.IsObject = true;
+			v.AdditionalID = value;
+			x.CompareValue = v;
+			return x;
+		}
+
+		[Fact]
+		public void LoopWhileRepeatsWhileItsConditionHolds()
+		{
+			FlowProject f = new FlowProject();
+			f.Box(5, "box1", 10, "");
+			EPArray arr = f.Child(new EPArray(), 25, "Array1");
+			PropertyArray join = f.Child(new PropertyArray(), 21, "PropertyArray1");
+			((IProperties)join).setProperty(4, null, FlowProject.List(f.Ref(5, FlowProject.ID_BoxText), f.Ref(25, 1)));
+			((IProperties)join).setProperty(8, null, " ");
+			LoopWhile loop = f.Child(new LoopWhile(), 26, "LoopWhile1");
+			int pass = f.Task("Pass", f.Action("Append", 25, 1, new clsProperty("x")), f.SetText("Show", 5, f.Ref(21, 7)));
+			((IProperties)loop).setProperty(1, null, Compare(f.Ref(25, 1), enumLogicType2.Smaller, 4));
+			((IProperties)loop).setProperty(2, null, FlowProject.Acts(pass, true).getValue());
+			f.On(0, FlowProject.IDE_PageClick, f.Task("Click", f.Action("Start", 26, 2)));
+			Program.Open(f.Save("loopwhile"));
+			EPForm page = Program.Run();
+			SampleProject.Click(page);
+			Assert.Equal("1 2 3 4", Text(5));
+		}
+
+		[Fact]
+		public void PropertyArrayAppendsReferencesAndTakesAndGivesValues()
+		{
+			FlowProject f = new FlowProject();
+			f.Box(5, "box1", 10, "a");
+			f.Box(6, "box2", 60, "b");
+			f.Box(7, "box3", 110, "");
+			PropertyArray arr = f.Child(new PropertyArray(), 21, "PropertyArray1");
+			((IProperties)arr).setProperty(8, null, ";");
+			int add1 = f.Action("Add1", 21, 2, FlowProject.RefParam(f.Ref(5, FlowProject.ID_BoxText)));
+			int add2 = f.Action("Add2", 21, 2, FlowProject.RefParam(f.Ref(6, FlowProject.ID_BoxText)));
+			int set = f.Action("SetValues", 21, 18, new clsProperty("x;y"));
+			int show = f.SetText("Show", 7, f.Ref(21, 7));
+			f.On(0, FlowProject.IDE_PageClick, f.Task("Click", add1, add2, set, f.SetText("Change", 6, "z"), show));
+			Program.Open(f.Save("proparray"));
+			EPForm page = Program.Run();
+			SampleProject.Click(page);
+			Assert.Equal("x", Text(5));
+			Assert.Equal("x;z", Text(7));
+		}
+	
+		[Fact]
+		public void ExpSwitchInLoop()
+		{
+			FlowProject f = new FlowProject();
+			f.Box(6, "result", 60, "");
+			Switch sw = f.Child(new Switch(), 22, "Switch1");
+			LoopFor loop = f.Child(new LoopFor(), 20, "LoopFor1");
+			SwitchItemList cases = new SwitchItemList();
+			SwitchItem c = new SwitchItem();
+			c.Conditions = Equals(f.Ref(20, 1), 2);
+			c.Action = f.lib.GetAction(f.SetText("Say", 6, "two"));
+			cases.Add(c);
+			((IProperties)sw).setProperty(1, null, cases);
+			((IProperties)loop).setProperty(2, null, 1);
+			((IProperties)loop).setProperty(3, null, 3);
+			((IProperties)loop).setProperty(5, null, FlowProject.Acts(f.Action("Execute", 22, 2), false).getValue());
+			f.On(0, FlowProject.IDE_PageClick, f.Task("Click", f.Action("Start", 20, 2)));
+			Program.Open(f.Save("switchloop"));
+			EPForm page = Program.Run();
+			SampleProject.Click(page);
+			Assert.Equal("two", Text(6));
+		}
 	}
 }
