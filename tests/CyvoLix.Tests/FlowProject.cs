@@ -145,6 +145,19 @@ namespace CyvoLix.Tests
 			return SetProp(name, boxID, IDM_BoxSetProp, ID_BoxText, value);
 		}
 
+		/// <summary>
+		/// An action appending a property's value to a box's Text: a PropertyArray (ID joinID)
+		/// holds the box's Text and the property, and its Values (joined by a space) become the
+		/// box's Text.
+		/// </summary>
+		public int AppendTo(int boxID, int joinID, clsPerformerProp what)
+		{
+			PropertyArray join = Child(new PropertyArray(), joinID, "PropertyArray" + joinID);
+			((IProperties)join).setProperty(4, null, List(Ref(boxID, ID_BoxText), what));
+			((IProperties)join).setProperty(8, null, " ");
+			return SetText("AppendTo" + boxID, boxID, Ref(joinID, 7));
+		}
+
 		public int Task(string name, params int[] actions)
 		{
 			int id = lib.CreateTask(1, lib.ItemID, name);
