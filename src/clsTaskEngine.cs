@@ -14,6 +14,10 @@ namespace CyvoLix
 		{
 			if(task == null || !clsAppGlobals.RunMode)
 				return;
+			// A loop runs its task with no event arguments; the performers its actions reach read
+			// the arguments of the event running them (Switch, the arrays: e.EventID).
+			if(e == null)
+				e = new EPSTDEventArgs();
 			clsAction[] acts = task.Enabled ? task.objActions : task.objActions2;
 			if(acts == null)
 				return;
@@ -31,6 +35,15 @@ namespace CyvoLix
 
 		public static void ExecuteAction(clsAction act, object sender, EPSTDEventArgs e, int nEventID)
 		{
+			// An action kept in a performer's property (a Switch case) is saved by its header
+			// alone (clsAction.GetObjectData): its parameters are those of the project's action
+			// with the same ID.
+			if(act.methodParams == null && clsAppGlobals.OnLoadEventHandler != null)
+			{
+				clsTask saved = clsAppGlobals.OnLoadEventHandler(true, act.nID);
+				if(saved != null)
+					act = saved.objActions[0];
+			}
 			IPerformer p = act.Performer;
 			if(p == null)
 			{
