@@ -87,6 +87,8 @@ namespace CyvoLix
 			clsAppGlobals.sAppFolder = AppDomain.CurrentDomain.BaseDirectory;
 			clsAppGlobals.sAppName = "CyvoLix";
 			clsUIText.UseDefault = true;
+			// Texts start in the default language, the one every multi-language text falls back to.
+			clsAppGlobals.nLangCode = 1;
 			sLogFile = Path.Combine(Path.GetTempPath(), clsAppGlobals.sAppName + ".log");
 			clsAppGlobals.OnException = new NotifyInfo(OnException);
 			clsAppGlobals.WriteLog = new fnSingString(WriteLog);
@@ -112,6 +114,8 @@ namespace CyvoLix
 			string exitKeys = Environment.GetEnvironmentVariable("CYVOLIX_EXITCODE");
 			if(!string.IsNullOrEmpty(exitKeys))
 				clsAppGlobals.SetExitCode(exitKeys);
+			clsAppGlobals.objUIText.OnUILanguageChange -= new EventHandler(OnLanguageChange);
+			clsAppGlobals.objUIText.OnUILanguageChange += new EventHandler(OnLanguageChange);
 		}
 
 		/// <summary>
@@ -120,6 +124,8 @@ namespace CyvoLix
 		public static void Open(string sFile)
 		{
 			objProject = clsProjectFile.Load(sFile, new fnLoadedRecords(SetProject));
+			if(clsAppGlobals.OnGetLanuagesInUse != null)
+				clsPropLanguageDesc.languageSels = clsAppGlobals.OnGetLanuagesInUse();
 		}
 		private static void SetProject(LibItemData lib)
 		{
@@ -207,6 +213,18 @@ namespace CyvoLix
 		{
 			pageRing.SetCurPage(nID);
 			pageRing.OnShowPage(nID);
+		}
+		/// <summary>
+		/// The language changed: every performer of the project shows its texts in the new one.
+		/// </summary>
+		private static void OnLanguageChange(object sender, EventArgs e)
+		{
+			if(objProject == null)
+				return;
+			for(int i = 0; objProject.Performers != null && i < objProject.Performers.Length; i++)
+				objProject.Performers[i].OnLanguageChange();
+			for(int i = 0; objProject.Enablers != null && i < objProject.Enablers.Length; i++)
+				objProject.Enablers[i].OnLanguageChange();
 		}
 		private static bool OnPageShow(object sender)
 		{

@@ -7,21 +7,34 @@ namespace CyvoLix
 	/// <summary>
 	/// The application performer (page 0, performer 0: LibItemData.objApp). Its methods move
 	/// between the pages the page ring has shown: Back to the page shown before the current one,
-	/// Next to the page shown after it.
+	/// Next to the page shown after it. Its Language property (one of the languages in use) is
+	/// the language the multi-language texts show in: setting it, in the property window or by
+	/// Set property, makes it clsAppGlobals.nLangCode and raises the language change.
 	/// </summary>
 	internal class clsApplication : IPerformer, Iepid, IProperties
 	{
 		public const int IDM_Back = 0;
 		public const int IDM_Next = 1;
+		public const int IDM_SetProp = 2;
+		public const int ID_Language = 1;
 		private static clsMethod[] objMethods = null;
-		private clsPropertyDesc[] propDescs = new clsPropertyDesc[1];
+		private clsPropertyDesc[] propDescs = new clsPropertyDesc[2];
 		private clsPageRing ring = null;
 
 		static clsApplication()
 		{
-			objMethods = new clsMethod[2];
+			objMethods = new clsMethod[3];
 			objMethods[IDM_Back] = new clsMethod("Back", "Show the page shown before the current page.", IDM_Back, 0);
 			objMethods[IDM_Next] = new clsMethod("Next", "Show the page shown after the current page, after going back.", IDM_Next, 0);
+			objMethods[IDM_SetProp] = new clsMethodSetProp("Set property", "Change a property of the application", IDM_SetProp, 2);
+			objMethods[IDM_SetProp].setParamDesc(0, "Property", "The property to change");
+			clsPropPerformerPropDesc propDesc = new clsPropPerformerPropDesc();
+			propDesc.bRestrictToOwner = true;
+			propDesc.nAttributes = 2;
+			propDesc.bAllowInPlaceEdit = false;
+			objMethods[IDM_SetProp].setParameterType(0, propDesc);
+			objMethods[IDM_SetProp].setParamDesc(1, "Value", "The value to set the property to");
+			objMethods[IDM_SetProp].setParameterType(1, new clsPropertyDesc(1, false, ""));
 		}
 		public clsApplication(clsPageRing pageRing)
 		{
@@ -29,6 +42,16 @@ namespace CyvoLix
 			propDescs[0] = new clsPropertyDesc(0, false, "Application");
 			propDescs[0].nAttributes = 1;
 			propDescs[0].bReadOnly = true;
+			propDescs[ID_Language] = new clsPropLanguageDesc(ID_Language, false, clsAppGlobals.nLangCode);
+		}
+
+		/// <summary>
+		/// Makes nLang the language of the texts and tells every part that shows them.
+		/// </summary>
+		public static void SetLanguage(int nLang)
+		{
+			clsAppGlobals.nLangCode = nLang;
+			clsAppGlobals.objUIText.FireLanguageChange();
 		}
 
 		/// <summary>
@@ -54,6 +77,12 @@ namespace CyvoLix
 		{
 			if(objAction.nMethodID == IDM_Back || objAction.nMethodID == IDM_Next)
 				GoTo(objAction.nMethodID == IDM_Back);
+			else if(objAction.nMethodID == IDM_SetProp)
+			{
+				clsPerformerProp pp = objAction.methodParams[0].getValue() as clsPerformerProp;
+				if(pp != null)
+					setProperty(pp.PropertyID, pp.AdditionalID, objAction.methodParams[1].getCoreValue(pp.AdditionalID));
+			}
 		}
 		public short Version { get { return 1; } }
 		public int ParentID { get { return 0; } set { } }
@@ -95,8 +124,8 @@ namespace CyvoLix
 
 		#region IProperties
 		public int Count { get { return propDescs.Length; } }
-		public string GetPropertyName(int index) { return index == 0 ? "Name" : ""; }
-		public string GetPropertyDesc(int index) { return index == 0 ? "Application name" : ""; }
+		public string GetPropertyName(int index) { return index == 0 ? "Name" : index == ID_Language ? "Language" : ""; }
+		public string GetPropertyDesc(int index) { return index == 0 ? "Application name" : index == ID_Language ? "The language the texts show in" : ""; }
 		public clsPropertyDesc this[int index] { get { return GetDescObject(index); } }
 		public clsPropertyDesc GetDescObject(int index)
 		{
@@ -104,9 +133,20 @@ namespace CyvoLix
 				return propDescs[index];
 			return null;
 		}
-		public void OnPropertyChange(int index, object rawData, ref bool bReload) { }
+		public void OnPropertyChange(int index, object rawData, ref bool bReload)
+		{
+			if(index == ID_Language)
+				SetLanguage(clsProperty.ToInt(propDescs[ID_Language].objProperty.getCoreValue()));
+		}
 		public bool Changed { get { return false; } set { } }
-		public void setProperty(int index, object key, object oValue) { }
+		public void setProperty(int index, object key, object oValue)
+		{
+			if(index == ID_Language)
+			{
+				propDescs[ID_Language].objProperty.setProperty(clsProperty.ToInt(oValue));
+				SetLanguage(clsProperty.ToInt(oValue));
+			}
+		}
 		public object getProperty(int index, object key)
 		{
 			clsPropertyDesc d = GetDescObject(index);
