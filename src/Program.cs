@@ -29,6 +29,10 @@ namespace CyvoLix
 			else
 			{
 				frmDesigner d = Design();
+				dlgLoadTypeFailed failed = clsTypeFiles.Load();
+				d.FillTypes();
+				if(failed.FileCount > 0)
+					clsAppGlobals.ShowModule(failed, null);
 				if(args.Length == 1)
 					d.OpenProject(args[0]);
 				else
@@ -116,6 +120,7 @@ namespace CyvoLix
 				clsAppGlobals.SetExitCode(exitKeys);
 			clsAppGlobals.objUIText.OnUILanguageChange -= new EventHandler(OnLanguageChange);
 			clsAppGlobals.objUIText.OnUILanguageChange += new EventHandler(OnLanguageChange);
+			clsTypeFiles.Hook();
 		}
 
 		/// <summary>

@@ -35,9 +35,8 @@ namespace CyvoLix
 		{
 			InitializeComponent();
 			clsAssemblyReg reg = new clsAssemblyReg(1, typeof(frmDesigner).Assembly.Location.Replace('/', '\\').ToLower(), 0);
-			clsTypeAssembly types = clsAppGlobals.PerformerFactory.AddAssembly(reg);
-			for(int i = 0; i < types.Count; i++)
-				lstTypes.Items.Add(types[i]);
+			clsAppGlobals.PerformerFactory.AddAssembly(reg);
+			FillTypes();
 			propWnd.OnBeforeNameChange += new fnBeforeNamechange(checkNewName);
 			lstTypes.FormattingEnabled = true;
 			lstTypes.Format += new ListControlConvertEventHandler(typeName_Format);
@@ -92,6 +91,8 @@ namespace CyvoLix
 			mnuEdit.MenuItems.Add(new MenuItem("&Paste", new EventHandler(this.mnuPaste_Click)));
 			this.mainMenu1.MenuItems.Add(mnuFile);
 			this.mainMenu1.MenuItems.Add(mnuEdit);
+			MenuItem mnuProject = this.mainMenu1.MenuItems.Add("&Project");
+			mnuProject.MenuItems.Add(new MenuItem(clsAppGlobals.objUIText.GetText(ep.objUIForms, 58) + "...", new EventHandler(this.mnuTypes_Click)));
 			// 
 			// lstTypes
 			// 
@@ -306,10 +307,34 @@ namespace CyvoLix
 		{
 			if(lstTypes.SelectedIndex >= 0 && page != null)
 			{
-				IPerformer p = clsAppGlobals.PerformerFactory.MakeObject(0, lstTypes.SelectedIndex) as IPerformer;
+				clsIPerformerTypes f = clsAppGlobals.PerformerFactory;
+				int n = lstTypes.SelectedIndex;
+				int a = 0;
+				for(; a < f.Count && n >= f[a].Count; a++)
+					n -= f[a].Count;
+				IPerformer p = f.MakeObject(a, n) as IPerformer;
 				if(p != null)
 					AddToPage(p, true);
 			}
+		}
+
+		/// <summary>
+		/// The types of every registered performer-type file, file by file.
+		/// </summary>
+		public void FillTypes()
+		{
+			lstTypes.Items.Clear();
+			for(int a = 0; a < clsAppGlobals.PerformerFactory.Count; a++)
+			{
+				for(int i = 0; i < clsAppGlobals.PerformerFactory[a].Count; i++)
+					lstTypes.Items.Add(clsAppGlobals.PerformerFactory[a][i]);
+			}
+		}
+
+		private void mnuTypes_Click(object sender, System.EventArgs e)
+		{
+			clsAppGlobals.PerformerFactory.ShowManageDialog(this);
+			FillTypes();
 		}
 
 		private void mnuDelete_Click(object sender, System.EventArgs e)
