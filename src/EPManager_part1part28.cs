@@ -41,7 +41,7 @@ namespace CyvoLix
 			string strNewPath, strPath = clsFileUtil.GetFilename(fileName) ;
 			strNewPath = AppDomain.CurrentDomain.BaseDirectory;
 			// BaseDirectory may or may not end with a separator, so one is added only when needed.
-			if (strNewPath[strNewPath.Length -1] != '\\')
+			if (strNewPath[strNewPath.Length -1] != '\\' && strNewPath[strNewPath.Length -1] != '/')
 				strNewPath += "\\";
 			fileName = strNewPath + strPath;
 			fileName = fileName.ToLower();

@@ -10,8 +10,8 @@ namespace CyvoLix
 		}
 
 		/// <summary>
-		/// Returns the text after the last '\' or ':', or empty when neither is found after index
-		/// 0; "C:\a\b.txt" gives "b.txt" and "b.txt" gives "".
+		/// Returns the text after the last '\', '/' or ':', or empty when none is found after
+		/// index 0; "C:\a\b.txt" and "/a/b.txt" give "b.txt" and "b.txt" gives "".
 		/// </summary>
 		public static string GetFilename(string filePath)
 		{
@@ -19,7 +19,7 @@ namespace CyvoLix
 			int nLen = filePath.Length;
 			for (int i = nLen - 1; i > 0; i--)
 			{
-				if (filePath[i] == '\\' || filePath[i] == ':')
+				if (filePath[i] == '\\' || filePath[i] == '/' || filePath[i] == ':')
 				{
 					fName = filePath.Substring(i+1);
 					break;

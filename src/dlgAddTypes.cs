@@ -339,7 +339,17 @@ namespace CyvoLix {
             {
                 // Add file
                 clsAssemblyReg objAssemblyReg = new clsAssemblyReg(0, sFile, 0);
-                clsTypeAssembly objAssembly = this.objTypes.CreateAssemblyRec(objAssemblyReg);
+                clsTypeAssembly objAssembly;
+                try
+                {
+                    objAssembly = this.objTypes.CreateAssemblyRec(objAssemblyReg);
+                }
+                catch (Exception err)
+                {
+                    // A file that does not load is kept for Start to hand to its caller.
+                    excp = err;
+                    return enumAddFileResult.NOTYPES;
+                }
 
                 // Check that classes of interest in the file
                 if (objAssembly.Count > 0)
@@ -544,10 +554,10 @@ namespace CyvoLix {
 				string sParentFolder = "";
 				int nEnd, j;
 				nEnd = sSourceDll.Length;
-				if(sDestFolder[sDestFolder.Length - 1] != '\\') sDestFolder += "\\";
+				if(sDestFolder[sDestFolder.Length - 1] != '\\' && sDestFolder[sDestFolder.Length - 1] != '/') sDestFolder += "\\";
 				for(j=nEnd-1; j>0; j--)
 				{
-					if(sSourceDll[j] == '\\')
+					if(sSourceDll[j] == '\\' || sSourceDll[j] == '/')
 					{
 						sFilename = sSourceDll.Substring(j+1);
 						sParentFolder = sSourceDll.Substring(0, j+1);

@@ -237,12 +237,23 @@ namespace CyvoLix
 
 		/// <summary>
 		/// When files could not be copied, dlgAddTypes ends with Abort and a list file; the list
-		/// is handed to the host (clsAppGlobals.OnCopySysFiles) to copy them later.
+		/// is handed to the host (clsAppGlobals.OnCopySysFiles) to copy them later. A file that
+		/// failed to load there (Start throws its error) joins the failed files.
 		/// </summary>
 		private void btAdd_Click(object sender, System.EventArgs e)
 		{
 			dlgAddTypes dlg = new dlgAddTypes();
-			DialogResult dr = dlg.Start(objTypes, this);
+			DialogResult dr;
+			try
+			{
+				dr = dlg.Start(objTypes, this);
+			}
+			catch (Exception ex)
+			{
+				BadImageFormatException bad = ex as BadImageFormatException;
+				AddFile(bad == null ? ex.Message : bad.FileName, Utils.ExceptionString(ex));
+				dr = DialogResult.OK;
+			}
 			if (dr == DialogResult.OK || dr == DialogResult.Abort)
 			{
 				bChanged = true;
