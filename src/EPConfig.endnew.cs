@@ -172,7 +172,7 @@ namespace CyvoLix
 			return getSessions(ini,"");
 		}
 		/// <summary>
-		/// Reads a subset of section names from an ini file. This method only reads section names prefixed with the characters exactly like the session name.
+		/// Reads the entries ("key=value") of the section named session from an ini file; an empty session name reads the section names.
 		/// </summary>
 		/// <param name="ini"></param>
 		/// <param name="session"></param>
@@ -198,9 +198,9 @@ namespace CyvoLix
 			return subs;
 		}
 		/// <summary>
-		/// Reads the section names that start with session into a buffer of nMaxSize characters.
-		/// When the names do not fit, nMaxSize is set to 0 and null is returned so the caller can
-		/// try a larger buffer; a file without sections also gives null.
+		/// Reads the section names, or the entries of the section named session, into a buffer of
+		/// nMaxSize characters. When they do not fit, nMaxSize is set to 0 and null is returned so
+		/// the caller can try a larger buffer; an empty list also gives null.
 		/// </summary>
 		public static unsafe string[] getSessions(string ini,string session,ref uint nMaxSize)
 		{
@@ -208,7 +208,10 @@ namespace CyvoLix
 			uint n;
 			fixed(sbyte* p=buf)
 			{
-				n=GetPrivateProfileSectionNames(p,nMaxSize,ini);
+				if(session.Length>0)
+					n=GetPrivateProfileSection(session,p,nMaxSize,ini);
+				else
+					n=GetPrivateProfileSectionNames(p,nMaxSize,ini);
 			}
 			if(n==0) return null;
 			if(n>=nMaxSize-2)
@@ -221,7 +224,7 @@ namespace CyvoLix
 			System.Collections.ArrayList names=new System.Collections.ArrayList();
 			foreach(string name in System.Text.Encoding.Default.GetString(bytes).Split('\0'))
 			{
-				if(name.Length>0 && name.StartsWith(session))
+				if(name.Length>0)
 					names.Add(name);
 			}
 			return (string[])names.ToArray(typeof(string));
