@@ -603,6 +603,9 @@ namespace CyvoLix
                 case ID_RunData:
                     ((IPerformer)this).setRunData(key.ToString(), oValue);
                     break;
+                case ID_Search:
+                    propDescs[ID_Search].objProperty.setProperty(oValue);
+                    break;
                 default:
                     if (index >= PropertyCount)
                     {
