@@ -35,11 +35,11 @@ namespace CyvoLix.Tests
 			UtilityProject p = new UtilityProject("Config");
 			p.Box(1, 0, "");
 			IProperties cfg = p.Add(new EPConfig(), 10);
-			cfg.setProperty(1, null, ini);
-			cfg.setProperty(2, null, "Window");
-			cfg.setProperty(3, null, "Title");
-			int write = p.SetProp(10, 0, 4, null, new clsProperty("New"));
-			int count = p.SetProp(10, 0, 6, "Count", new clsProperty("3"));
+			cfg.setProperty(1, null, ini);				// Filename
+			cfg.setProperty(2, null, "Window");		// Section
+			cfg.setProperty(3, null, "Title");		// Item
+			int write = p.SetProp(10, 0, 4, null, new clsProperty("New"));		// Value
+			int count = p.SetProp(10, 0, 6, "Count", new clsProperty("3"));	// section [Window], key Count
 			p.On(UtilityProject.IDE_PageClick, p.Task("WriteIni", write, count, p.Show(1, p.Ref(10, 6, "Title"))));
 
 			EPForm page = UtilityProject.Play(p.Save("config"));
@@ -58,11 +58,11 @@ namespace CyvoLix.Tests
 			IProperties tm = p.Add(new clsTextMaker(), 20);
 			clsTextTemplate t = new clsTextTemplate();
 			t.template = "Dear [Name], [] from [From].";
-			tm.GetDescObject(1).objProperty.setProperty(t);
-			int fields = p.Call(20, 6);
-			int name = p.SetProp(20, 2, 6, null, new clsProperty("Ann"));
-			int from = p.SetProp(20, 2, 7, null, p.Ref(2, UtilityProject.ID_BoxText, null));
-			int make = p.Call(20, 0, p.Ref(1, UtilityProject.ID_BoxText, null));
+			tm.GetDescObject(1).objProperty.setProperty(t);		// Template, as dlgPropString gives it
+			int fields = p.Call(20, 6);		// RecreateFields
+			int name = p.SetProp(20, 2, 6, null, new clsProperty("Ann"));		// field [Name]
+			int from = p.SetProp(20, 2, 7, null, p.Ref(2, UtilityProject.ID_BoxText, null));	// field [From]
+			int make = p.Call(20, 0, p.Ref(1, UtilityProject.ID_BoxText, null));		// MakeText into box 1
 			p.On(UtilityProject.IDE_PageClick, p.Task("Make", fields, name, from, make));
 
 			EPForm page = UtilityProject.Play(p.Save("textmaker"));
@@ -80,14 +80,33 @@ namespace CyvoLix.Tests
 			EPDateTime dt = p.Add(new EPDateTime(), 30);
 			UtilityProject.Place(dt, 10, 100, 200, 24);
 			p.page.Controls.Add(dt);
-			((IProperties)dt).setProperty(9, null, new DateTime(2024, 3, 15, 10, 30, 0));
-			p.On(UtilityProject.IDE_PageClick, p.Task("Parts", p.Show(1, p.Ref(30, 39, null)), p.Show(2, p.Ref(30, 43, null))));
+			((IProperties)dt).setProperty(9, null, new DateTime(2024, 3, 15, 10, 30, 0));		// Datetime
+			p.On(UtilityProject.IDE_PageClick, p.Task("Parts", p.Show(1, p.Ref(30, 39, null)), p.Show(2, p.Ref(30, 43, null))));	// Year, WeekOfYear
 
 			EPForm page = UtilityProject.Play(p.Save("datetime"));
 			SampleProject.Click(page);
 			Assert.Equal("2024", UtilityProject.Text(1));
 			Assert.Equal("11", UtilityProject.Text(2));
 			page.Close();
+		}
+
+		[Fact]
+		public void DateTimeInClockModeRedrawsOnItsTimerUntilTheRateIsZero()
+		{
+			EPDateTime dt = new EPDateTime();
+			IProperties p = dt;
+			p.setProperty(26, null, "HH:mm:ss.fff");	// Format
+			p.setProperty(28, null, true);		// CurrentTime
+			string first = dt.Text;
+			p.setProperty(30, null, 20L);		// RefreshRate
+			System.Threading.Thread.Sleep(300);
+			Assert.NotEqual(first, dt.Text);
+			Assert.True(DateTime.Now - (DateTime)p.getProperty(9, null) < TimeSpan.FromSeconds(1));
+			p.setProperty(30, null, 0L);
+			System.Threading.Thread.Sleep(100);
+			string stopped = dt.Text;
+			System.Threading.Thread.Sleep(200);
+			Assert.Equal(stopped, dt.Text);
 		}
 
 		[Fact]
@@ -99,13 +118,13 @@ namespace CyvoLix.Tests
 			UtilityProject p = new UtilityProject("Folder");
 			p.Box(1, 0, "");
 			IProperties f = p.Add(new EPFolder(), 40);
-			f.setProperty(1, null, Path.Combine(a, "Sub"));
-			int create = p.Call(40, 2);
+			f.setProperty(1, null, Path.Combine(a, "Sub"));		// Folder
+			int create = p.Call(40, 2);		// Create
 			int toA = p.SetProp(40, 0, 1, null, new clsProperty(a));
-			int move = p.Call(40, 8, new clsProperty(b));
+			int move = p.Call(40, 8, new clsProperty(b));		// MoveTo
 			int toB = p.SetProp(40, 0, 1, null, new clsProperty(b));
-			int each = p.Task("EachFolder", p.Show(1, p.Ref(40, 9, null)));
-			int act = p.Call(40, 6, UtilityProject.Actions(each));
+			int each = p.Task("EachFolder", p.Show(1, p.Ref(40, 9, null)));		// ActionFolder
+			int act = p.Call(40, 6, UtilityProject.Actions(each));		// ActOnFolders
 			p.On(UtilityProject.IDE_PageClick, p.Task("Folders", create, toA, move, toB, act));
 
 			EPForm page = UtilityProject.Play(p.Save("folder"));
@@ -120,7 +139,7 @@ namespace CyvoLix.Tests
 		{
 			UtilityProject p = new UtilityProject("Settings");
 			EPConfig cfg = p.Add(new EPConfig(), 11);
-			PropINIfileDesc file = (PropINIfileDesc)cfg.GetDescObject(1);
+			PropINIfileDesc file = (PropINIfileDesc)cfg.GetDescObject(1);		// Filename, a client setting
 			file.ID = 7;
 			string project = p.Save("settings");
 			EPAppReg reg = new EPAppReg("ClientSettings\\INIFile\\" + clsAppGlobals.sAppName + "\\" + p.page.ID + "_11.1");
@@ -173,13 +192,13 @@ namespace CyvoLix.Tests
 		{
 			string ini = Ini("read.ini", "[S]\nq =  \"quoted \"  \nbig=" + new string('x', 1200) + "\n");
 			IProperties cfg = new EPConfig();
-			cfg.setProperty(1, null, ini);
-			cfg.setProperty(2, null, "s");
-			cfg.setProperty(3, null, "Q");
-			Assert.Equal("quoted ", cfg.getProperty(4, null));
-			Assert.Equal(7, cfg.Count);
+			cfg.setProperty(1, null, ini);				// Filename
+			cfg.setProperty(2, null, "s");				// Section
+			cfg.setProperty(3, null, "Q");				// Item
+			Assert.Equal("quoted ", cfg.getProperty(4, null));		// Value
+			Assert.Equal(7, cfg.Count);				// six built-in properties and section [S]
 			cfg.setProperty(3, null, "big");
-			Assert.Equal(1200, cfg.getProperty(5, null));
+			Assert.Equal(1200, cfg.getProperty(5, null));		// ValueSize
 
 			cfg.setProperty(1, null, Path.Combine(dir, "missing.ini"));
 			Assert.Equal(6, cfg.Count);
@@ -204,22 +223,22 @@ namespace CyvoLix.Tests
 			clsTextTemplate t = new clsTextTemplate();
 			t.template = "Hello [Name]";
 			p.GetDescObject(1).objProperty.setProperty(t);
-			Do(tm, 4, new clsProperty("A"), new clsProperty("code"));
-			Do(tm, 5, new clsProperty(66), new clsProperty("char"));
-			Do(tm, 3, new clsProperty("x"), new clsProperty(5));
+			Do(tm, 4, new clsProperty("A"), new clsProperty("code"));		// ToASCII
+			Do(tm, 5, new clsProperty(66), new clsProperty("char"));		// ToChar
+			Do(tm, 3, new clsProperty("x"), new clsProperty(5));		// SetData
 			Assert.Equal(65, pf.getRunData("code"));
 			Assert.Equal("B", pf.getRunData("char"));
 			Assert.Equal(5, pf.getRunData("x"));
 			Do(tm, 4, new clsProperty(""), new clsProperty("code"));
 			Assert.Equal(-1, pf.getRunData("code"));
 
-			Do(tm, 7, new clsProperty("[Extra]"));
+			Do(tm, 7, new clsProperty("[Extra]"));		// AddField
 			Do(tm, 7, new clsProperty(""));
-			Do(tm, 8, new clsProperty("[Name]"));
+			Do(tm, 8, new clsProperty("[Name]"));		// DeleteField
 			Assert.Equal(new string[] { "[Extra]" }, t.fields);
 
-			p.setProperty(4, null, "llo");
-			Assert.Equal(true, p.getProperty(5, null));
+			p.setProperty(4, null, "llo");		// SearchText
+			Assert.Equal(true, p.getProperty(5, null));		// Found
 			p.setProperty(4, null, "Bye");
 			Assert.Equal(false, p.getProperty(5, null));
 		}
@@ -233,22 +252,22 @@ namespace CyvoLix.Tests
 			File.WriteAllText(Path.Combine(root, "S", "b.txt"), "b");
 			EPFolder f = new EPFolder();
 			IProperties p = f;
-			p.setProperty(1, null, root);
-			p.setProperty(2, null, true);
-			Do(f, 4);
+			p.setProperty(1, null, root);		// Folder
+			p.setProperty(2, null, true);		// IncludeSub
+			Do(f, 4);		// DeleteFiles
 			Assert.Empty(Directory.GetFiles(root, "*", SearchOption.AllDirectories));
-			Assert.Equal(1, p.getProperty(7, null));
-			Do(f, 5);
-			Assert.Equal(true, p.getProperty(14, null));
+			Assert.Equal(1, p.getProperty(7, null));		// FolderCount
+			Do(f, 5);		// DeleteContents
+			Assert.Equal(true, p.getProperty(14, null));		// Empty
 
 			p.setProperty(1, null, Path.Combine(dir, "missing"));
-			Do(f, 3);
-			Assert.Equal(false, p.getProperty(4, null));
-			Assert.Equal(false, p.getProperty(12, null));
+			Do(f, 3);		// Delete
+			Assert.Equal(false, p.getProperty(4, null));		// Exist
+			Assert.Equal(false, p.getProperty(12, null));		// Error
 			p.setProperty(1, null, root);
-			Do(f, 8, new clsProperty(Path.Combine(dir, "no", "where")));
+			Do(f, 8, new clsProperty(Path.Combine(dir, "no", "where")));		// MoveTo
 			Assert.Equal(true, p.getProperty(12, null));
-			Assert.NotEqual("", p.getProperty(13, null));
+			Assert.NotEqual("", p.getProperty(13, null));		// ErrorMessage
 		}
 
 		[Fact]
@@ -257,10 +276,10 @@ namespace CyvoLix.Tests
 			IProperties p = new EPFolder();
 			string home = Environment.GetEnvironmentVariable("HOME");
 			string win = Environment.GetEnvironmentVariable("WINDIR");
-			Assert.Equal(string.IsNullOrEmpty(win) ? home : win, p.getProperty(15, null));
-			Assert.Equal(home, p.getProperty(19, null));
-			Assert.Equal(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), p.getProperty(27, null));
-			Assert.Equal(Directory.GetCurrentDirectory(), p.getProperty(30, null));
+			Assert.Equal(string.IsNullOrEmpty(win) ? home : win, p.getProperty(15, null));		// WindowsFolder
+			Assert.Equal(home, p.getProperty(19, null));		// PersonalFolder
+			Assert.Equal(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), p.getProperty(27, null));	// ApplicationDataFolder
+			Assert.Equal(Directory.GetCurrentDirectory(), p.getProperty(30, null));		// CurrentFolder
 		}
 	}
 }
