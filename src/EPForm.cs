@@ -3960,6 +3960,10 @@ namespace CyvoLix
             // EPForm
             // 
             this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
+            // A page shows at the size its properties give: scaling to the font of the machine
+            // (Mono's default font is wider than the 5 x 13 base) would stretch it and its
+            // performers.
+            this.AutoScale = false;
             this.ClientSize = new System.Drawing.Size(292, 266);
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.KeyPreview = true;
