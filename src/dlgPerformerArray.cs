@@ -8,12 +8,13 @@ namespace CyvoLix
 {
 	/// <summary>
 	/// Edits a list of performer references (clsPerformer); performers are picked through the
-	/// host's performer picker.
+	/// host's performer picker. dlgPropActions and dlgPropertyArray are the same list with
+	/// another picker (PickItem).
 	/// </summary>
 	public class dlgPerformerArray : System.Windows.Forms.Form
 	{
 		private System.Windows.Forms.ListBox listBox1;
-		private System.Windows.Forms.Button btAdd;
+		protected System.Windows.Forms.Button btAdd;
 		private System.Windows.Forms.Button btDelete;
 		private System.Windows.Forms.Button btOK;
 		private System.Windows.Forms.Button btCancel;
@@ -140,20 +141,28 @@ namespace CyvoLix
 
 		private void btAdd_Click(object sender, System.EventArgs e)
 		{
+			object p = PickItem();
+			if (p != null)
+			{
+				listBox1.Items.Add(p);
+				listBox1.SelectedIndex = listBox1.Items.Count - 1;
+			}
+		}
+
+		/// <summary>
+		/// Asks the host's picker for one item; null when nothing was picked.
+		/// </summary>
+		protected virtual object PickItem()
+		{
 			clsPropPerformerDesc d = new clsPropPerformerDesc();
 			object v = null;
-			if (clsAppGlobals.RequestPerformer(this, d, null, ref v))
-			{
-				// The picker returns the performer through retValue or through the descriptor.
-				clsPerformer p = v as clsPerformer;
-				if (p == null)
-					p = d.objProperty.getCoreValue() as clsPerformer;
-				if (p != null)
-				{
-					listBox1.Items.Add(p);
-					listBox1.SelectedIndex = listBox1.Items.Count - 1;
-				}
-			}
+			if (!clsAppGlobals.RequestPerformer(this, d, null, ref v))
+				return null;
+			// The picker returns the performer through retValue or through the descriptor.
+			clsPerformer p = v as clsPerformer;
+			if (p == null)
+				p = d.objProperty.getCoreValue() as clsPerformer;
+			return p;
 		}
 
 		private void btDelete_Click(object sender, System.EventArgs e)
