@@ -187,6 +187,7 @@ namespace CyvoLix
 			// 
 			// ctlCondition
 			// 
+			this.ctlCondition.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
 			this.ctlCondition.Location = new System.Drawing.Point(12, 300);
 			this.ctlCondition.Name = "ctlCondition";
 			this.ctlCondition.Size = new System.Drawing.Size(320, 90);
