@@ -49,15 +49,17 @@ namespace CyvoLix
 		{
 			clsAppGlobals.RunMode = false;
 			frmDesigner d = new frmDesigner();
+			// The name check (LibItemData.checkNewName) takes its caption and message from here.
 			clsAppGlobals.objMainMsg = new clsUIMessages(35, 0, "System", 9500, "Designer");
-			clsAppGlobals.objMainMsg.SetDefault(33, "Name");
-			clsAppGlobals.objMainMsg.SetDefault(34, "The name is already in use. Please choose a different name and try again");
+			clsAppGlobals.objMainMsg.SetDefault(33, ((IUIText)ep.objButtons).DefaultText(14));
+			clsAppGlobals.objMainMsg.SetDefault(34, ((IUIText)ep.objMenus).DefaultText(13));
 			clsAppGlobals.GetNewPerformerID = new fnGetIntInfo(GetNewPerformerID);
 			clsAppGlobals.onPerformerNameChange = new NotifyFramework(d.RefreshNames);
 			clsAppGlobals.hfnOpenPropertyWindow = new EventHandler(d.OpenPropertyWindow);
 			clsAppGlobals.InDesignMode = new NotifyFramework(InDesignMode);
 			clsAppGlobals.OnGetUIdesigner = new fnGetUIdesigner(GetUIdesigner);
 			clsAppGlobals.OnRequestMainForm = new fnGetSpecialFormByID(GetMainForm);
+			clsDesignHooks.Hook();
 			designer = d;
 			return d;
 		}

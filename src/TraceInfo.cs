@@ -352,7 +352,7 @@ namespace CyvoLix
 					{
 						if(i<n)
 							tmp[i] = actList[i];
-						else if( i>n)
+						else
 							tmp[i+1] = actList[i];
 					}
 					tmp[n] = obj;

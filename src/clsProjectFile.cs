@@ -119,6 +119,13 @@ namespace CyvoLix
 				lib.Performers = pages.PageObjs();
 				lib.Enablers = pages.appChildren;
 			}
+			// A page is known by the name its Name property keeps, as LibItemData names a new one.
+			for(int i = 0; lib.Performers != null && i < lib.Performers.Length; i++)
+			{
+				EPForm page = (EPForm)lib.Performers[i];
+				page.PageTemplateName = clsProperty.ToString(((IProperties)page).getProperty(EPForm.ID_Name, null));
+				page.InstanceName = page.PageTemplateName;
+			}
 			if(lib.Enablers != null)
 			{
 				for(int i = 0; i < lib.Enablers.Length; i++)

@@ -356,19 +356,25 @@ namespace CyvoLix
 		{
 			IPerformer p = selected;
 			if(p != null && p != page && p != Project.objApp)
-			{
-				copied = new PerformerSaver(new IPerformer[] { p }, page.ID).Data;
-				bCopiedPage = false;
-			}
+				Copy(p);
+		}
+
+		public void Copy(IPerformer p)
+		{
+			copied = new PerformerSaver(new IPerformer[] { p }, page.ID).Data;
+			bCopiedPage = false;
 		}
 
 		private void mnuCopyPage_Click(object sender, System.EventArgs e)
 		{
 			if(page != null)
-			{
-				copied = new PageData(page).Data;
-				bCopiedPage = true;
-			}
+				CopyPage(page);
+		}
+
+		public void CopyPage(EPForm p)
+		{
+			copied = new PageData(p).Data;
+			bCopiedPage = true;
 		}
 
 		/// <summary>
@@ -376,6 +382,11 @@ namespace CyvoLix
 		/// design with new IDs and names.
 		/// </summary>
 		private void mnuPaste_Click(object sender, System.EventArgs e)
+		{
+			Paste();
+		}
+
+		public void Paste()
 		{
 			if(copied == null)
 				return;

@@ -44,5 +44,30 @@ namespace CyvoLix.Tests
 			Assert.Equal("Else", BoxText(page1.ID));
 			Assert.False(((EPForm)Program.objProject.Performers[1]).Visible);
 		}
+	
+		[Fact]
+		public void TaskEntriesLoadInTheirOrderWhateverOrderTheyAreKept()
+		{
+			LibItemData lib = new LibItemData();
+			string[] names = { "A", "B", "C" };
+			int[] orders = { 300, 100, 200 };
+			TaskRec t = new TaskRec();
+			t.TaskID = 1;
+			lib.AddTaskRec(t);
+			for(int i = 0; i < names.Length; i++)
+			{
+				clsAction act = new clsAction();
+				act.sName = names[i];
+				lib.SaveAction(act);
+				TaskActionRec r = new TaskActionRec();
+				r.TaskID = 1;
+				r.ActionID = act.nID;
+				r.Order = orders[i];
+				lib.AddTaskActionRec(r);
+			}
+			lib.LoadTasks();
+			clsTask task = lib.GetTask(1, false);
+			Assert.Equal(new string[] { "B", "C", "A" }, Array.ConvertAll(task.objActions, a => a.sName));
+		}
 	}
 }

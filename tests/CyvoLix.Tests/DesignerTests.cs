@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using Xunit;
+
+namespace CyvoLix.Tests
+{
+	public class DesignerTests
+	{
+		private frmDesigner designer;
+
+		public DesignerTests()
+		{
+			Program.Init();
+			designer = Program.Design();
+			designer.NewProject();
+		}
+
+		private EPForm Page
+		{
+			get { return (EPForm)Program.objProject.Performers[0]; }
+		}
+
+		[Fact]
+		public void PerformerAddedWithPropertySetComesBackFromTheSavedProject()
+		{
+			IPerformer box = designer.AddToPage(new clsGroupBox(), true);
+			Assert.Equal(1, box.ID);
+			Assert.Equal(Page.ID, box.ParentID);
+			Assert.Equal("GroupBox1", box.InstanceName);
+			box.setProperty(SampleProject.ID_BoxText, null, "Hello");
+			string file = Path.Combine(Path.GetTempPath(), "designed.cyv");
+			designer.Save(file);
+			string pageName = Page.InstanceName;
+
+			designer.OpenProject(file);
+			IPerformer again = Program.objProject.findPerformer(Page.ID, 1, false, false);
+			Assert.Equal("Hello", again.getProperty(SampleProject.ID_BoxText, null));
+			Assert.Equal(pageName, Page.InstanceName);
+			Assert.Equal(2, clsAppGlobals.GetNewPerformerID(Page));
+			designer.Close();
+		}
+
+		[Fact]
+		public void CopiedPerformerAndPageArePastedAsNewOnes()
+		{
+			IPerformer box = designer.AddToPage(new clsGroupBox(), true);
+			box.setProperty(SampleProject.ID_BoxText, null, "Copied");
+			designer.Copy(box);
+			designer.Paste();
+			IPerformer pasted = Program.objProject.findPerformer(Page.ID, 2, false, false);
+			Assert.Equal("GroupBox2", pasted.InstanceName);
+			Assert.Equal("Copied", pasted.getProperty(SampleProject.ID_BoxText, null));
+
+			designer.CopyPage(Page);
+			designer.Paste();
+			Assert.Equal(2, Program.objProject.Performers.Length);
+			EPForm page2 = (EPForm)Program.objProject.Performers[1];
+			Assert.NotEqual(Page.ID, page2.ID);
+			Assert.Equal("Copied", page2.FindComponentByID(1).getProperty(SampleProject.ID_BoxText, null));
+			designer.Close();
+		}
+	}
+}
