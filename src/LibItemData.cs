@@ -1925,7 +1925,20 @@ namespace CyvoLix
 			}
 			return false;
 		}
+		/// <summary>
+		/// Refuses a name another page, or another performer of the same page or of the
+		/// application, already has, and then tells the user so.
+		/// </summary>
 		public void checkNewName(object sender, NameEventArgs e, Form dlgOwner)
+		{
+			checkName(sender, e);
+			if (e.bCancel)
+			{
+				clsAppGlobals.MsgBox(dlgOwner, clsAppGlobals.objUIText.GetText(clsAppGlobals.objMainMsg, (ushort)34),
+					clsAppGlobals.objUIText.GetText(clsAppGlobals.objMainMsg, (ushort)33));
+			}
+		}
+		private void checkName(object sender, NameEventArgs e)
 		{
 
 			EPForm pgForm = sender as EPForm;
@@ -2012,11 +2025,6 @@ namespace CyvoLix
 						return;
 					pgForm.InstanceName = e.sNewName;
 				}
-			}
-			if (e.bCancel)
-			{
-				clsAppGlobals.MsgBox(dlgOwner, clsAppGlobals.objUIText.GetText(clsAppGlobals.objMainMsg, (ushort)34),
-					clsAppGlobals.objUIText.GetText(clsAppGlobals.objMainMsg, (ushort)33));
 			}
 		}
 
