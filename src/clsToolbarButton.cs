@@ -479,7 +479,10 @@ namespace CyvoLix
 					{
 						clsPropPerformer objPerf = propDescs[ID_DropDownMenu].objProperty as clsPropPerformer;
 						IMenu objIMenu = objPerf == null ? null : objPerf.Performer as IMenu;
-						DropDownMenu = objIMenu == null ? null : objIMenu.CreateMenus(MenuType.ContextMenu);
+						// Mono's ToolBarButton refuses null, so a button without a menu keeps none.
+						Menu m = objIMenu == null ? null : objIMenu.CreateMenus(MenuType.ContextMenu);
+						if(m != null)
+							DropDownMenu = m;
 					}
 						break;
 				}

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 namespace CyvoLix
@@ -87,9 +88,77 @@ namespace CyvoLix
 				}
 			}
 			this.Region = rg;
+			shapeX(rg);
 			lstShown = lst;
 			nShown = lst.Count;
 		}
+
+		protected override void OnHandleCreated(EventArgs e)
+		{
+			base.OnHandleCreated(e);
+			if(Region != null)
+				shapeX(Region);
+		}
+
+		#region the window's shape on X
+		[StructLayout(LayoutKind.Sequential)]
+		private struct XRectangle
+		{
+			public short x, y;
+			public ushort width, height;
+		}
+		[DllImport("libX11.so.6")]
+		private static extern IntPtr XOpenDisplay(IntPtr name);
+		[DllImport("libX11.so.6")]
+		private static extern int XCloseDisplay(IntPtr d);
+		[DllImport("libX11.so.6")]
+		private static extern int XQueryTree(IntPtr d, IntPtr w, out IntPtr root, out IntPtr parent, out IntPtr kids, out int n);
+		[DllImport("libX11.so.6")]
+		private static extern int XFree(IntPtr p);
+		[DllImport("libXext.so.6")]
+		private static extern void XShapeCombineRectangles(IntPtr d, IntPtr w, int kind, int x, int y, XRectangle[] rects, int n, int op, int ordering);
+
+		/// <summary>
+		/// Mono's Windows Forms on X does not cut a window to its Region as Windows does, so the
+		/// form's X window (the parent of its client area, Handle) takes the region's rectangles
+		/// as its shape through the X shape extension: outside the shapes the page shows and
+		/// takes the mouse.
+		/// </summary>
+		private void shapeX(Region rg)
+		{
+			if(Environment.OSVersion.Platform != PlatformID.Unix || !IsHandleCreated)
+				return;
+			try
+			{
+				IntPtr d = XOpenDisplay(IntPtr.Zero);
+				if(d == IntPtr.Zero)
+					return;
+				IntPtr root, parent, kids;
+				int n;
+				if(XQueryTree(d, Handle, out root, out parent, out kids, out n) != 0)
+				{
+					if(kids != IntPtr.Zero)
+						XFree(kids);
+					RectangleF[] scans = rg.GetRegionScans(new Matrix());
+					XRectangle[] rs = new XRectangle[scans.Length];
+					for(int i = 0; i < scans.Length; i++)
+					{
+						Rectangle r = Rectangle.Round(scans[i]);
+						rs[i].x = (short)r.X;
+						rs[i].y = (short)r.Y;
+						rs[i].width = (ushort)r.Width;
+						rs[i].height = (ushort)r.Height;
+					}
+					// bounding shape (0), set (0), rectangles in no order (0)
+					XShapeCombineRectangles(d, parent, 0, 0, 0, rs, rs.Length, 0, 0);
+				}
+				XCloseDisplay(d);
+			}
+			catch(DllNotFoundException)
+			{
+			}
+		}
+		#endregion
 
 		protected override void OnPaint(PaintEventArgs e)
 		{
