@@ -242,6 +242,17 @@ namespace CyvoLix
 		#endregion
 
 		/// <summary>
+		/// Mono disables every other form while a dialog is modal, this one's board too (a form
+		/// inside it), so the board is enabled again once the dialog shows.
+		/// </summary>
+		protected override void OnShown(EventArgs e)
+		{
+			base.OnShown(e);
+			board.Enabled = false;
+			board.Enabled = true;
+		}
+
+		/// <summary>
 		/// The drawings of the page PageID; the board takes the page's size and color when the page
 		/// can be found.
 		/// </summary>
