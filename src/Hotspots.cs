@@ -58,9 +58,13 @@ namespace CyvoLix
 			OnMove2();
 			} 
 
+		/// <summary>
+		/// Under Mono the X window of a moving container takes its new place after the Move
+		/// event, so the overlay follows once the event is handled.
+		/// </summary>
 		protected void onPMove(object sender, EventArgs e)
 		{
-			OnMove2();
+			BeginInvoke(new MethodInvoker(OnMove2));
 		}
 
 		/// <summary>

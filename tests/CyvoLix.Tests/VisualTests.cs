@@ -146,10 +146,11 @@ namespace CyvoLix.Tests
 			clsGroupBox box = (clsGroupBox)find(VisualProject.BoxID);
 			Hotspots hs = (Hotspots)find(VisualProject.HotspotID);
 			Assert.Same(box, hs.Parent);
-			Point at = new Point(box.Left + 30, box.Top + 20);
-			exec(box, 0, at);
-			Assert.Equal(at, box.Location);
-			Assert.Equal(new Point(at.X + hs.Left, at.Y + hs.Top), page.PointToClient(box.PointToScreen(hs.Location)));
+			Form cover = (Form)field(hs, "form");
+			Point was = cover.Location;
+			exec(box, 0, new Point(box.Left + 30, box.Top + 20));
+			Application.DoEvents();
+			Assert.Equal(new Point(was.X + 30, was.Y + 20), cover.Location);
 
 			clsDrawRect r = new clsDrawRect();
 			r.rc = new Rectangle(100, 100, 20, 20);
