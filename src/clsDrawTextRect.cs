@@ -29,6 +29,28 @@ namespace CyvoLix
 		/// </summary>
 		protected int step;
 
+        public clsDrawTextRect()
+        {
+        }
+
+        protected clsDrawTextRect(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+            rcBounds = new Rectangle(info.GetInt32("rcX"), info.GetInt32("rcY"), info.GetInt32("rcW"), info.GetInt32("rcH"));
+            align = (ContentAlignment)info.GetInt32("Ali");
+        }
+
+        public override void Copy(clsDrawing obj)
+        {
+            base.Copy(obj);
+            clsDrawTextRect d = obj as clsDrawTextRect;
+            if (d != null)
+            {
+                rcBounds = d.rcBounds;
+                align = d.align;
+            }
+        }
+
         public override Image DefIcon
         {
             get

@@ -384,6 +384,10 @@ namespace CyvoLix.Tests
 		public void SavedOrCopiedListsKeepTheirDrawingsApart()
 		{
 			clsDrawingList lst = VisualProject.Drawings("none.png");
+			clsDrawTextRect box = new clsDrawTextRect();
+			box.rcBounds = new Rectangle(5, 6, 70, 80);
+			box.align = ContentAlignment.BottomRight;
+			lst.AddDrawing(box);
 			BinaryFormatter f = new BinaryFormatter();
 			MemoryStream s = new MemoryStream();
 			f.Serialize(s, lst);
@@ -398,10 +402,14 @@ namespace CyvoLix.Tests
 				Assert.Equal(lst[i].nActID, back[i].nActID);
 			}
 			Assert.Equal(new Point(540, 60), ((clsDrawLine)back[0]).P2);
+			clsDrawTextRect boxBack = (clsDrawTextRect)back[lst.Count - 1];
+			Assert.Equal(box.rcBounds, boxBack.rcBounds);
+			Assert.Equal(ContentAlignment.BottomRight, boxBack.align);
 
 			clsDrawingList copy = lst.Clone();
 			((clsDrawLine)copy[0]).P2 = new Point(1, 1);
 			Assert.Equal(new Point(540, 60), ((clsDrawLine)lst[0]).P2);
+			Assert.Equal(box.rcBounds, ((clsDrawTextRect)copy[lst.Count - 1]).rcBounds);
 		}
 	}
 }
