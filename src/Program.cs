@@ -64,9 +64,22 @@ namespace CyvoLix
 			return d;
 		}
 		private static frmDesigner designer = null;
+		private static EPForm pageLastNewID = null;
+		private static int nLastNewID = 0;
+		/// <summary>
+		/// The next ID of the page; calls in a row for one page give new IDs also before the
+		/// performers they were given to join the page (the menu dialog names several items
+		/// before they reach it).
+		/// </summary>
 		private static int GetNewPerformerID(object sender)
 		{
-			return ((EPForm)sender).GetMaximumIDUsed() + 1;
+			EPForm page = (EPForm)sender;
+			int n = page.GetMaximumIDUsed();
+			if(page == pageLastNewID && nLastNewID > n)
+				n = nLastNewID;
+			pageLastNewID = page;
+			nLastNewID = n + 1;
+			return nLastNewID;
 		}
 		private static bool InDesignMode(object sender)
 		{

@@ -122,6 +122,18 @@ namespace CyvoLix.Tests
 		}
 
 		[Fact]
+		public void ItemsNamedBeforeTheyJoinThePageGetIDsOfTheirOwn()
+		{
+			frmDesigner d = Program.Design();
+			VisualProject v = new VisualProject(folder("ids"));
+			v.Menu(VisualProject.MenuID, "Menu1", new clsEPMenuItem[] { v.Item(VisualProject.ItemFile, "File") });
+			int first = clsAppGlobals.GetNewPerformerID(v.page);
+			Assert.True(first > VisualProject.ItemFile);
+			Assert.Equal(first + 1, clsAppGlobals.GetNewPerformerID(v.page));
+			d.Dispose();
+		}
+
+		[Fact]
 		public void ToolbarButtonsShowTheirPicturesAndRunTheirEntryOfButtonClick()
 		{
 			play("toolbar");
