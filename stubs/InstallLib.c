@@ -11,7 +11,7 @@
  *   printer, so it always prints on the default one;
  * - DLLGetDibError gives the text of the error numbers these return.
  * A window handle under Mono's Windows Forms is the X window of the control's client area.
- * Built by CyvoLix.csproj as libInstallLib.so, which Mono finds next to the program.
+ * Built by CyvoLix.csproj into libstubs.so, which App.config maps InstallLib.dll to.
  */
 #include <dlfcn.h>
 #include <stddef.h>
