@@ -283,7 +283,19 @@ namespace CyvoLix
                             owner = null;
                     }
 
+                    // The dialog has ended, also when it was hidden, which raises no Closed:
+                    // it leaves the stack, and the forms it disabled are enabled again (Mono
+                    // enables them only when it is closed).
+                    List<Form> enabled = new List<Form>();
+                    foreach (Form o in Application.OpenForms)
+                        if (o != f && o.Enabled)
+                            enabled.Add(o);
                     ret = f.ShowDialog(owner);
+                    if (formStack != null)
+                        formStack.CutOff(f);
+                    foreach (Form o in enabled)
+                        if (!o.IsDisposed)
+                            o.Enabled = true;
 
                 }
                 catch (System.ArgumentException)

@@ -23,7 +23,12 @@ namespace CyvoLix
 			Application.EnableVisualStyles();
 			if(args.Length >= 2 && string.Compare(args[0], "/run", true) == 0)
 			{
-				Open(args[1]);
+				// A file that cannot be read as a project ends the run with exit code 1.
+				if(!Open(args[1]))
+				{
+					Environment.ExitCode = 1;
+					return;
+				}
 				Application.Run(Run());
 			}
 			else
@@ -127,6 +132,7 @@ namespace CyvoLix
 			clsAppGlobals.AddPageToPageRing = new fnNotifyFramework(AddPage);
 			clsAppGlobals.OnShowPage = new fnIntNotify(OnShowPage);
 			clsAppGlobals.OnPageShow = new NotifyFramework(OnPageShow);
+			clsAppGlobals.OnPageActivate = new NotifyFramework(OnPageActivate);
 			clsAppGlobals.OnRequestQuite = new NotifyFramework(RequestQuit);
 			// The kiosk exit key sequence (typed on a page at run time) comes from the setting
 			// CYVOLIX_EXITCODE in the environment; without it there is none.
@@ -139,13 +145,23 @@ namespace CyvoLix
 		}
 
 		/// <summary>
-		/// Loads a project and makes it the one the hooks look in.
+		/// Loads a project and makes it the one the hooks look in; a file that cannot be read is
+		/// told through the program's exception path and false is returned.
 		/// </summary>
-		public static void Open(string sFile)
+		public static bool Open(string sFile)
 		{
-			objProject = clsProjectFile.Load(sFile, new fnLoadedRecords(SetProject));
+			try
+			{
+				objProject = clsProjectFile.Load(sFile, new fnLoadedRecords(SetProject));
+			}
+			catch(Exception ex)
+			{
+				clsAppGlobals.NotifyException(null, ex);
+				return false;
+			}
 			if(clsAppGlobals.OnGetLanuagesInUse != null)
 				clsPropLanguageDesc.languageSels = clsAppGlobals.OnGetLanuagesInUse();
+			return true;
 		}
 		private static void SetProject(LibItemData lib)
 		{
@@ -172,9 +188,15 @@ namespace CyvoLix
 				return null;
 			return objProject.findPerformer(PageID, ctrlID, bCreate, bShow);
 		}
+		/// <summary>
+		/// The caller gets its own copy of the project's task or action, as a store that loads
+		/// one hands out a new one each time: a performer that changes it (PerformerArray
+		/// re-targets it per item) does not change the project's.
+		/// </summary>
 		private static clsTask LoadEventHandler(bool IsAction, int ID)
 		{
-			return objProject == null ? null : objProject.GetTask(ID, IsAction);
+			clsTask task = objProject == null ? null : objProject.GetTask(ID, IsAction);
+			return task == null ? null : (clsTask)task.Clone();
 		}
 		private static clsTask FillTask(int ID)
 		{
@@ -251,6 +273,20 @@ namespace CyvoLix
 			EPForm page = sender as EPForm;
 			if(page != null)
 				page.StartOnShow();
+			return true;
+		}
+		/// <summary>
+		/// A page shown as a dialog, also one shown again after it was closed, is loaded and
+		/// started when it is activated, as Show does for a shown page.
+		/// </summary>
+		private static bool OnPageActivate(object sender)
+		{
+			EPForm page = sender as EPForm;
+			if(page != null && clsAppGlobals.RunMode)
+			{
+				page.bLoaded = true;
+				page.StartOnShow();
+			}
 			return true;
 		}
 		/// <summary>

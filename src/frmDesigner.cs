@@ -182,8 +182,11 @@ namespace CyvoLix
 
 		public void OpenProject(string file)
 		{
-			Program.Open(file);
-			setProject(file);
+			// A file that cannot be read leaves a new project in the designer.
+			if(Program.Open(file))
+				setProject(file);
+			else
+				NewProject();
 		}
 
 		private void setProject(string file)

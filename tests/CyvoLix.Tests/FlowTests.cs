@@ -150,7 +150,8 @@ namespace CyvoLix.Tests
 			PerformerArray arr = f.Child(new PerformerArray(), 23, "PerformerArray1");
 			((IProperties)arr).setProperty(4, null, FlowProject.List(Perf(f.page.ID, 5), Perf(f.page.ID, 7)));
 			int done = f.SetText("Done", 5, "done");
-			f.On(0, FlowProject.IDE_PageClick, f.Task("Click", f.Action("ExecuteAll", 23, 14, FlowProject.Acts(done, false))));
+			// ExecuteAll runs Done on each item; Done itself still sets box1 afterwards.
+			f.On(0, FlowProject.IDE_PageClick, f.Task("Click", f.Action("ExecuteAll", 23, 14, FlowProject.Acts(done, false)), f.SetText("X", 5, "x"), done));
 			Program.Open(f.Save("perfarray"));
 			SampleProject.Click(Program.Run());
 			Assert.Equal("done", Text(5));

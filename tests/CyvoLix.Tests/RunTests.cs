@@ -44,6 +44,93 @@ namespace CyvoLix.Tests
 			Assert.Equal("Else", BoxText(page1.ID));
 			Assert.False(((EPForm)Program.objProject.Performers[1]).Visible);
 		}
+
+		/// <summary>
+		/// Page1's Click shows Page2 as a dialog; Page2's Click closes it and its DoubleClick
+		/// hides it. Closing and hiding end the dialog, Page1 takes events again, and Page2 shows
+		/// as a dialog again.
+		/// </summary>
+		[Fact]
+		public void PageShownAsDialogClosesOrHidesAndShowsAgain()
+		{
+			FlowProject f = new FlowProject();
+			EPForm p2 = f.lib.CreatePage();
+			p2.ID = f.page.ID + 1;
+			FlowProject.Place(p2, 100, 100, 200, 150);
+			f.On(0, FlowProject.IDE_PageClick, f.Task("Click", f.Action("ShowDialog", p2.ID, 0, EPForm.IDM_ShowDialog)));
+			f.lib.SaveEventHandler(p2.ID, 0, FlowProject.IDE_PageClick, f.Task("Close", f.Action("Close", p2.ID, 0, EPForm.IDM_Close)), 0);
+			f.lib.SaveEventHandler(p2.ID, 0, IDE_PageDblClick, f.Task("Hide", f.Action("Hide", p2.ID, 0, EPForm.IDM_Hide)), 0);
+			Program.Open(f.Save("dialog"));
+			EPForm page1 = Program.Run();
+			page1.Show();
+			EPForm dlg = (EPForm)Program.objProject.Performers[1];
+
+			Assert.True(InDialog(page1, dlg, "OnClick"));
+			Assert.True(InDialog(page1, dlg, "OnDoubleClick"));
+			Assert.True(page1.Enabled);
+			Assert.True(InDialog(page1, dlg, "OnClick"));
+			Assert.False(dlg.Visible);
+			page1.Close();
+		}
+
+		private const int IDE_PageDblClick = 109;
+
+		/// <summary>
+		/// Clicks page1, whose task shows dlg as a dialog; while it is up, the window manager
+		/// activates it and then sEvent is raised on it. True when sEvent's task ended the dialog
+		/// (a late Hide ends it otherwise).
+		/// </summary>
+		private static bool InDialog(EPForm page1, EPForm dlg, string sEvent)
+		{
+			int ticks = 0;
+			Timer t = new Timer();
+			t.Interval = 100;
+			t.Tick += delegate
+			{
+				ticks++;
+				if(ticks == 1)
+					Raise(dlg, "OnActivated");
+				else if(ticks == 5)
+					Raise(dlg, sEvent);
+				else if(ticks == 30)
+					dlg.Hide();
+			};
+			t.Start();
+			SampleProject.Click(page1);
+			t.Stop();
+			return ticks > 1 && ticks < 30;
+		}
+
+		private static void Raise(Control c, string sMethod)
+		{
+			typeof(Form).GetMethod(sMethod, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(c, new object[] { EventArgs.Empty });
+		}
+
+		/// <summary>
+		/// A missing file or a file that is not a project is told through the program's exception
+		/// path: Open returns false, a run ends with exit code 1, the designer starts a new project.
+		/// </summary>
+		[Fact]
+		public void FileThatIsNoProjectIsToldAndRefused()
+		{
+			string text = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "notaproject.cyv");
+			System.IO.File.WriteAllText(text, "text");
+			string told = "";
+			clsAppGlobals.OnException = delegate(object sender, string sTrace, string sMsg) { told += sMsg; };
+			Assert.False(Program.Open(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "nothing.cyv")));
+			Assert.Contains("nothing.cyv", told);
+			Assert.False(Program.Open(text));
+			Assert.Contains("End of Stream", told);
+
+			Program.Main(new string[] { "/run", text });
+			Assert.Equal(1, Environment.ExitCode);
+			Environment.ExitCode = 0;
+			frmDesigner d = Program.Design();
+			d.OpenProject(text);
+			Assert.Equal("CyvoLix - (new project)", d.Text);
+			Assert.Single(Program.objProject.Performers);
+			d.Dispose();
+		}
 	
 		[Fact]
 		public void TaskEntriesLoadInTheirOrderWhateverOrderTheyAreKept()
