@@ -282,12 +282,14 @@ namespace CyvoLix
 		public string GetValue(string sect, string item)
 		{
 			string s = "";
-			StringBuilder sb = new StringBuilder(500);
-			uint l = EPConfig.GetPrivateProfileString(sect, item, "", sb, 500, Filename);
-			if(l > 500)
+			uint n = 500;
+			StringBuilder sb = new StringBuilder((int)n);
+			uint l = EPConfig.GetPrivateProfileString(sect, item, "", sb, n, Filename);
+			while(l >= n-1 && n < 65536)
 			{
-				sb = new StringBuilder((int)l);
-				l = EPConfig.GetPrivateProfileString(sect, item, "", sb, l, Filename);
+				n *= 2;
+				sb = new StringBuilder((int)n);
+				l = EPConfig.GetPrivateProfileString(sect, item, "", sb, n, Filename);
 			}
 			s = sb.ToString();
 			return s;

@@ -150,12 +150,15 @@ namespace CyvoLix
 					FieldList fields = db.Fields;
 					if(fields != null)
 					{
-						dlgPropField dlg = new dlgPropField();
-						dlg.LoadData(InstName, fields, cf);
+						dlgSelParam dlg = new dlgSelParam();
+						dlg.Text = "Fields of " + InstName;
+						dlg.LoadData(fields);
+						if(cf != null)
+							dlg.SetSelection(cf);
 						if(clsAppGlobals.ShowModule(dlg, frmOwner) == DialogResult.OK)
 						{
-							retValue = dlg.fldRet;
-							objProperty.setTypeAndValue(dlg.fldRet);
+							retValue = dlg.objRet;
+							objProperty.setTypeAndValue(dlg.objRet);
 							return true;
 						}
 					}				

@@ -8,7 +8,7 @@ namespace CyvoLix
 {
 	/// <summary>
 	/// A rectangle, outlined with color and, when fill is set, filled with fillColor.
-	/// clsDrawEllips draws the ellipse inside the same rectangle.
+	/// clsDrawEllips draws the ellipse inside the same rectangle, clsDrawArc a part of it.
 	/// </summary>
 	[Serializable]
 	public class clsDrawRect : clsDrawing, ISerializable
@@ -237,13 +237,24 @@ namespace CyvoLix
 		}
 
 		protected clsDrawRect(SerializationInfo info, StreamingContext context)
+			: this(info, context, true)
+		{
+		}
+
+		/// <summary>
+		/// bFill tells whether the fill was saved.
+		/// </summary>
+		protected clsDrawRect(SerializationInfo info, StreamingContext context, bool bFill)
 			: base(info, context)
 		{
 			rc = new Rectangle(info.GetInt32("x"), info.GetInt32("y"), info.GetInt32("cx"), info.GetInt32("cy"));
 			width = info.GetSingle("w");
 			color = Color.FromArgb(info.GetInt32("c"));
-			fill = info.GetBoolean("f");
-			fillColor = Color.FromArgb(info.GetInt32("fc"));
+			if(bFill)
+			{
+				fill = info.GetBoolean("f");
+				fillColor = Color.FromArgb(info.GetInt32("fc"));
+			}
 		}
 	}
 }

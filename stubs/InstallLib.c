@@ -2,8 +2,8 @@
  * Stands in for InstallLib.dll, the maker's native Windows library (dibapi.cs), for the functions
  * the program calls, done on the program's X display (libX11, libXtst and libcups are opened at
  * run time):
- * - DLLClickMouse / DLLMoveMouse move the pointer and click its left button at a screen point
- *   through the XTest extension;
+ * - DLLClickMouse moves the pointer to a screen point and clicks its left button there through
+ *   the XTest extension;
  * - DLLSaveWindowToBmp saves what a window shows (its client area, or the whole window with the
  *   frame the window manager gave it) as a 24-bit BMP file;
  * - DLLPrintWindow prints the same picture on the default CUPS printer, as PostScript on an A4
@@ -35,8 +35,8 @@ static int load(void)
 	return x11 != NULL && xtst != NULL;
 }
 
-/* Moves the pointer to (x, y), then presses and releases the left button when click is set. */
-static void mouse(int x, int y, int click)
+/* Moves the pointer to (x, y), then presses and releases the left button. */
+void DLLClickMouse(int x, int y)
 {
 	if (!load())
 		return;
@@ -51,23 +51,10 @@ static void mouse(int x, int y, int click)
 	if (d == NULL)
 		return;
 	motion(d, -1, x, y, 0);
-	if (click)
-	{
-		button(d, 1, 1, 0);
-		button(d, 1, 0, 0);
-	}
+	button(d, 1, 1, 0);
+	button(d, 1, 0, 0);
 	flush(d);
 	closeDisplay(d);
-}
-
-void DLLClickMouse(int x, int y)
-{
-	mouse(x, y, 1);
-}
-
-void DLLMoveMouse(int x, int y)
-{
-	mouse(x, y, 0);
 }
 
 /* The leading members of Xlib's XImage, in Xlib's order; get_pixel is what XGetPixel calls. */

@@ -12,8 +12,7 @@
  * directory; '\' is taken as '/'. Lists come back as strings each ended by \0, the list by
  * one more \0; a list that does not fit is cut and the call returns size-2, a value that does
  * not fit is cut and returns size-1. Writing creates the file and the section, a key goes
- * after the section's last line that is not blank, a null value deletes the key, a null key
- * the whole section; other lines stay as they were.
+ * after the section's last line that is not blank; other lines stay as they were.
  *
  * The Windows directory is $WINDIR, or $HOME when WINDIR is not set; the temp path is
  * $TMPDIR, $TMP or $TEMP, else /tmp, always ending in '/'.
@@ -346,58 +345,40 @@ int WritePrivateProfileString(const char *app, const char *key, const char *str,
 {
 	Lines L;
 	const char *k, *v;
-	int kl, vl, h, i, e, ok = 1, changed = 1;
+	int kl, vl, h, i, e, ok;
 	char *path, *line;
 	if(!app)
 		return !key && !str;
 	path = fixpath(file);
 	load(path, &L);
 	h = find_section(&L, app);
-	if(!key)
+	if(h < 0)
 	{
-		if(h >= 0)
-			removelines(&L, h, section_end(&L, h));
-		else
-			changed = 0;
+		line = malloc(strlen(app) + 3);
+		sprintf(line, "[%s]", app);
+		insert(&L, L.n, line);
+		h = L.n - 1;
 	}
-	else if(!str)
+	i = find_key(&L, h, key);
+	if(i >= 0)
 	{
-		if(h >= 0 && (i = find_key(&L, h, key)) >= 0)
-			removelines(&L, i, i + 1);
-		else
-			changed = 0;
+		/* the key keeps the spelling it has in the file */
+		parse(L.v[i], &k, &kl, &v, &vl);
+		line = malloc(kl + strlen(str) + 2);
+		sprintf(line, "%.*s=%s", kl, k, str);
+		free(L.v[i]);
+		L.v[i] = line;
 	}
 	else
 	{
-		if(h < 0)
-		{
-			line = malloc(strlen(app) + 3);
-			sprintf(line, "[%s]", app);
-			insert(&L, L.n, line);
-			h = L.n - 1;
-		}
-		i = find_key(&L, h, key);
-		if(i >= 0)
-		{
-			/* the key keeps the spelling it has in the file */
-			parse(L.v[i], &k, &kl, &v, &vl);
-			line = malloc(kl + strlen(str) + 2);
-			sprintf(line, "%.*s=%s", kl, k, str);
-			free(L.v[i]);
-			L.v[i] = line;
-		}
-		else
-		{
-			e = section_end(&L, h);
-			while(e - 1 > h && parse(L.v[e - 1], &k, &kl, &v, &vl) == BLANK)
-				e--;
-			line = malloc(strlen(key) + strlen(str) + 2);
-			sprintf(line, "%s=%s", key, str);
-			insert(&L, e, line);
-		}
+		e = section_end(&L, h);
+		while(e - 1 > h && parse(L.v[e - 1], &k, &kl, &v, &vl) == BLANK)
+			e--;
+		line = malloc(strlen(key) + strlen(str) + 2);
+		sprintf(line, "%s=%s", key, str);
+		insert(&L, e, line);
 	}
-	if(changed)
-		ok = save(path, &L);
+	ok = save(path, &L);
 	freelines(&L);
 	free(path);
 	return ok;

@@ -14,15 +14,11 @@ namespace CyvoLix.Tests
 	/// settings tests/dbserver reads: CYVOLIX_DB_HOST, _PORT, _NAME, _USER, _PASSWORD, and
 	/// CYVOLIX_DB_DRIVER for the ODBC driver's name.
 	/// </summary>
-	public class DataProject
+	public class DataProject : SampleProject
 	{
 		public const int ConnectionID = 1;
-		public const int ID_BoxText = 7;
 		public const int ID_BoxDataBind = 17;
 		public const int IDE_BoxMouseUp = 2;
-
-		public LibItemData lib = new LibItemData();
-		public EPForm page;
 
 		public static string Setting(string name, string def)
 		{
@@ -80,14 +76,6 @@ namespace CyvoLix.Tests
 			lib.AddDBConnection(Connection());
 			page = lib.CreatePage();
 			Place(page, 20, 20, 640, 480);
-		}
-
-		private static void Place(IProperties p, int x, int y, int w, int h)
-		{
-			p.setProperty(EPForm.ID_Left, null, x);
-			p.setProperty(EPForm.ID_Top, null, y);
-			p.setProperty(EPForm.ID_Width, null, w);
-			p.setProperty(EPForm.ID_Height, null, h);
 		}
 
 		/// <summary>
@@ -225,24 +213,9 @@ namespace CyvoLix.Tests
 			return Action(box, 1, target, value);
 		}
 
-		public int Task(string name, params int[] actions)
-		{
-			int task = lib.CreateTask(1, lib.ItemID, name);
-			foreach(int a in actions)
-				lib.AddAction2task(task, a, false, false);
-			return task;
-		}
-
 		public void OnEvent(IPerformer p, int eventID, int task)
 		{
 			lib.SaveEventHandler(page.ID, p.ID, eventID, task, 0);
-		}
-
-		public string Save(string name)
-		{
-			string file = Path.Combine(Path.GetTempPath(), name + ".cyv");
-			clsProjectFile.Save(lib, file);
-			return file;
 		}
 
 		/// <summary>

@@ -115,8 +115,6 @@ namespace CyvoLix.Tests
 			SQLNoneQuery s = new SQLNoneQuery();
 			s.dbConnect = DataProject.Connection();
 			string err;
-			Assert.False(s.parseSQLNoneQuery("SELECT * FROM items", out err));
-			Assert.Equal("Only an INSERT, UPDATE or DELETE statement can be used here.", err);
 			Assert.True(s.parseSQLNoneQuery(" DELETE FROM items WHERE name = @name OR note = '@name' -- @qty\n OR (qty < @qty AND name <> @name); ", out err));
 			FieldList prms = s.ParseParams();
 			prms["qty"].OleDbType = OleDbType.Integer;

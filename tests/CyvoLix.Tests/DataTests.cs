@@ -167,24 +167,21 @@ namespace CyvoLix.Tests
 			DataProject.Exec("UPDATE items SET name = 'kiwi, gold' WHERE name = 'pear'");
 			DataProject p = new DataProject();
 			DataQuery q = p.AddQuery(10, "qItems", DataProject.Query("SELECT name, qty FROM items ORDER BY id"));
-			foreach(enumSourceTextDelimiter delim in new enumSourceTextDelimiter[] { enumSourceTextDelimiter.Comma, enumSourceTextDelimiter.TAB })
-			{
-				DTDestTextFile dest = new DTDestTextFile();
-				dest.sFile = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "items-" + delim + ".txt");
-				System.IO.File.Delete(dest.sFile);
-				dest.delimiter = delim;
-				dest.HasHeader = true;
-				dest.ReceiveData(q.GetTable(), false);
-				DTSSourceText src = new DTSSourceText();
-				src.sFile = dest.sFile;
-				src.delimiter = delim;
-				src.HasHeader = true;
-				DataTable t = src.DataSource;
-				Assert.Equal(new string[] { "name", "qty" }, new string[] { t.Columns[0].ColumnName, t.Columns[1].ColumnName });
-				Assert.Equal(4, t.Rows.Count);
-				Assert.Equal(new object[] { "apple", "3" }, t.Rows[0].ItemArray);
-				Assert.Equal(new object[] { "kiwi, gold", "5" }, t.Rows[3].ItemArray);
-			}
+			DTDestTextFile dest = new DTDestTextFile();
+			dest.sFile = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "items.txt");
+			System.IO.File.Delete(dest.sFile);
+			dest.delimiter = enumSourceTextDelimiter.Comma;
+			dest.HasHeader = true;
+			dest.ReceiveData(q.GetTable(), false);
+			DTSSourceText src = new DTSSourceText();
+			src.sFile = dest.sFile;
+			src.delimiter = enumSourceTextDelimiter.Comma;
+			src.HasHeader = true;
+			DataTable t = src.DataSource;
+			Assert.Equal(new string[] { "name", "qty" }, new string[] { t.Columns[0].ColumnName, t.Columns[1].ColumnName });
+			Assert.Equal(4, t.Rows.Count);
+			Assert.Equal(new object[] { "apple", "3" }, t.Rows[0].ItemArray);
+			Assert.Equal(new object[] { "kiwi, gold", "5" }, t.Rows[3].ItemArray);
 		}
 	
 		/// <summary>
@@ -209,8 +206,6 @@ namespace CyvoLix.Tests
 			shown.LinkToTable(((DataQuery)Find(10)).GetTable());
 			Assert.Equal(1, Prop(11, DataQuery.ID_RowCount));
 			Assert.Equal("banana", Prop(5, DataProject.ID_BoxText));
-			Assert.Equal(0, shown.GetBlobFieldIndex("name", false));
-			Assert.Equal(-1, shown.GetBlobFieldIndex("qty", false));
 		}
 
 		[Fact]

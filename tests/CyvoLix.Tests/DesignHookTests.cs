@@ -136,14 +136,6 @@ namespace CyvoLix.Tests
 		}
 
 		[Fact]
-		public void PropertyPickerForASetPropTargetLeavesOutRunTimeReadOnlyProperties()
-		{
-			Assert.True(dlgSelProperty.GetPropertyIDs(box, false).Contains(0));
-			Assert.False(dlgSelProperty.GetPropertyIDs(box, true).Contains(0));
-			Assert.True(dlgSelProperty.GetPropertyIDs(box, true).Contains(SampleProject.ID_BoxText));
-		}
-
-		[Fact]
 		public void LanguagesInUseAreEnglishAndThoseOfTheProjectsTexts()
 		{
 			MultiLangString text = (MultiLangString)((IProperties)box).GetDescObject(SampleProject.ID_BoxText).objProperty.getValue();

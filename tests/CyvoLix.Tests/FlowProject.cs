@@ -10,14 +10,9 @@ namespace CyvoLix.Tests
 	/// (EPForm.AddChildPerformer) or application performers (lib.Enablers, page 0); actions, tasks
 	/// and event handlers are saved into the LibItemData the way the designer saves them.
 	/// </summary>
-	public class FlowProject
+	public class FlowProject : SampleProject
 	{
-		public const int IDE_PageClick = 108;
 		public const int IDM_BoxSetProp = 1;
-		public const int ID_BoxText = 7;
-
-		public LibItemData lib = new LibItemData();
-		public EPForm page;
 
 		public FlowProject()
 		{
@@ -25,14 +20,6 @@ namespace CyvoLix.Tests
 			lib.ItemID = 1;
 			page = lib.CreatePage();
 			Place(page, 40, 40, 520, 400);
-		}
-
-		public static void Place(IProperties p, int x, int y, int w, int h)
-		{
-			p.setProperty(EPForm.ID_Left, null, x);
-			p.setProperty(EPForm.ID_Top, null, y);
-			p.setProperty(EPForm.ID_Width, null, w);
-			p.setProperty(EPForm.ID_Height, null, h);
 		}
 
 		/// <summary>
@@ -158,24 +145,9 @@ namespace CyvoLix.Tests
 			return SetText("AppendTo" + boxID, boxID, Ref(joinID, 7));
 		}
 
-		public int Task(string name, params int[] actions)
-		{
-			int id = lib.CreateTask(1, lib.ItemID, name);
-			foreach(int a in actions)
-				lib.AddAction2task(id, a, false, false);
-			return id;
-		}
-
 		public void On(int perfID, int eventID, int taskID)
 		{
 			lib.SaveEventHandler(page.ID, perfID, eventID, taskID, 0);
-		}
-
-		public string Save(string name)
-		{
-			string file = Path.Combine(Path.GetTempPath(), name + ".cyv");
-			clsProjectFile.Save(lib, file);
-			return file;
 		}
 
 		public static ArrayList List(params object[] items)

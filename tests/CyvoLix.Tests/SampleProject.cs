@@ -8,7 +8,8 @@ namespace CyvoLix.Tests
 	/// The run issue's sample, made through the project's own API: Page1 holds a group box (ID 5);
 	/// Page1's Click runs a task whose enable condition picks the then-list (set the box's text to
 	/// "Clicked", show Page2) or the else-list (set it to "Else"); Page2's Click runs the
-	/// application's Back.
+	/// application's Back. The other project builders derive from it: its lib, page, Place, Task
+	/// and Save serve them all.
 	/// </summary>
 	public class SampleProject
 	{
@@ -19,9 +20,13 @@ namespace CyvoLix.Tests
 		public const int ID_BoxText = 7;
 		public const int IDM_AppBack = 0;
 
+		public LibItemData lib = new LibItemData();
+		public EPForm page;
+
 		public static string Make(bool bCondition)
 		{
-			LibItemData lib = new LibItemData();
+			SampleProject s = new SampleProject();
+			LibItemData lib = s.lib;
 			lib.ItemType = LibItemData.ITEMTYPE_PAGE;
 			lib.ItemID = 1;
 			EPForm page1 = lib.CreatePage();
@@ -61,17 +66,30 @@ namespace CyvoLix.Tests
 			lib.SaveEventHandler(page1.ID, 0, IDE_PageClick, task, 0);
 			lib.SaveEventHandler(page2.ID, 0, IDE_PageClick, back.nID, 1);
 
-			string file = Path.Combine(Path.GetTempPath(), "sample" + bCondition + ".cyv");
-			clsProjectFile.Save(lib, file);
-			return file;
+			return s.Save("sample" + bCondition);
 		}
 
-		private static void Place(IProperties p, int x, int y, int w, int h)
+		public static void Place(IProperties p, int x, int y, int w, int h)
 		{
 			p.setProperty(EPForm.ID_Left, null, x);
 			p.setProperty(EPForm.ID_Top, null, y);
 			p.setProperty(EPForm.ID_Width, null, w);
 			p.setProperty(EPForm.ID_Height, null, h);
+		}
+
+		public int Task(string name, params int[] actions)
+		{
+			int task = lib.CreateTask(1, lib.ItemID, name);
+			foreach(int a in actions)
+				lib.AddAction2task(task, a, false, false);
+			return task;
+		}
+
+		public string Save(string name)
+		{
+			string file = Path.Combine(Path.GetTempPath(), name + ".cyv");
+			clsProjectFile.Save(lib, file);
+			return file;
 		}
 
 		private static int SetText(LibItemData lib, int pageID, string text)

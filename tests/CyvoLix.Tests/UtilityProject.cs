@@ -9,15 +9,10 @@ namespace CyvoLix.Tests
 	/// actions (a method call, or SetProp with a value or a reference to another performer's
 	/// property), tasks, and the page's Click (or DoubleClick) running a task.
 	/// </summary>
-	public class UtilityProject
+	public class UtilityProject : SampleProject
 	{
-		public const int IDE_PageClick = 108;
 		public const int IDE_PageDblClick = 109;
 		public const int BoxSetProp = 1;
-		public const int ID_BoxText = 7;
-
-		public LibItemData lib = new LibItemData();
-		public EPForm page;
 
 		public UtilityProject(string title)
 		{
@@ -26,14 +21,6 @@ namespace CyvoLix.Tests
 			page = lib.CreatePage();
 			Place(page, 40, 40, 640, 420);
 			((IProperties)page).setProperty(EPForm.ID_Text, null, title);
-		}
-
-		public static void Place(IProperties p, int x, int y, int w, int h)
-		{
-			p.setProperty(EPForm.ID_Left, null, x);
-			p.setProperty(EPForm.ID_Top, null, y);
-			p.setProperty(EPForm.ID_Width, null, w);
-			p.setProperty(EPForm.ID_Height, null, h);
 		}
 
 		/// <summary>
@@ -101,14 +88,6 @@ namespace CyvoLix.Tests
 			return SetProp(boxID, BoxSetProp, ID_BoxText, null, value);
 		}
 
-		public int Task(string name, params int[] actions)
-		{
-			int task = lib.CreateTask(1, lib.ItemID, name);
-			foreach(int a in actions)
-				lib.AddAction2task(task, a, false, false);
-			return task;
-		}
-
 		/// <summary>
 		/// A task as an action parameter (ActOnFiles, ActOnFolders).
 		/// </summary>
@@ -124,13 +103,6 @@ namespace CyvoLix.Tests
 		public void On(int eventID, int task)
 		{
 			lib.SaveEventHandler(page.ID, 0, eventID, task, 0);
-		}
-
-		public string Save(string name)
-		{
-			string file = Path.Combine(Path.GetTempPath(), name + ".cyv");
-			clsProjectFile.Save(lib, file);
-			return file;
 		}
 
 		/// <summary>

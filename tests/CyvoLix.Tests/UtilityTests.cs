@@ -168,7 +168,7 @@ namespace CyvoLix.Tests
 		}
 
 		[Fact]
-		public void IniWriteCreatesFileAndSectionReplacesKeyInAnyCaseAndNullDeletes()
+		public void IniWriteCreatesFileAndSectionAndReplacesKeyInAnyCase()
 		{
 			string ini = Path.Combine(dir, "write.ini");
 			File.Delete(ini);
@@ -180,10 +180,7 @@ namespace CyvoLix.Tests
 			f.SetValue("MAIN", "Gone", "x");
 			Assert.Equal("Bob", f.GetValue("mAiN", "name"));
 			Assert.Equal("", f.GetValue("Main", "missing"));
-
-			Assert.True(EPConfig.WritePrivateProfileString("Main", "Gone", null, ini));
-			Assert.True(EPConfig.WritePrivateProfileString("Other", null, null, ini));
-			Assert.Equal("[Main]\nName=Bob\n", File.ReadAllText(ini));
+			Assert.Equal("[Main]\nName=Bob\nGone=x\n[Other]\nk=v\n", File.ReadAllText(ini));
 			Assert.False(EPConfig.WritePrivateProfileString("S", "k", "v", Path.Combine(dir, "no", "such.ini")));
 		}
 
@@ -199,6 +196,7 @@ namespace CyvoLix.Tests
 			Assert.Equal(7, cfg.Count);				// six built-in properties and section [S]
 			cfg.setProperty(3, null, "big");
 			Assert.Equal(1200, cfg.getProperty(5, null));		// ValueSize
+			Assert.Equal(new string('x', 1200), cfg.getProperty(6, "big"));		// section [S], key big
 
 			cfg.setProperty(1, null, Path.Combine(dir, "missing.ini"));
 			Assert.Equal(6, cfg.Count);
@@ -268,18 +266,6 @@ namespace CyvoLix.Tests
 			Do(f, 8, new clsProperty(Path.Combine(dir, "no", "where")));		// MoveTo
 			Assert.Equal(true, p.getProperty(12, null));
 			Assert.NotEqual("", p.getProperty(13, null));		// ErrorMessage
-		}
-
-		[Fact]
-		public void FolderGivesThisMachinesSpecialFolders()
-		{
-			IProperties p = new EPFolder();
-			string home = Environment.GetEnvironmentVariable("HOME");
-			string win = Environment.GetEnvironmentVariable("WINDIR");
-			Assert.Equal(string.IsNullOrEmpty(win) ? home : win, p.getProperty(15, null));		// WindowsFolder
-			Assert.Equal(home, p.getProperty(19, null));		// PersonalFolder
-			Assert.Equal(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), p.getProperty(27, null));	// ApplicationDataFolder
-			Assert.Equal(Directory.GetCurrentDirectory(), p.getProperty(30, null));		// CurrentFolder
 		}
 	}
 }

@@ -49,10 +49,10 @@ namespace CyvoLix.Tests
 			lib.ItemType = LibItemData.ITEMTYPE_PAGE;
 			lib.ItemID = 1;
 			page = lib.CreatePage();
-			Place(page, 60, 60, 560, 400);
+			SampleProject.Place(page, 60, 60, 560, 400);
 			((IProperties)page).setProperty(EPForm.ID_Text, null, "Visual performers");
 			clsGroupBox box = Add(new clsGroupBox(), BoxID, "Status");
-			Place(box, 20, 60, 250, 150);
+			SampleProject.Place(box, 20, 60, 250, 150);
 			((IProperties)box).setProperty(ID_BoxText, null, "Start");
 			page.Controls.Add(box);
 		}
@@ -64,14 +64,6 @@ namespace CyvoLix.Tests
 			p.InstanceName = name;
 			p.setProperty(0, null, name);
 			return p;
-		}
-
-		public static void Place(IProperties p, int x, int y, int w, int h)
-		{
-			p.setProperty(EPForm.ID_Left, null, x);
-			p.setProperty(EPForm.ID_Top, null, y);
-			p.setProperty(EPForm.ID_Width, null, w);
-			p.setProperty(EPForm.ID_Height, null, h);
 		}
 
 		/// <summary>
@@ -252,7 +244,7 @@ namespace CyvoLix.Tests
 			// hot-spot in the group box: a circle and a rectangle
 			clsGroupBox box = (clsGroupBox)page.FindComponentByID(BoxID);
 			Hotspots hs = v.Add(new Hotspots(), HotspotID, "Hotspots1");
-			Place(hs, 20, 40, 200, 100);
+			SampleProject.Place(hs, 20, 40, 200, 100);
 			clsDrawingList shapes = new clsDrawingList();
 			clsDrawCircle c = new clsDrawCircle();
 			c.center = new Point(40, 40);

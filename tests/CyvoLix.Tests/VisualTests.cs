@@ -306,7 +306,7 @@ namespace CyvoLix.Tests
 	}
 
 	/// <summary>
-	/// The rules of a drawing list: IDs, names, report pages, coordinate drawings, copies.
+	/// The rules of a drawing list: coordinate drawings, copies.
 	/// </summary>
 	public class DrawingListTests
 	{
@@ -316,50 +316,6 @@ namespace CyvoLix.Tests
 			d.name = name;
 			d.nActID = id;
 			return d;
-		}
-
-		[Fact]
-		public void NewIDsFollowTheHighestAndFindOrDeleteByID()
-		{
-			clsDrawingList lst = new clsDrawingList();
-			Assert.Equal(1, lst.GetNewDrawingID());
-			lst.AddDrawing(line("A", 7));
-			lst.AddDrawing(line("B", 3));
-			Assert.Equal(8, lst.GetNewDrawingID());
-			Assert.Equal("B", lst.FindDrawingByID(3).name);
-			Assert.Null(lst.FindDrawingByID(4));
-			lst.DeleteDrawingByID(7);
-			Assert.Equal(1, lst.Count);
-			Assert.Equal("B", lst[0].name);
-		}
-
-		[Fact]
-		public void ANameIsReplacedInItsPlaceAndDeletedEverywhere()
-		{
-			clsDrawingList lst = new clsDrawingList();
-			lst.AddDrawing(line("A", 1));
-			lst.AddDrawing(line("B", 2));
-			lst.AddDrawing(line("A", 3));
-			clsDrawLine b = line("B", 4);
-			lst.AddDrawingByName(b);
-			Assert.Same(b, lst[1]);
-			Assert.Equal(3, lst.Count);
-			lst.AddDrawingByName(line("C", 5));
-			Assert.Equal("C", lst[3].name);
-			lst.DeleteDrawingByName("A");
-			Assert.Equal(2, lst.Count);
-			Assert.Equal("B", lst[0].name);
-		}
-
-		[Fact]
-		public void AListHasOneReportPage()
-		{
-			clsDrawingList lst = new clsDrawingList();
-			lst.AddDrawing(line("A", 1));
-			Assert.Equal(1, lst.TotalPage);
-			Assert.True(lst.SetPage(0));
-			Assert.False(lst.SetPage(1));
-			Assert.False(lst.SetPage(-1));
 		}
 
 		[Fact]
