@@ -1557,6 +1557,13 @@ namespace CyvoLix
 		}
 
 
+		protected override void OnMouseDown(MouseEventArgs e)
+		{
+			base.OnMouseDown(e);
+			if(e.Button == MouseButtons.Left)
+				dragBoxFromMouseDown = new Rectangle(new Point(e.X - SystemInformation.DragSize.Width / 2, e.Y - SystemInformation.DragSize.Height / 2), SystemInformation.DragSize);
+		}
+
 		protected override void OnMouseMove(MouseEventArgs e)
 		{
 			base.OnMouseMove (e);
@@ -1564,8 +1571,7 @@ namespace CyvoLix
 			if(clsAppGlobals.RunMode && clsProperty.ToBool(propDescs[ID_AllowDrag].objProperty.getCoreValue()))
 			{
 				// A drag starts only when the left button is held and the mouse has left
-				// dragBoxFromMouseDown. This box is reset on mouse up, and no code here sets it to
-				// anything other than Empty.
+				// dragBoxFromMouseDown, set on left button down and reset on mouse up.
 				if(((int)e.Button & (int)MouseButtons.Left) == (int)MouseButtons.Left)
 				{
 					if (dragBoxFromMouseDown != Rectangle.Empty && !dragBoxFromMouseDown.Contains(e.X,e.Y))

@@ -4210,6 +4210,12 @@ namespace CyvoLix
                 }
             }
         }
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            base.OnMouseDown(e);
+            if (e.Button == MouseButtons.Left)
+                dragBoxFromMouseDown = new Rectangle(new Point(e.X - SystemInformation.DragSize.Width / 2, e.Y - SystemInformation.DragSize.Height / 2), SystemInformation.DragSize);
+        }
         protected override void OnMouseMove(MouseEventArgs e)
         {
             eMouseCurrent = e;

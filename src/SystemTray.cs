@@ -233,6 +233,11 @@ namespace CyvoLix
 					notifyIcon.Icon = form.Icon;
 					notifyIcon.Visible = true;
 					notifyIcon.Text = "SysTray";
+					notifyIcon.Click += new EventHandler(eClick.epHandler);
+					notifyIcon.DoubleClick += new EventHandler(eDblClick.epHandler);
+					notifyIcon.MouseDown += new MouseEventHandler(eMouseDown.epHandler);
+					notifyIcon.MouseMove += new MouseEventHandler(eMouseMove.epHandler);
+					notifyIcon.MouseUp += new MouseEventHandler(eMouseUp.epHandler);
 				}
 				// Replays every property except Name, starting at 1, so the menu, icon, text and
 				// visibility take their saved values. Any failure, including a page that is not

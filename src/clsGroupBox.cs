@@ -578,7 +578,7 @@ namespace CyvoLix
             EPevents[9] = eMouseMove;
             EPevents[10] = eMouseUp;
 			// Key and mouse enter/leave/hover go through standard event subscriptions. Mouse
-			// move/up and drag events are raised from the overrides below instead.
+			// down/move/up and drag events are raised from the overrides below instead.
 			KeyDown += new System.Windows.Forms.KeyEventHandler(eKeyDown.epKeyHandler);
 			KeyUp += new System.Windows.Forms.KeyEventHandler(eKeyUp.epKeyHandler);
 			
@@ -1603,6 +1603,14 @@ namespace CyvoLix
         }
         private IEPUIDesigner grpOwner=null;
         private Rectangle dragBoxFromMouseDown = Rectangle.Empty;
+		protected override void OnMouseDown(System.Windows.Forms.MouseEventArgs e)
+		{
+			eMouseCurrent = e;
+			base.OnMouseDown(e);
+			if (e.Button == MouseButtons.Left)
+				dragBoxFromMouseDown = new Rectangle(new Point(e.X - SystemInformation.DragSize.Width / 2, e.Y - SystemInformation.DragSize.Height / 2), SystemInformation.DragSize);
+			eMouseDown.epMouseHandler(this, e);
+		}
         /// <summary>
         /// In run mode, with AllowDrag set and the left button held, leaving the drag box starts
         /// dragging this box itself as "performer" data.

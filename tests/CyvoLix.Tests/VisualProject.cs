@@ -9,7 +9,8 @@ namespace CyvoLix.Tests
 	/// group box (ID 5) that every event writes its name into, a toolbar (6) with two buttons
 	/// whose images come from files, a hot-spot (11) inside the group box, a menu (7: File with
 	/// Open, Save picture and Print, and Help) as its main menu, a second menu (8) as its context menu
-	/// and the tray icon's menu, a tray icon (9), and drawings of every kind on the page.
+	/// and the tray icon's menu, a tray icon (9), two group boxes to drag one onto the other (30
+	/// onto 31), and drawings of every kind on the page.
 	/// </summary>
 	public class VisualProject
 	{
@@ -19,6 +20,8 @@ namespace CyvoLix.Tests
 		public const int ContextID = 8;
 		public const int TrayID = 9;
 		public const int HotspotID = 11;
+		public const int DragID = 30;
+		public const int DropID = 31;
 		public const int ItemFile = 20;
 		public const int ItemOpen = 21;
 		public const int ItemPicture = 22;
@@ -31,6 +34,9 @@ namespace CyvoLix.Tests
 		public const int IDE_ItemPopup = 101;
 		public const int IDE_ItemSelect = 102;
 		public const int IDE_HotspotClick = 102;
+		public const int IDE_BoxMouseDown = 0;
+		public const int IDE_BoxDragDrop = 106;
+		public const int IDE_BoxDropMe = 107;
 		public const int IDM_PageSaveToBmp = 29;
 		public const int IDM_PageDrawCircle = 3;
 		public const int IDM_PagePrint = 13;
@@ -126,19 +132,19 @@ namespace CyvoLix.Tests
 		}
 
 		/// <summary>
-		/// Sets the status box's text.
+		/// Sets the text of the status box, or of another group box.
 		/// </summary>
-		public int SetText(string text)
+		public int SetText(string text, int box = BoxID)
 		{
 			clsAction act = new clsAction();
 			act.sName = "Set" + text;
 			act.nPageID = page.ID;
-			act.nPerformerID = BoxID;
+			act.nPerformerID = box;
 			act.nMethodID = IDM_BoxSetProp;
 			clsPropPerformerProp target = new clsPropPerformerProp();
 			clsPerformerProp pp = (clsPerformerProp)target.getValue();
 			pp.PageID = page.ID;
-			pp.PerformerID = BoxID;
+			pp.PerformerID = box;
 			pp.PropertyID = ID_BoxText;
 			act.addParam(target);
 			act.addParam(new clsProperty(text));
@@ -248,6 +254,8 @@ namespace CyvoLix.Tests
 			tray.setProperty(2, null, v.Icon("tray.ico"));
 			tray.setProperty(3, null, "CyvoLix tray");
 			page.AddChildPerformer(tray);
+			v.On(TrayID, 100, v.SetText("Tray clicked"));
+			v.On(TrayID, 101, v.SetText("Tray double-clicked"));
 
 			// hot-spot in the group box: a circle and a rectangle
 			clsGroupBox box = (clsGroupBox)page.FindComponentByID(BoxID);
@@ -265,6 +273,22 @@ namespace CyvoLix.Tests
 			hs.setProperty(Hotspots.ID_Opacity, null, 0.5f);
 			box.Controls.Add(hs);
 			v.On(HotspotID, IDE_HotspotClick, v.SetText("Hotspot clicked"));
+
+			// a box that drags (AllowDrag) onto one that takes performers (AllowDrop, DropTypes)
+			clsGroupBox drag = v.Add(new clsGroupBox(), DragID, "Drag1");
+			Place(drag, 20, 230, 120, 80);
+			((IProperties)drag).setProperty(21, null, true);
+			page.Controls.Add(drag);
+			clsGroupBox drop = v.Add(new clsGroupBox(), DropID, "Drop1");
+			Place(drop, 150, 230, 120, 80);
+			((IProperties)drop).setProperty(18, null, true);
+			DropTypes types = new DropTypes();
+			types.Add(enumDroptype.PERFORMER);
+			((IProperties)drop).setProperty(19, null, types);
+			page.Controls.Add(drop);
+			v.On(DragID, IDE_BoxMouseDown, v.SetText("Drag pressed"));
+			v.On(DropID, IDE_BoxDragDrop, v.SetText("Dropped on", DropID));
+			v.On(DragID, IDE_BoxDropMe, v.SetText("DropMe", DragID));
 
 			((IProperties)page).setProperty(EPForm.ID_Drawings, null, Drawings(v.Picture("green.png", Color.Green, 40)));
 			return v.Save("visual.cyv");

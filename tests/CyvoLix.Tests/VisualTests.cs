@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
 using System.Windows.Forms;
@@ -48,9 +49,9 @@ namespace CyvoLix.Tests
 			return Program.objProject.findPerformer(page.ID, id, false, false);
 		}
 
-		private string status()
+		private string status(int box = VisualProject.BoxID)
 		{
-			return (string)find(VisualProject.BoxID).getProperty(VisualProject.ID_BoxText, null);
+			return (string)find(box).getProperty(VisualProject.ID_BoxText, null);
 		}
 
 		private void exec(IPerformer p, int method, params object[] values)
@@ -177,7 +178,7 @@ namespace CyvoLix.Tests
 		}
 
 		[Fact]
-		public void TrayIconShowsItsTextIconAndMenu()
+		public void TrayIconShowsItsTextIconAndMenuAndRunsItsClicks()
 		{
 			play("tray");
 			NotifyIcon icon = (NotifyIcon)field(find(VisualProject.TrayID), "notifyIcon");
@@ -186,6 +187,52 @@ namespace CyvoLix.Tests
 			Assert.Equal(16, icon.Icon.Width);
 			icon.ContextMenu.MenuItems[0].PerformClick();
 			Assert.Equal("Hello clicked", status());
+			call(icon, typeof(NotifyIcon), "OnClick", EventArgs.Empty);
+			Assert.Equal("Tray clicked", status());
+			call(icon, typeof(NotifyIcon), "OnDoubleClick", EventArgs.Empty);
+			Assert.Equal("Tray double-clicked", status());
+		}
+
+		[DllImport("libX11.so.6")]
+		private static extern IntPtr XOpenDisplay(string name);
+		[DllImport("libX11.so.6")]
+		private static extern int XFlush(IntPtr display);
+		[DllImport("libXtst.so.6")]
+		private static extern int XTestFakeMotionEvent(IntPtr display, int screen, int x, int y, ulong delay);
+		[DllImport("libXtst.so.6")]
+		private static extern int XTestFakeButtonEvent(IntPtr display, uint button, bool press, ulong delay);
+
+		/// <summary>
+		/// Drags with the X pointer, as a user does: the left button goes down at from, the pointer
+		/// moves to to in steps, and the button comes up there. The X server plays the steps 100 ms
+		/// apart, while the page runs its messages (the drag loop runs inside them).
+		/// </summary>
+		private void drag(Point from, Point to)
+		{
+			IntPtr d = XOpenDisplay(null);
+			XTestFakeMotionEvent(d, -1, from.X, from.Y, 0);
+			XTestFakeButtonEvent(d, 1, true, 100);
+			for(int i = 1; i <= 4; i++)
+				XTestFakeMotionEvent(d, -1, from.X + (to.X - from.X) * i / 4, from.Y + (to.Y - from.Y) * i / 4, 100);
+			XTestFakeButtonEvent(d, 1, false, 300);
+			XFlush(d);
+			for(int i = 0; i < 200; i++)
+			{
+				Application.DoEvents();
+				Thread.Sleep(10);
+			}
+		}
+
+		[Fact]
+		public void GroupBoxRaisesMouseDownAndDragsOntoADropTarget()
+		{
+			play("drag");
+			Control from = (Control)find(VisualProject.DragID);
+			Control to = (Control)find(VisualProject.DropID);
+			drag(from.PointToScreen(new Point(60, 40)), to.PointToScreen(new Point(60, 40)));
+			Assert.Equal("Drag pressed", status());
+			Assert.Equal("Dropped on", status(VisualProject.DropID));
+			Assert.Equal("DropMe", status(VisualProject.DragID));
 		}
 
 		[Fact]
