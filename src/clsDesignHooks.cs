@@ -100,9 +100,10 @@ namespace CyvoLix
 
 		/// <summary>
 		/// The languages the project's texts are written in: English (1) and every other language
-		/// code found in a multi-language property of a performer. Codes of 0 or less are the text
-		/// any language falls back to, not a language. The project keeps no language names, so a
-		/// language other than English shows as its code.
+		/// code found in a multi-language property of a performer, then the next code after them,
+		/// so a language can be begun. Codes of 0 or less are the text any language falls back to,
+		/// not a language. The project keeps no language names, so a language other than English
+		/// shows as its code.
 		/// </summary>
 		public static stPropertySelection[] GetLanguagesInUse()
 		{
@@ -128,6 +129,7 @@ namespace CyvoLix
 				}
 			}
 			codes.Sort();
+			codes.Add((int)codes[codes.Count - 1] + 1);
 			stPropertySelection[] sels = new stPropertySelection[codes.Count];
 			for(int i = 0; i < sels.Length; i++)
 			{

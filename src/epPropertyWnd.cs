@@ -118,6 +118,16 @@ namespace CyvoLix
             btEdit.Left = this.Width - btEdit.Width;
         }
 
+        /// <summary>
+        /// A click takes the focus, so the clicked row gets its editor, also while another of the
+        /// program's windows holds it (under Mono with no window manager a click does not move it).
+        /// </summary>
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            Focus();
+            base.OnMouseDown(e);
+        }
+
         public void HideEdit()
         {
             txtEdit.Hide();

@@ -193,6 +193,7 @@ namespace CyvoLix
 			cbPages.Items.Clear();
 			for(int i = 0; i < Project.Performers.Length; i++)
 				cbPages.Items.Add(Project.Performers[i]);
+			clsPropLanguageDesc.languageSels = clsAppGlobals.OnGetLanuagesInUse();
 			cbPages.SelectedIndex = 0;
 		}
 
@@ -411,8 +412,8 @@ namespace CyvoLix
 				IPerformer[] ps = saver.GetPerformers();
 				for(int i = 0; ps != null && i < ps.Length; i++)
 				{
-					AddToPage(ps[i], false);
 					ps[i].OnDeserialize();
+					AddToPage(ps[i], false);
 				}
 			}
 		}

@@ -144,15 +144,16 @@ namespace CyvoLix.Tests
 		}
 
 		[Fact]
-		public void LanguagesInUseAreEnglishAndThoseOfTheProjectsTexts()
+		public void LanguagesInUseAreEnglishThoseOfTheProjectsTextsAndTheNextCode()
 		{
 			MultiLangString text = (MultiLangString)((IProperties)box).GetDescObject(SampleProject.ID_BoxText).objProperty.getValue();
 			text.SetString("Start", 3);
 			stPropertySelection[] langs = clsAppGlobals.OnGetLanuagesInUse();
-			Assert.Equal(2, langs.Length);
+			Assert.Equal(3, langs.Length);
 			Assert.Equal("English", langs[0].sName);
 			Assert.Equal(1, langs[0].Value);
 			Assert.Equal(3, langs[1].Value);
+			Assert.Equal(4, langs[2].Value);
 		}
 	}
 }

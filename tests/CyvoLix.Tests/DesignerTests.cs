@@ -1,5 +1,8 @@
 using System;
+using System.Drawing;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -44,6 +47,8 @@ namespace CyvoLix.Tests
 		[Fact]
 		public void CopiedPerformerAndPageArePastedAsNewOnes()
 		{
+			// Shown, the property window reads each performer it is given.
+			designer.Show();
 			IPerformer box = designer.AddToPage(new clsGroupBox(), true);
 			box.setProperty(SampleProject.ID_BoxText, null, "Copied");
 			designer.Copy(box);
@@ -58,6 +63,36 @@ namespace CyvoLix.Tests
 			EPForm page2 = (EPForm)Program.objProject.Performers[1];
 			Assert.NotEqual(Page.ID, page2.ID);
 			Assert.Equal("Copied", page2.FindComponentByID(1).getProperty(SampleProject.ID_BoxText, null));
+			designer.Close();
+		}
+
+		[Fact]
+		public void ClickOnTheDrawingsRowOfAHotspotsShowsItsButtonInTheRow()
+		{
+			designer.Show();
+			// The hot-spot's window takes the focus as it shows.
+			designer.AddToPage(new Hotspots(), true);
+			clsPropertyWnd props = designer.Controls.OfType<clsPropertyWnd>().Single();
+			Rectangle row = props.GetItemRectangle(Hotspots.ID_Drawings);
+			typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(props, new object[] { new MouseEventArgs(MouseButtons.Left, 1, row.X + 150, row.Y + 5, 0) });
+			props.Refresh();
+			Button dots = props.Controls.OfType<Button>().Single();
+			Assert.True(dots.Visible);
+			Assert.True(row.Contains(dots.Bounds));
+			designer.Close();
+		}
+
+		[Fact]
+		public void NewProjectAfterOneInThreeLanguagesOffersEnglishAndTheNextCode()
+		{
+			IPerformer box = designer.AddToPage(new clsGroupBox(), true);
+			((MultiLangString)box.GetDescObject(SampleProject.ID_BoxText).objProperty.getValue()).SetString("Drei", 3);
+			string file = Path.Combine(Path.GetTempPath(), "languages.cyv");
+			designer.Save(file);
+			designer.OpenProject(file);
+			Assert.Equal(new object[] { 1, 3, 4 }, clsPropLanguageDesc.languageSels.Select(l => l.Value));
+			designer.NewProject();
+			Assert.Equal(new object[] { 1, 2 }, clsPropLanguageDesc.languageSels.Select(l => l.Value));
 			designer.Close();
 		}
 	}
