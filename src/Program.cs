@@ -159,8 +159,6 @@ namespace CyvoLix
 				clsAppGlobals.NotifyException(null, ex);
 				return false;
 			}
-			if(clsAppGlobals.OnGetLanuagesInUse != null)
-				clsPropLanguageDesc.languageSels = clsAppGlobals.OnGetLanuagesInUse();
 			return true;
 		}
 		private static void SetProject(LibItemData lib)
