@@ -58,10 +58,13 @@ namespace CyvoLix
 		/// <summary>
 		/// Clicks just below the current cell twice, then on the cell itself twice. Pumping
 		/// messages after each click lets the DataGrid finish editing and commit the cell value
-		/// before the caller reads the table.
+		/// before the caller reads the table. The mouse capture is taken and let go first: Mono
+		/// sends clicks to the control holding it, such as the button whose click runs this.
 		/// </summary>
 		protected void acceptByMouse()
 		{
+			this.Capture = true;
+			this.Capture = false;
 			Rectangle rec = base.GetCurrentCellBounds();
 			Point pp;
 			Point dd = new Point(rec.X+3, rec.Y+3);
@@ -83,6 +86,19 @@ namespace CyvoLix
 			dibapi.DLLClickMouse(dd.X, dd.Y);
 			Application.DoEvents();
 			Application.DoEvents();
+		}
+
+		/// <summary>
+		/// The caption's Save and New buttons take no focus when pressed, so an edit open in the
+		/// grid stays for acceptByMouse to commit: under Mono a child taking the focus enters the
+		/// grid again, and its Enter restarts the edit from the table, dropping what was typed.
+		/// </summary>
+		private class CaptionButton : Button
+		{
+			public CaptionButton()
+			{
+				SetStyle(ControlStyles.Selectable, false);
+			}
 		}
 
 		/// <summary>
@@ -242,8 +258,7 @@ namespace CyvoLix
 
 						// The table to write to is taken from the first sort field. Without a
 						// table name the grid is forced read-only, since there would be nothing to
-						// update. TableName is upper-cased for comparing names; the statements
-						// write the name as the sort field has it, for servers that tell case.
+						// update.
 						TableName = pivotDesc.sortFields[0].FromTableName;
 						if(TableName.Length == 0)
 						{
@@ -619,6 +634,7 @@ namespace CyvoLix
 			try
 			{
 				base.OnCurrentCellChanged(e);
+				nCurRow = base.CurrentCell.RowNumber;
 				int nCol = base.CurrentCell.ColumnNumber-valueStart;
 				if(nCol >=0 && nCol < nValueColCount)
 					eSelectValue.epHandler(this, new EventArgs());
@@ -786,6 +802,7 @@ namespace CyvoLix
 					{
 						clsAppGlobals.NotifyException(this, ex);
 					}
+					nCurRow = pivotTable.Rows.IndexOf(e.Row);
 					this.eAddNewRow.epHandler(this, new EventArgs());
 					// bNoRow stays true only if no row in the table has the same sort-field
 					// values. The new row is itself in the table by now, so a match can be the row
@@ -933,7 +950,7 @@ namespace CyvoLix
 			PivotDefine pivotDesc = propDescs[(int)ID_LinkFields].objProperty.getCoreValue() as PivotDefine;
 
 			// create select text
-			string sCommand = "SELECT 1 FROM " + Sep1 + pivotDesc.sortFields[0].FromTableName + Sep2 + " WHERE " + Sep1 + pivotDesc.sortFields[0].Name + Sep2 + "=?";
+			string sCommand = "SELECT 1 FROM " + Sep1 + TableName + Sep2 + " WHERE " + Sep1 + pivotDesc.sortFields[0].Name + Sep2 + "=?";
 			for(int i=1; i<pivotDesc.sortFields.Count; i++)
 				sCommand += " AND " + Sep1 + pivotDesc.sortFields[i].Name + Sep2 + "=?";
 			if(!pivotDesc.valueField.ReadOnly)
@@ -1029,7 +1046,7 @@ namespace CyvoLix
 			PivotDefine pivotDesc = propDescs[(int)ID_LinkFields].objProperty.getCoreValue() as PivotDefine;
 
 			// create delete text
-			string sCommand = "DELETE FROM " + Sep1 + pivotDesc.sortFields[0].FromTableName + Sep2 + " WHERE " + Sep1 + pivotDesc.sortFields[0].Name + Sep2 + "=?";
+			string sCommand = "DELETE FROM " + Sep1 + TableName + Sep2 + " WHERE " + Sep1 + pivotDesc.sortFields[0].Name + Sep2 + "=?";
 			for(int i=1; i<pivotDesc.sortFields.Count; i++)
 				sCommand += " AND "+ Sep1 + pivotDesc.sortFields[i].Name + Sep2 + "=?";
 			if(!wholeRow && !pivotDesc.valueField.ReadOnly)
@@ -1126,7 +1143,7 @@ namespace CyvoLix
 			Sep1 = qData.GetConnection().NameSep1;
 			Sep2 = qData.GetConnection().NameSep2;
 
-			string sCommand = "UPDATE " + Sep1 + pivotDesc.sortFields[0].FromTableName + Sep2 + " SET ";
+			string sCommand = "UPDATE " + Sep1 + TableName + Sep2 + " SET ";
 
 			switch(qData.ServerType)
 			{
@@ -1295,7 +1312,7 @@ namespace CyvoLix
 			int nServerType = qData.ServerType;
 			PivotDefine pivotDesc = propDescs[(int)ID_LinkFields].objProperty.getCoreValue() as PivotDefine;
 
-			string sCommand = "INSERT INTO " + Sep1 + pivotDesc.sortFields[0].FromTableName + Sep2 + " (";
+			string sCommand = "INSERT INTO " + Sep1 + TableName + Sep2 + " (";
 
 			switch(nServerType)
 			{
@@ -2302,7 +2319,7 @@ namespace CyvoLix
 
 		private void Init()
 		{
-			btSave = new Button();
+			btSave = new CaptionButton();
 			btSave.Parent = this;
 			btSave.Width = 20;
 			btSave.Height = 20;
@@ -2313,7 +2330,7 @@ namespace CyvoLix
 			btSave.BackColor = Color.FromArgb(255, 236, 233, 216);
 			btSave.Click += new EventHandler(this.onSaveButtonClick);
 
-			btNew = new Button();
+			btNew = new CaptionButton();
 			btNew.Parent = this;
 			btNew.Width = 20;
 			btNew.Height = 20;

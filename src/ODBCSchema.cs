@@ -6,10 +6,11 @@ using System.Text;
 namespace CyvoLix
 {
 	/// <summary>
-	/// Reads the tables, views and columns of an ODBC data source through the driver's catalog
-	/// functions (SQLTables, SQLColumns, SQLPrimaryKeys). These are called on the ODBC driver
-	/// manager itself because Mono's OdbcConnection.GetSchema cannot run (its metadata resource
-	/// is missing); odbc32.dll is the Windows name, which Mono maps to unixODBC's libodbc.
+	/// Reads the tables, views and columns, and the procedures and their parameters, of an ODBC
+	/// data source through the driver's catalog functions (SQLTables, SQLColumns, SQLPrimaryKeys,
+	/// SQLProcedures, SQLProcedureColumns). These are called on the ODBC driver manager itself
+	/// because Mono's OdbcConnection.GetSchema cannot run (its metadata resource is missing);
+	/// odbc32.dll is the Windows name, which Mono maps to unixODBC's libodbc.
 	/// Open a connection first, Close it when done.
 	/// </summary>
 	public class ODBCSchema
@@ -45,6 +46,12 @@ namespace CyvoLix
 		[DllImport("odbc32.dll", CharSet = CharSet.Unicode)]
 		private static extern short SQLPrimaryKeysW(IntPtr stmt, string cat, short catLen, string schema, short schemaLen,
 			string table, short tableLen);
+		[DllImport("odbc32.dll", CharSet = CharSet.Unicode)]
+		private static extern short SQLProceduresW(IntPtr stmt, string cat, short catLen, string schema, short schemaLen,
+			string proc, short procLen);
+		[DllImport("odbc32.dll", CharSet = CharSet.Unicode)]
+		private static extern short SQLProcedureColumnsW(IntPtr stmt, string cat, short catLen, string schema, short schemaLen,
+			string proc, short procLen, string column, short columnLen);
 		[DllImport("odbc32.dll")]
 		private static extern short SQLFetch(IntPtr stmt);
 		[DllImport("odbc32.dll")]
@@ -168,6 +175,56 @@ namespace CyvoLix
 					EPField f = fields[getString(hStmt, 4)];	// COLUMN_NAME
 					if(f != null)
 						f.Indexed = true;
+				}
+			}
+			SQLFreeHandle(SQL_HANDLE_STMT, hStmt);
+			return fields;
+		}
+		/// <summary>
+		/// The stored procedures; null when there is none or the catalog cannot be read.
+		/// </summary>
+		public string[] ProcedureNames()
+		{
+			IntPtr hStmt = newStatement();
+			if(hStmt == IntPtr.Zero)
+				return null;
+			System.Collections.ArrayList lst = new System.Collections.ArrayList();
+			if(ok(SQLProceduresW(hStmt, null, 0, null, 0, null, 0)))
+			{
+				while(ok(SQLFetch(hStmt)))
+				{
+					// the server's own procedures (PostgreSQL's, SQL Server's) are left out
+					string sSchema = getString(hStmt, 2);	// PROCEDURE_SCHEM
+					if(sSchema != "pg_catalog" && sSchema != "information_schema" && sSchema != "sys")
+						lst.Add(getString(hStmt, 3));	// PROCEDURE_NAME
+				}
+			}
+			SQLFreeHandle(SQL_HANDLE_STMT, hStmt);
+			if(lst.Count == 0)
+				return null;
+			return (string[])lst.ToArray(typeof(string));
+		}
+		/// <summary>
+		/// The parameters a call of the procedure passes, in their order, with type and size; its
+		/// output parameters, result columns and return value are left out.
+		/// </summary>
+		public FieldList GetParameters(string proc)
+		{
+			FieldList fields = new FieldList();
+			IntPtr hStmt = newStatement();
+			if(hStmt == IntPtr.Zero)
+				return fields;
+			if(ok(SQLProcedureColumnsW(hStmt, null, 0, null, 0, proc, SQL_NTS, null, 0)))
+			{
+				while(ok(SQLFetch(hStmt)))
+				{
+					int nKind = getInt(hStmt, 5);	// COLUMN_TYPE: 1 input, 2 input/output
+					if(nKind != 1 && nKind != 2)
+						continue;
+					EPField f = new EPField(fields.Count, getString(hStmt, 4));	// COLUMN_NAME
+					f.OleDbType = toOleDbType(getInt(hStmt, 6));	// DATA_TYPE
+					f.DataSize = getInt(hStmt, 8);	// COLUMN_SIZE
+					fields.AddField(f);
 				}
 			}
 			SQLFreeHandle(SQL_HANDLE_STMT, hStmt);

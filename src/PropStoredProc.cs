@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 using System.Data.OleDb;
+using System.Data.Odbc;
 
 
 namespace CyvoLix
@@ -26,6 +27,7 @@ namespace CyvoLix
 			int iRet = -2;
 			string strConnection = ConnectionString;
 			if (strConnection.Length>0) {
+				if (connect.ServerType == (byte)ServerTypes.ODBC) return ExecuteODBC();
 				OleDbConnection cn = new OleDbConnection(strConnection);
 				try {
 					OleDbCommand c = cn.CreateCommand();
@@ -57,6 +59,28 @@ namespace CyvoLix
 				iRet = -1;
 			}
 			return iRet;
+		}
+		/// <summary>
+		/// Execute over the connection's own OdbcConnection, which the adapter opens and closes: the
+		/// procedure is called as {call name(?,...)}, its parameters in list order.
+		/// </summary>
+		private int ExecuteODBC() {
+			try {
+				OdbcCommand c = ((OdbcConnection)connect.GetConnectionObj()).CreateCommand();
+				string sMarks = "";
+				for (int i=0; Parameters != null && i<Parameters.Count; i++) {
+					sMarks += (i==0) ? "?" : ",?";
+					c.Parameters.Add(Parameters[i].Name,Parameters[i].GetOdbcDbType(),Parameters[i].DataSize).Value = Parameters[i].Value;
+				}
+				c.CommandText = "{call " + spName + "(" + sMarks + ")}";
+				c.CommandType = CommandType.StoredProcedure;
+				ds = new DataSet(spName);
+				new OdbcDataAdapter(c).Fill(ds);
+				return 0;
+			} catch (Exception ex) {
+				CyvoLix.clsAppGlobals.NotifyException(this,ex);
+				return -3;
+			}
 		}
 		public override string ToString() {
 			if (spName == null) return "";
@@ -94,6 +118,12 @@ namespace CyvoLix
 		/// </summary>
 		public void FindParameters() {
 			Parameters = new FieldList();
+			if (connect.ServerType == (byte)ServerTypes.ODBC) {
+				ODBCSchema sch = new ODBCSchema();
+				if (sch.Open(ConnectionString)) Parameters = sch.GetParameters(spName);
+				sch.Close();
+				return;
+			}
 			OleDbDataReader dr = null;
 			OleDbConnection cn = new OleDbConnection(this.ConnectionString);
 			try {

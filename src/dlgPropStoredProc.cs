@@ -235,6 +235,20 @@ namespace CyvoLix
 		{
 			objRet = sp;
 			if (objRet == null) return;
+			if (sp.GetConnection().ServerType == (byte)ServerTypes.ODBC)
+				loadODBC(sp);
+			else
+				loadOleDb(sp);
+			for (int i=0;i<this.treeView1.Nodes.Count;i++)
+				if (this.treeView1.Nodes[i].Text == sp.spName)
+				{
+					this.treeView1.SelectedNode = this.treeView1.Nodes[i];
+					return;
+				}
+		}
+
+		private void loadOleDb(StoredProc sp)
+		{
 			OleDbDataReader reader = null;
 			OleDbConnection cn = new OleDbConnection(sp.ConnectionString);
 			try
@@ -273,12 +287,25 @@ namespace CyvoLix
 					cn = null;
 				}
 			}
-			for (int i=0;i<this.treeView1.Nodes.Count;i++)
-				if (this.treeView1.Nodes[i].Text == sp.spName)
-				{
-					this.treeView1.SelectedNode = this.treeView1.Nodes[i];
-					return;
-				}
+		}
+
+		/// <summary>
+		/// The procedures of an ODBC connection, through the driver's catalog.
+		/// </summary>
+		private void loadODBC(StoredProc sp)
+		{
+			ODBCSchema sch = new ODBCSchema();
+			string[] names = sch.Open(sp.ConnectionString) ? sch.ProcedureNames() : null;
+			sch.Close();
+			for (int i=0; names != null && i<names.Length; i++)
+			{
+				TreeNode node = new TreeNode(names[i]);
+				this.treeView1.Nodes.Add(node);
+				StoredProc p = new StoredProc();
+				p.SetConnection(sp.GetConnection());
+				node.Tag = p;
+				node.Nodes.Add("");
+			}
 		}	
 
 		private void treeView1_BeforeExpand(object sender, 

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.OleDb;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -16,6 +17,11 @@ namespace CyvoLix.Tests
 		private const int ID_PivotColumnQuery = 10;
 		private const int ID_PivotDataQuery = 11;
 		private const int ID_PivotDefine = 14;
+		// EPStoredProc's StoredProcedure, CompleteCode, Count and Table properties
+		private const int ID_SpProcedure = 1;
+		private const int ID_SpReturn = 4;
+		private const int ID_SpCount = 5;
+		private const int ID_SpTable = 6;
 
 		public DataTests()
 		{
@@ -114,15 +120,17 @@ namespace CyvoLix.Tests
 			Assert.Contains("nosuch", (string)Prop(6, DataProject.ID_BoxText));
 		}
 	
-		[Fact]
-		public void PivotShowsCrossTabAndWritesEditBack()
+		/// <summary>
+		/// A pivot of sales by region and month, its table named in upper case as the pivot's
+		/// statements write it, and box 5, whose MouseUp saves the pivot and reads it again.
+		/// </summary>
+		private static EPPivotTable AddPivot(DataProject p)
 		{
-			DataProject.Exec("DROP TABLE IF EXISTS sales", "DROP TABLE IF EXISTS months",
+			DataProject.Exec("DROP TABLE IF EXISTS \"SALES\"", "DROP TABLE IF EXISTS months",
 				"CREATE TABLE months(month int, title varchar(10))",
 				"INSERT INTO months VALUES (1, 'Jan'), (2, 'Feb'), (3, 'Mar')",
-				"CREATE TABLE sales(region varchar(20), month int, amount int)",
-				"INSERT INTO sales VALUES ('North', 1, 10), ('North', 2, 20), ('South', 1, 5), ('South', 3, 7)");
-			DataProject p = new DataProject();
+				"CREATE TABLE \"SALES\"(region varchar(20), month int, amount int)",
+				"INSERT INTO \"SALES\" VALUES ('North', 1, 10), ('North', 2, 20), ('South', 1, 5), ('South', 3, 7)");
 			EPPivotTable pivot = p.Add(new EPPivotTable(), 30, "pvSales");
 			IProperties props = pivot;
 			props.setProperty(1, null, 180);
@@ -130,7 +138,7 @@ namespace CyvoLix.Tests
 			props.setProperty(3, null, 400);
 			props.setProperty(4, null, 200);
 			props.setProperty(ID_PivotColumnQuery, null, DataProject.Query("SELECT month, title FROM months ORDER BY month"));
-			EPQuery data = DataProject.Query("SELECT region, month, amount FROM sales");
+			EPQuery data = DataProject.Query("SELECT region, month, amount FROM \"SALES\"");
 			props.setProperty(ID_PivotDataQuery, null, data);
 			// as the pivot dialog leaves it
 			PivotDefine def = new PivotDefine();
@@ -142,6 +150,15 @@ namespace CyvoLix.Tests
 			def.sortFields.AddField((EPField)data.Fields["region"].Clone());
 			props.setProperty(ID_PivotDefine, null, def);
 			p.OnEvent(p.AddBox(5, 10, 10, "Save"), DataProject.IDE_BoxMouseUp, p.Task("save", p.Action(pivot, 10), p.Action(pivot, 9)));
+			return pivot;
+		}
+
+		[Fact]
+		public void PivotShowsCrossTabAndWritesEditBack()
+		{
+			DataProject p = new DataProject();
+			EPPivotTable pivot = AddPivot(p);
+			p.OnEvent(p.AddBox(6, 10, 60, "Set"), DataProject.IDE_BoxMouseUp, p.Task("set", p.Action(pivot, 6, new clsProperty(0), new clsProperty(1))));
 
 			Program.Open(p.Save("data-pivot"));
 			Program.Run().Show();
@@ -155,10 +172,61 @@ namespace CyvoLix.Tests
 			t.Rows[0][1] = 11;
 			pivot.CurrentCell = new DataGridCell(1, 2);
 			t.Rows[1][2] = 9;
+			// SetValue changes the first value column, January, of the selected row
+			Press(6);
 			Press(5);
 			t = (DataTable)pivot.DataSource;
 			Assert.Equal(new object[] { "North", 11, 20, DBNull.Value }, t.Rows[0].ItemArray);
-			Assert.Equal(new object[] { "South", 5, 9, 7 }, t.Rows[1].ItemArray);
+			Assert.Equal(new object[] { "South", 1, 9, 7 }, t.Rows[1].ItemArray);
+		}
+
+		/// <summary>
+		/// An edit still open in the grid is saved by a click on the box whose MouseUp saves the
+		/// pivot, and by a click on the pivot's own Save button (box 6 reads the pivot again).
+		/// </summary>
+		[Fact]
+		public void PivotSavesOpenEditOnClicks()
+		{
+			DataProject p = new DataProject();
+			EPPivotTable pivot = AddPivot(p);
+			p.OnEvent(p.AddBox(6, 10, 60, "Read"), DataProject.IDE_BoxMouseUp, p.Task("read", p.Action(pivot, 9)));
+
+			Program.Open(p.Save("data-pivot-click"));
+			Program.Run().Show();
+			pivot = (EPPivotTable)Find(30);
+			Type(pivot, 0, 1, "12");
+			Click((Control)Find(5));
+			Assert.Equal(12, ((DataTable)pivot.DataSource).Rows[0][1]);
+			Type(pivot, 1, 2, "9");
+			Click((Control)pivot.GetType().GetField("btSave", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pivot));
+			Press(6);
+			Assert.Equal(9, ((DataTable)pivot.DataSource).Rows[1][2]);
+		}
+
+		/// <summary>
+		/// Starts the edit of a cell and types into it, as a user would, leaving the edit open.
+		/// </summary>
+		private static void Type(EPPivotTable pivot, int row, int column, string text)
+		{
+			pivot.CurrentCell = new DataGridCell(row, column);
+			DataGridTextBox box = (DataGridTextBox)((DataGridTextBoxColumn)pivot.TableStyles[0].GridColumnStyles[column]).TextBox;
+			box.IsInEditOrNavigateMode = false;
+			box.Text = text;
+		}
+
+		/// <summary>
+		/// A click of the left button in the middle of a control on the display, as the pivot
+		/// clicks, through the InstallLib stand-in; the events it raises are then handled.
+		/// </summary>
+		private static void Click(Control c)
+		{
+			System.Drawing.Point pt = c.PointToScreen(new System.Drawing.Point(c.Width / 2, c.Height / 2));
+			dibapi.DLLClickMouse(pt.X, pt.Y);
+			for(int i = 0; i < 20; i++)
+			{
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(10);
+			}
 		}
 	
 		[Fact]
@@ -188,29 +256,49 @@ namespace CyvoLix.Tests
 		}
 	
 		/// <summary>
-		/// StoredProc runs procedures through OleDb only, which Mono lacks; the ODBC path runs a
-		/// PostgreSQL function as a query, and its result set is handed on as EPStoredProc hands
-		/// one to the performer of its Table property, through EPTable.
+		/// A PostgreSQL function run as a stored procedure over the project's ODBC connection: the
+		/// designer's dialog lists it and its parameter, its result set is handed through EPTable
+		/// to the DataQuery of its Table property, and one that is not there fails with -3.
 		/// </summary>
 		[Fact]
-		public void FunctionResultSetIsHandedToBoundTable()
+		public void StoredProcRunsOverOdbcIntoBoundTable()
 		{
-			DataProject.Exec("CREATE OR REPLACE FUNCTION items_in_stock() RETURNS TABLE(name varchar, qty int)"
-				+ " AS $$ SELECT name, qty FROM items WHERE qty > 0 ORDER BY id $$ LANGUAGE sql");
+			DataProject.Exec("CREATE OR REPLACE FUNCTION items_over(minqty int) RETURNS TABLE(name varchar, qty int)"
+				+ " AS $$ SELECT name, qty FROM items WHERE qty > minqty ORDER BY id $$ LANGUAGE sql");
+			StoredProc proc = new StoredProc();
+			proc.SetConnection(DataProject.Connection());
+			proc.spName = "items_over";
+			dlgPropStoredProc dlg = new dlgPropStoredProc();
+			dlg.LoadData(proc);
+			TreeNode node = ((TreeView)typeof(dlgPropStoredProc).GetField("treeView1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dlg)).SelectedNode;
+			node.Expand();
+			Assert.Equal("minqty - Integer, 10", node.Nodes[0].Text);
 			DataProject p = new DataProject();
-			EPQuery sql = DataProject.Query("SELECT name, qty FROM items_in_stock() WHERE name LIKE @prefix");
-			sql.Parameters["prefix"].Value = "b%";
-			p.AddQuery(10, "qFunction", sql);
-			p.Bind(p.AddBox(5, 10, 10, ""), p.AddQuery(11, "qShown", DataProject.Query("SELECT name, qty FROM items")), "name");
+			DataQuery shown = p.AddQuery(11, "qShown", DataProject.Query("SELECT name, qty FROM items"));
+			p.Bind(p.AddBox(5, 10, 10, ""), shown, "name");
+			EPStoredProc sp = p.Add(new EPStoredProc(), 20, "spOver");
+			((IProperties)sp).setProperty(ID_SpProcedure, null, node.Tag);
+			((IProperties)sp).setProperty(ID_SpCount, null, 1);
+			((IProperties)sp).setProperty(ID_SpTable, null, new clsPerformer(shown));
+			StoredProc nosuch = (StoredProc)proc.Clone();
+			nosuch.spName = "nosuch";
+			EPStoredProc bad = p.Add(new EPStoredProc(), 21, "spBad");
+			((IProperties)bad).setProperty(ID_SpProcedure, null, nosuch);
+			p.OnEvent(p.AddBox(6, 10, 60, "Over 5"), DataProject.IDE_BoxMouseUp, p.Task("over",
+				p.Action(sp, 2, DataProject.Field("minqty"), new clsProperty(5)), p.Action(sp, 3)));
+			p.OnEvent(p.AddBox(7, 10, 110, "Bad"), DataProject.IDE_BoxMouseUp, p.Task("bad", p.Action(bad, 3)));
 
-			Program.Open(p.Save("data-function"));
+			Program.Open(p.Save("data-storedproc"));
 			Program.Run().Show();
-			EPTable shown = (EPTable)Find(11);
-			shown.LinkToTable(((DataQuery)Find(10)).GetTable());
-			Assert.Equal(1, Prop(11, DataQuery.ID_RowCount));
+			Assert.Equal("apple", Prop(5, DataProject.ID_BoxText));
+			Press(6);
+			Assert.Equal(0, Prop(20, ID_SpReturn));
+			Assert.Equal(2, Prop(11, DataQuery.ID_RowCount));
 			Assert.Equal("banana", Prop(5, DataProject.ID_BoxText));
-			Assert.Equal(0, shown.GetBlobFieldIndex("name", false));
-			Assert.Equal(-1, shown.GetBlobFieldIndex("qty", false));
+			Assert.Equal(0, ((EPTable)Find(11)).GetBlobFieldIndex("name", false));
+			Assert.Equal(-1, ((EPTable)Find(11)).GetBlobFieldIndex("qty", false));
+			Press(7);
+			Assert.Equal(-3, Prop(21, ID_SpReturn));
 		}
 
 		[Fact]
