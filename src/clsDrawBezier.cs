@@ -10,14 +10,12 @@ namespace CyvoLix
 	/// A Bezier spline from ptStart to ptEnd, bent by two control points.
 	/// </summary>
 	[Serializable]
-	public class clsDrawBezier : clsDrawing, ISerializable
+	public class clsDrawBezier : clsDrawOutline, ISerializable
 	{
 		public Point ptStart;
 		public Point ptControl1;
 		public Point ptControl2;
 		public Point ptEnd;
-		public float width = 1f;
-		public Color color = Color.Black;
 
 		private const int ID_Start = 2;
 		private const int ID_Control1 = 3;
@@ -30,11 +28,6 @@ namespace CyvoLix
 		{
 			name = "Bezier";
 			sDesc = "This performer represents a Bezier spline.";
-		}
-
-		public override Rectangle Bounds()
-		{
-			return DrawingDesign.Bounds(this, width);
 		}
 
 		public override void Draw(Graphics g)
@@ -50,11 +43,6 @@ namespace CyvoLix
 			line.AddBezier(ptStart, ptControl1, ptControl2, ptEnd);
 			DrawingDesign.AddStroke(path, line, width);
 			line.Dispose();
-		}
-
-		public override bool HitTest(Control owner, int x, int y)
-		{
-			return DrawingDesign.HitTest(this, x, y);
 		}
 
 		public override void ConvertOrigin(Point pt)
@@ -166,8 +154,6 @@ namespace CyvoLix
 			propDescs[ID_Control1] = new clsPropPointDesc(ID_Control1, false, null);
 			propDescs[ID_Control2] = new clsPropPointDesc(ID_Control2, false, null);
 			propDescs[ID_End] = new clsPropPointDesc(ID_End, false, null);
-			propDescs[ID_Width] = new clsPropertyDesc(ID_Width, false, 1f);
-			propDescs[ID_Color] = new clsEPcolorDesc(ID_Color, false, Color.Black);
 			PROPNames[ID_Start] = "StartPoint";
 			PROPDescs[ID_Start] = "The start point of the Bezier spline";
 			PROPNames[ID_Control1] = "ControlPoint1";
@@ -176,16 +162,12 @@ namespace CyvoLix
 			PROPDescs[ID_Control2] = "The second control point";
 			PROPNames[ID_End] = "EndPoint";
 			PROPDescs[ID_End] = "The end point of the Bezier spline";
-			PROPNames[ID_Width] = "LineWidth";
+			initOutline(ID_Width, false);
 			PROPDescs[ID_Width] = "The line-width of the Bezier spline";
-			PROPNames[ID_Color] = "Color";
 			PROPDescs[ID_Color] = "The color of the Bezier spline";
 			finishInitProperties();
 		}
 
-		/// <summary>
-		/// The fields are the values: each read refreshes the property from its field.
-		/// </summary>
 		public override clsPropertyDesc this[int index]
 		{
 			get
@@ -203,12 +185,6 @@ namespace CyvoLix
 						break;
 					case ID_End:
 						propDescs[ID_End].objProperty.setTypeAndValue(ptEnd);
-						break;
-					case ID_Width:
-						propDescs[ID_Width].objProperty.setTypeAndValue(width);
-						break;
-					case ID_Color:
-						propDescs[ID_Color].objProperty.setTypeAndValue(color);
 						break;
 				}
 				return base[index];
@@ -231,19 +207,8 @@ namespace CyvoLix
 				case ID_End:
 					ptEnd = clsPropPoint.ToPoint(propDescs[ID_End].objProperty.getCoreValue());
 					break;
-				case ID_Width:
-					width = clsProperty.ToFloat(propDescs[ID_Width].objProperty.getCoreValue());
-					break;
-				case ID_Color:
-					color = clsProperty.ToColor(propDescs[ID_Color].objProperty.getCoreValue());
-					break;
-				default:
-					base.OnPropertyChange(index, rawData, ref bReload);
-					break;
 			}
-			SetMarks();
-			if(DesignPage != null)
-				DesignPage.Invalidate();
+			base.OnPropertyChange(index, rawData, ref bReload);
 		}
 		#endregion
 
@@ -257,8 +222,6 @@ namespace CyvoLix
 				ptControl1 = d.ptControl1;
 				ptControl2 = d.ptControl2;
 				ptEnd = d.ptEnd;
-				width = d.width;
-				color = d.color;
 			}
 		}
 
@@ -273,19 +236,15 @@ namespace CyvoLix
 			info.AddValue("y3", ptControl2.Y);
 			info.AddValue("x4", ptEnd.X);
 			info.AddValue("y4", ptEnd.Y);
-			info.AddValue("w", width);
-			info.AddValue("c", color.ToArgb());
 		}
 
 		protected clsDrawBezier(SerializationInfo info, StreamingContext context)
-			: base(info, context)
+			: base(info, context, false)
 		{
 			ptStart = new Point(info.GetInt32("x1"), info.GetInt32("y1"));
 			ptControl1 = new Point(info.GetInt32("x2"), info.GetInt32("y2"));
 			ptControl2 = new Point(info.GetInt32("x3"), info.GetInt32("y3"));
 			ptEnd = new Point(info.GetInt32("x4"), info.GetInt32("y4"));
-			width = info.GetSingle("w");
-			color = Color.FromArgb(info.GetInt32("c"));
 		}
 	}
 }

@@ -10,21 +10,14 @@ namespace CyvoLix
 	/// A circle around center, outlined with color and, when fill is set, filled with fillColor.
 	/// </summary>
 	[Serializable]
-	public class clsDrawCircle : clsDrawing, ISerializable
+	public class clsDrawCircle : clsDrawOutline, ISerializable
 	{
 		public Point center;
 		public int radius = 0;
-		public float width = 1f;
-		public Color color = Color.Black;
-		public bool fill = false;
-		public Color fillColor = Color.White;
 
 		private const int ID_Center = 2;
 		private const int ID_Radius = 3;
 		private const int ID_Width = 4;
-		private const int ID_Color = 5;
-		private const int ID_Fill = 6;
-		private const int ID_FillColor = 7;
 
 		public clsDrawCircle()
 		{
@@ -35,11 +28,6 @@ namespace CyvoLix
 		private Rectangle square
 		{
 			get{return new Rectangle(center.X - radius, center.Y - radius, radius * 2, radius * 2);}
-		}
-
-		public override Rectangle Bounds()
-		{
-			return DrawingDesign.Bounds(this, width);
 		}
 
 		public override void Draw(Graphics g)
@@ -58,11 +46,6 @@ namespace CyvoLix
 		public override void AddToPath(GraphicsPath path)
 		{
 			path.AddEllipse(square);
-		}
-
-		public override bool HitTest(Control owner, int x, int y)
-		{
-			return DrawingDesign.HitTest(this, x, y);
 		}
 
 		public override void ConvertOrigin(Point pt)
@@ -113,14 +96,6 @@ namespace CyvoLix
 		/// <summary>
 		/// Mark 0 moves the circle, mark 1 (on the right of the circle) sets the radius.
 		/// </summary>
-		public override DrawingDesign CreateDesigner(Form owner)
-		{
-			PrepareDesign(owner);
-			designer = new DrawingDesign(this, owner, 2);
-			SetMarks();
-			return designer;
-		}
-
 		public override void SetMarks()
 		{
 			if(designer != null)
@@ -155,28 +130,14 @@ namespace CyvoLix
 			base.initProperties();
 			propDescs[ID_Center] = new clsPropPointDesc(ID_Center, false, null);
 			propDescs[ID_Radius] = new clsPropertyDesc(ID_Radius, false, 0);
-			propDescs[ID_Width] = new clsPropertyDesc(ID_Width, false, 1f);
-			propDescs[ID_Color] = new clsEPcolorDesc(ID_Color, false, Color.Black);
-			propDescs[ID_Fill] = new clsPropBoolDesc(ID_Fill, false, false);
-			propDescs[ID_FillColor] = new clsEPcolorDesc(ID_FillColor, false, Color.White);
 			PROPNames[ID_Center] = "Center";
 			PROPDescs[ID_Center] = "The center of the circle";
 			PROPNames[ID_Radius] = "Radius";
 			PROPDescs[ID_Radius] = "The radius of the circle";
-			PROPNames[ID_Width] = "LineWidth";
-			PROPDescs[ID_Width] = "The width of the outline";
-			PROPNames[ID_Color] = "Color";
-			PROPDescs[ID_Color] = "The color of the outline";
-			PROPNames[ID_Fill] = "Fill";
-			PROPDescs[ID_Fill] = "Indicates if the interior is filled or not";
-			PROPNames[ID_FillColor] = "FillColor";
-			PROPDescs[ID_FillColor] = "The color of the interior filling";
+			initOutline(ID_Width, true);
 			finishInitProperties();
 		}
 
-		/// <summary>
-		/// The fields are the values: each read refreshes the property from its field.
-		/// </summary>
 		public override clsPropertyDesc this[int index]
 		{
 			get
@@ -188,18 +149,6 @@ namespace CyvoLix
 						break;
 					case ID_Radius:
 						propDescs[ID_Radius].objProperty.setTypeAndValue(radius);
-						break;
-					case ID_Width:
-						propDescs[ID_Width].objProperty.setTypeAndValue(width);
-						break;
-					case ID_Color:
-						propDescs[ID_Color].objProperty.setTypeAndValue(color);
-						break;
-					case ID_Fill:
-						propDescs[ID_Fill].objProperty.setTypeAndValue(fill);
-						break;
-					case ID_FillColor:
-						propDescs[ID_FillColor].objProperty.setTypeAndValue(fillColor);
 						break;
 				}
 				return base[index];
@@ -216,25 +165,8 @@ namespace CyvoLix
 				case ID_Radius:
 					radius = clsProperty.ToInt(propDescs[ID_Radius].objProperty.getCoreValue());
 					break;
-				case ID_Width:
-					width = clsProperty.ToFloat(propDescs[ID_Width].objProperty.getCoreValue());
-					break;
-				case ID_Color:
-					color = clsProperty.ToColor(propDescs[ID_Color].objProperty.getCoreValue());
-					break;
-				case ID_Fill:
-					fill = clsProperty.ToBool(propDescs[ID_Fill].objProperty.getCoreValue());
-					break;
-				case ID_FillColor:
-					fillColor = clsProperty.ToColor(propDescs[ID_FillColor].objProperty.getCoreValue());
-					break;
-				default:
-					base.OnPropertyChange(index, rawData, ref bReload);
-					break;
 			}
-			SetMarks();
-			if(DesignPage != null)
-				DesignPage.Invalidate();
+			base.OnPropertyChange(index, rawData, ref bReload);
 		}
 		#endregion
 
@@ -246,10 +178,6 @@ namespace CyvoLix
 			{
 				center = d.center;
 				radius = d.radius;
-				width = d.width;
-				color = d.color;
-				fill = d.fill;
-				fillColor = d.fillColor;
 			}
 		}
 
@@ -259,21 +187,13 @@ namespace CyvoLix
 			info.AddValue("x", center.X);
 			info.AddValue("y", center.Y);
 			info.AddValue("r", radius);
-			info.AddValue("w", width);
-			info.AddValue("c", color.ToArgb());
-			info.AddValue("f", fill);
-			info.AddValue("fc", fillColor.ToArgb());
 		}
 
 		protected clsDrawCircle(SerializationInfo info, StreamingContext context)
-			: base(info, context)
+			: base(info, context, true)
 		{
 			center = new Point(info.GetInt32("x"), info.GetInt32("y"));
 			radius = info.GetInt32("r");
-			width = info.GetSingle("w");
-			color = Color.FromArgb(info.GetInt32("c"));
-			fill = info.GetBoolean("f");
-			fillColor = Color.FromArgb(info.GetInt32("fc"));
 		}
 	}
 }

@@ -10,12 +10,10 @@ namespace CyvoLix
 	/// A straight line from P1 to P2.
 	/// </summary>
 	[Serializable]
-	public class clsDrawLine : clsDrawing, ISerializable
+	public class clsDrawLine : clsDrawOutline, ISerializable
 	{
 		public Point P1;
 		public Point P2;
-		public float width = 1f;
-		public Color color = Color.Black;
 
 		private const int ID_P1 = 2;
 		private const int ID_P2 = 3;
@@ -26,11 +24,6 @@ namespace CyvoLix
 		{
 			name = "Line";
 			sDesc = "This performer represents a line.";
-		}
-
-		public override Rectangle Bounds()
-		{
-			return DrawingDesign.Bounds(this, width);
 		}
 
 		public override void Draw(Graphics g)
@@ -46,11 +39,6 @@ namespace CyvoLix
 			line.AddLine(P1, P2);
 			DrawingDesign.AddStroke(path, line, width);
 			line.Dispose();
-		}
-
-		public override bool HitTest(Control owner, int x, int y)
-		{
-			return DrawingDesign.HitTest(this, x, y);
 		}
 
 		public override void ConvertOrigin(Point pt)
@@ -93,14 +81,6 @@ namespace CyvoLix
 			return true;
 		}
 
-		public override DrawingDesign CreateDesigner(Form owner)
-		{
-			PrepareDesign(owner);
-			designer = new DrawingDesign(this, owner, 2);
-			SetMarks();
-			return designer;
-		}
-
 		public override void SetMarks()
 		{
 			if(designer != null)
@@ -130,22 +110,16 @@ namespace CyvoLix
 			base.initProperties();
 			propDescs[ID_P1] = new clsPropPointDesc(ID_P1, false, null);
 			propDescs[ID_P2] = new clsPropPointDesc(ID_P2, false, null);
-			propDescs[ID_Width] = new clsPropertyDesc(ID_Width, false, 1f);
-			propDescs[ID_Color] = new clsEPcolorDesc(ID_Color, false, Color.Black);
 			PROPNames[ID_P1] = "StartPoint";
 			PROPDescs[ID_P1] = "The starting point of the line";
 			PROPNames[ID_P2] = "EndPoint";
 			PROPDescs[ID_P2] = "The ending point of the line";
-			PROPNames[ID_Width] = "LineWidth";
+			initOutline(ID_Width, false);
 			PROPDescs[ID_Width] = "The width of the line";
-			PROPNames[ID_Color] = "Color";
 			PROPDescs[ID_Color] = "The color of the line";
 			finishInitProperties();
 		}
 
-		/// <summary>
-		/// The fields are the values: each read refreshes the property from its field.
-		/// </summary>
 		public override clsPropertyDesc this[int index]
 		{
 			get
@@ -157,12 +131,6 @@ namespace CyvoLix
 						break;
 					case ID_P2:
 						propDescs[ID_P2].objProperty.setTypeAndValue(P2);
-						break;
-					case ID_Width:
-						propDescs[ID_Width].objProperty.setTypeAndValue(width);
-						break;
-					case ID_Color:
-						propDescs[ID_Color].objProperty.setTypeAndValue(color);
 						break;
 				}
 				return base[index];
@@ -179,19 +147,8 @@ namespace CyvoLix
 				case ID_P2:
 					P2 = clsPropPoint.ToPoint(propDescs[ID_P2].objProperty.getCoreValue());
 					break;
-				case ID_Width:
-					width = clsProperty.ToFloat(propDescs[ID_Width].objProperty.getCoreValue());
-					break;
-				case ID_Color:
-					color = clsProperty.ToColor(propDescs[ID_Color].objProperty.getCoreValue());
-					break;
-				default:
-					base.OnPropertyChange(index, rawData, ref bReload);
-					break;
 			}
-			SetMarks();
-			if(DesignPage != null)
-				DesignPage.Invalidate();
+			base.OnPropertyChange(index, rawData, ref bReload);
 		}
 		#endregion
 
@@ -203,8 +160,6 @@ namespace CyvoLix
 			{
 				P1 = d.P1;
 				P2 = d.P2;
-				width = d.width;
-				color = d.color;
 			}
 		}
 
@@ -215,17 +170,13 @@ namespace CyvoLix
 			info.AddValue("y1", P1.Y);
 			info.AddValue("x2", P2.X);
 			info.AddValue("y2", P2.Y);
-			info.AddValue("w", width);
-			info.AddValue("c", color.ToArgb());
 		}
 
 		protected clsDrawLine(SerializationInfo info, StreamingContext context)
-			: base(info, context)
+			: base(info, context, false)
 		{
 			P1 = new Point(info.GetInt32("x1"), info.GetInt32("y1"));
 			P2 = new Point(info.GetInt32("x2"), info.GetInt32("y2"));
-			width = info.GetSingle("w");
-			color = Color.FromArgb(info.GetInt32("c"));
 		}
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using System.Windows.Forms;
 
 namespace CyvoLix
 {
@@ -9,21 +8,15 @@ namespace CyvoLix
 	/// How a printed page fits the paper (enumPrintOption); anything unlisted becomes BestFit.
 	/// </summary>
 	[Serializable]
-	public class clsPropPrintOption : clsProperty, ISerializable, ICloneable
+	public class clsPropPrintOption : clsPropSelection
 	{
 		public static enumPrintOption ToPrintOption(object p)
 		{
-			enumPrintOption v = enumPrintOption.BestFit;
-			try
-			{
-				v = (enumPrintOption)Convert.ToInt32(p);
-			}
-			catch
-			{
-			}
-			if(clsPropPrintOptionDesc.IsValidValue(v))
-				return v;
-			return enumPrintOption.BestFit;
+			return (enumPrintOption)ToSelection(p, clsPropPrintOptionDesc.selects, enumPrintOption.BestFit);
+		}
+		public override object ToValue(object p)
+		{
+			return ToPrintOption(p);
 		}
 		public clsPropPrintOption()
 		{
@@ -33,44 +26,15 @@ namespace CyvoLix
 		{
 			oValue = ToPrintOption(p);
 		}
-		object ICloneable.Clone()
+		protected clsPropPrintOption(SerializationInfo info, StreamingContext context) : base(info, context)
 		{
-			return Clone2();
-		}
-		public override void GetObjectData(SerializationInfo info, StreamingContext context)
-		{
-			info.AddValue("d", (int)ToPrintOption(oValue));
-		}
-		protected clsPropPrintOption(SerializationInfo info, StreamingContext context)
-		{
-			oValue = ToPrintOption(info.GetInt32("d"));
-		}
-		/// <summary>
-		/// Rejects a value that is not one of the listed options and keeps the old one.
-		/// </summary>
-		public override bool setProperty(object oVal)
-		{
-			if(oVal is enumPrintOption && clsPropPrintOptionDesc.IsValidValue(oVal))
-			{
-				oValue = oVal;
-				return true;
-			}
-			return false;
-		}
-		public override object getCoreValue()
-		{
-			return oValue;
-		}
-		public override string ToDispString()
-		{
-			return ToPrintOption(oValue).ToString();
 		}
 	}
 	#endregion
 	#region clsPropPrintOptionDesc
-	public class clsPropPrintOptionDesc : clsPropertyDesc, ICloneable
+	public class clsPropPrintOptionDesc : clsPropSelectionDesc
 	{
-		private static stPropertySelection[] selects;
+		internal static stPropertySelection[] selects;
 		static clsPropPrintOptionDesc()
 		{
 			selects = new stPropertySelection[3];
@@ -80,10 +44,6 @@ namespace CyvoLix
 			selects[1].Value = enumPrintOption.StretchToPage;
 			selects[2].sName = "Scale";
 			selects[2].Value = enumPrintOption.Scale;
-		}
-		object ICloneable.Clone()
-		{
-			return Clone2();
 		}
 		protected override void clsInit()
 		{
@@ -95,36 +55,9 @@ namespace CyvoLix
 		public clsPropPrintOptionDesc(int idx, bool common, object sample) : base(idx, common, sample)
 		{
 		}
-		public static bool IsValidValue(object x)
-		{
-			for(int i=0; i<selects.Length; i++)
-			{
-				if(selects[i].Value.Equals(x))
-					return true;
-			}
-			return false;
-		}
-		public override int SelectIndex()
-		{
-			enumPrintOption v = clsPropPrintOption.ToPrintOption(objProperty.getCoreValue());
-			for(int i=0; i<selects.Length; i++)
-			{
-				if((enumPrintOption)selects[i].Value == v)
-					return i;
-			}
-			return -1;
-		}
 		public override stPropertySelection[] GetSelectionList()
 		{
 			return selects;
-		}
-		public override bool allowInPlaceEditing()
-		{
-			return false;
-		}
-		public override string ToDispString()
-		{
-			return objProperty.ToDispString();
 		}
 	}
 	#endregion

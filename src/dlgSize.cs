@@ -9,10 +9,10 @@ namespace CyvoLix
 	/// </summary>
 	public class dlgSize : System.Windows.Forms.Form
 	{
-		private System.Windows.Forms.Label lblWidth;
-		private System.Windows.Forms.Label lblHeight;
-		private System.Windows.Forms.NumericUpDown numWidth;
-		private System.Windows.Forms.NumericUpDown numHeight;
+		protected System.Windows.Forms.Label lblWidth;
+		protected System.Windows.Forms.Label lblHeight;
+		protected System.Windows.Forms.NumericUpDown numWidth;
+		protected System.Windows.Forms.NumericUpDown numHeight;
 		private System.Windows.Forms.Button btOK;
 		private System.Windows.Forms.Button btCancel;
 		public int w = 0;
@@ -151,7 +151,7 @@ namespace CyvoLix
 			numHeight.Value = Math.Max(nMin, Math.Min(numHeight.Maximum, h));
 		}
 
-		private void btOK_Click(object sender, System.EventArgs e)
+		protected virtual void btOK_Click(object sender, System.EventArgs e)
 		{
 			w = (int)numWidth.Value;
 			h = (int)numHeight.Value;
