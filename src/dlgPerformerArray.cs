@@ -8,12 +8,12 @@ namespace CyvoLix
 {
 	/// <summary>
 	/// Edits a list of performer references (clsPerformer); performers are picked through the
-	/// host's performer picker. dlgPropActions and dlgPropertyArray are the same list with
-	/// another picker (PickItem).
+	/// host's performer picker. dlgPropActions, dlgPropertyArray and dlgPropFileList are the same
+	/// list with another picker (PickItem).
 	/// </summary>
 	public class dlgPerformerArray : System.Windows.Forms.Form
 	{
-		private System.Windows.Forms.ListBox listBox1;
+		protected System.Windows.Forms.ListBox listBox1;
 		protected System.Windows.Forms.Button btAdd;
 		private System.Windows.Forms.Button btDelete;
 		private System.Windows.Forms.Button btOK;
