@@ -4212,9 +4212,11 @@ namespace CyvoLix
         }
         protected override void OnMouseDown(MouseEventArgs e)
         {
+            eMouseCurrent = e;
             base.OnMouseDown(e);
             if (e.Button == MouseButtons.Left)
                 dragBoxFromMouseDown = new Rectangle(new Point(e.X - SystemInformation.DragSize.Width / 2, e.Y - SystemInformation.DragSize.Height / 2), SystemInformation.DragSize);
+            eMouseDown.epMouseHandler(this, e);
         }
         protected override void OnMouseMove(MouseEventArgs e)
         {

@@ -10,7 +10,7 @@ namespace CyvoLix.Tests
 	/// whose images come from files, a hot-spot (11) inside the group box, a menu (7: File with
 	/// Open, Save picture and Print, and Help) as its main menu, a second menu (8) as its context menu
 	/// and the tray icon's menu, a tray icon (9), two group boxes to drag one onto the other (30
-	/// onto 31), and drawings of every kind on the page.
+	/// onto 31), a page whose press, release and click are shown, and drawings of every kind on the page.
 	/// </summary>
 	public class VisualProject
 	{
@@ -37,6 +37,8 @@ namespace CyvoLix.Tests
 		public const int IDE_BoxMouseDown = 0;
 		public const int IDE_BoxDragDrop = 106;
 		public const int IDE_BoxDropMe = 107;
+		public const int IDE_PageMouseDown = 0;
+		public const int IDE_PageMouseUp = 2;
 		public const int IDM_PageSaveToBmp = 29;
 		public const int IDM_PageDrawCircle = 3;
 		public const int IDM_PagePrint = 13;
@@ -281,6 +283,10 @@ namespace CyvoLix.Tests
 			v.On(DragID, IDE_BoxMouseDown, v.SetText("Drag pressed"));
 			v.On(DropID, IDE_BoxDragDrop, v.SetText("Dropped on", DropID));
 			v.On(DragID, IDE_BoxDropMe, v.SetText("DropMe", DragID));
+			// the page's own press, release and click (performer 0, title 7 as the box's text)
+			v.On(0, IDE_PageMouseDown, v.SetText("Page pressed", 0));
+			v.On(0, IDE_PageMouseUp, v.SetText("Page released", 0));
+			v.On(0, SampleProject.IDE_PageClick, v.SetText("Page clicked"));
 
 			((IProperties)page).setProperty(EPForm.ID_Drawings, null, Drawings(v.Picture("green.png", Color.Green, 40)));
 			return v.Save("visual.cyv");

@@ -216,6 +216,23 @@ namespace CyvoLix.Tests
 				XTestFakeMotionEvent(d, -1, from.X + (to.X - from.X) * i / 4, from.Y + (to.Y - from.Y) * i / 4, 100);
 			XTestFakeButtonEvent(d, 1, false, 300);
 			XFlush(d);
+			pump();
+		}
+
+		/// <summary>
+		/// Presses (or releases) the left button at a point, as a user does.
+		/// </summary>
+		private void button(Point at, bool press)
+		{
+			IntPtr d = XOpenDisplay(null);
+			XTestFakeMotionEvent(d, -1, at.X, at.Y, 0);
+			XTestFakeButtonEvent(d, 1, press, 100);
+			XFlush(d);
+			pump();
+		}
+
+		private static void pump()
+		{
 			for(int i = 0; i < 200; i++)
 			{
 				Application.DoEvents();
@@ -224,7 +241,7 @@ namespace CyvoLix.Tests
 		}
 
 		[Fact]
-		public void GroupBoxRaisesMouseDownAndDragsOntoADropTarget()
+		public void GroupBoxAndPageRaiseMouseDownAndDragsOntoADropTarget()
 		{
 			play("drag");
 			Control from = (Control)find(VisualProject.DragID);
@@ -233,6 +250,14 @@ namespace CyvoLix.Tests
 			Assert.Equal("Drag pressed", status());
 			Assert.Equal("Dropped on", status(VisualProject.DropID));
 			Assert.Equal("DropMe", status(VisualProject.DragID));
+
+			Point free = page.PointToScreen(new Point(500, 350));
+			button(free, true);
+			Assert.Equal("Page pressed", page.Text);
+			Assert.Equal("Drag pressed", status());
+			button(free, false);
+			Assert.Equal("Page released", page.Text);
+			Assert.Equal("Page clicked", status());
 		}
 
 		[Fact]
