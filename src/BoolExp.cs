@@ -509,8 +509,8 @@ namespace CyvoLix
         }
         /// <summary>
         /// Merges the references of all items. An item from a later child is skipped if an earlier
-        /// child already refers to the same page and performer. Slots not filled stay null at the
-        /// tail, so callers must allow null entries.
+        /// child already refers to the same page and performer. The result is sized to the items
+        /// kept, so it holds no null entries.
         /// </summary>
         public override clsPerformerProp[] Controllers
         {
@@ -560,7 +560,8 @@ namespace CyvoLix
                                         k++;
                                     }
                                 }
-                                retVal = r1;
+                                retVal = new clsPerformerProp[retVal.Length + k];
+                                Array.Copy(r1, retVal, retVal.Length);
                             }
                         }
                     }
