@@ -132,9 +132,13 @@ namespace CyvoLix
         }
         protected void BaseConstructor(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
         {
-            // Goes through SetOwner, so objReg is created for the stored owner. If the stored name
-            // differs from the current one, the key of the current owner is deleted first.
+            // Goes through SetOwner, so objReg is created for the stored owner; when the stored
+            // name equals the default one SetOwner does nothing, so objReg is created here.
             SetOwner(info.GetString("s"));
+            if (objReg == null)
+            {
+                setOwner();
+            }
             ID = info.GetInt32("i");
         }
         #endregion
@@ -271,6 +275,7 @@ namespace CyvoLix
         {
             ClientDate b = (ClientDate)base.Clone();
             b.LoadSettings();
+            b.ID = this.ID;
             b.dt = this.dt;
             return b;
         }
