@@ -109,9 +109,9 @@ namespace CyvoLix
             for (int i = 0; i < n; i++)
             {
                 // Conditions are tried in array order and the first one whose value holds wins, so
-                // the order of cc sets priority. A condition left null throws here, because only
-                // attrs and condition are guarded in Clone and serialization, not in this loop.
-                if (cc[i].condition.Value)
+                // the order of cc sets priority. A condition left null is skipped, as it cannot
+                // hold.
+                if (cc[i].condition != null && cc[i].condition.Value)
                 {
                     // This hands back the stored attrs object itself, not a copy, so changes to
                     // the result change this field's settings.
