@@ -63,9 +63,8 @@ namespace CyvoLix
             try
             {
                 bool bPrintHeaders = this.HasHeader;
-                // Headers are skipped whenever the target already exists with content, even if
-                // bAppend is false and the file is about to be overwritten.
-                if (bPrintHeaders && File.Exists(this.Filename))
+                // Headers are skipped when appending to a target that already exists with content.
+                if (bPrintHeaders && this.bAppend && File.Exists(this.Filename))
                 {
                     FileInfo fi = new FileInfo(this.Filename);
                     if (fi.Length > 0)
