@@ -148,8 +148,8 @@ namespace CyvoLix
 		}
 
         /// <summary>
-        /// Stops at the first empty field, so later columns keep values from the previous line,
-        /// e.g. "x,,z" leaves the third field unchanged.
+        /// Fills every field from the line; empty or missing fields become empty strings,
+        /// e.g. "x,,z" leaves the second field empty.
         /// </summary>
         protected void parseFields(string sLine)
         {
@@ -159,17 +159,13 @@ namespace CyvoLix
                 nField++)
             {
                 sField = popField(ref sLine);
-                if (sField.Length == 0)
-                {
-                    break;
-                }
                 this.fields[nField].Value = sField;
             }
         }
 
         /// <summary>
-        /// Column count comes from the first line and stops at its first empty field, so "a,,c"
-        /// gives one column.
+        /// Column count comes from the first line, counting empty fields, so "a,,c"
+        /// gives three columns.
         /// </summary>
         protected void parseFieldHeaders(string sFirstLine)
         {
@@ -177,13 +173,9 @@ namespace CyvoLix
             EPField f;
             int i = 0;
             this.fields = new FieldList();
-            while (true)
+            while (sFirstLine != null && sFirstLine.Length > 0)
             {
                 sField = this.popField(ref sFirstLine);
-                if (sField.Length == 0)
-                {
-                    break;
-                }
                 if (this.HasHeader)
                 {
                     f = new EPField(i, sField);
@@ -261,8 +253,7 @@ namespace CyvoLix
                                     {
                                         break;
                                     }
-                                    // fields keeps values from earlier rows, so a short line
-                                    // repeats earlier data in its trailing columns.
+                                    // a short line leaves its trailing columns empty.
                                     this.parseFields(sLine);
                                     DataRow row = this.tblSrc.NewRow();
                                     row.BeginEdit();
@@ -296,7 +287,7 @@ namespace CyvoLix
         }
 
         /// <summary>
-        /// Unlike DataSource, this reads sFile directly and ignores prop.
+        /// Like DataSource, this uses prop for the file name when it is set.
         /// </summary>
         public FieldList SourceFields
         {
@@ -305,7 +296,7 @@ namespace CyvoLix
                 if (this.fields == null)
                 {
                     this.fields = new FieldList();
-                    if (System.IO.File.Exists(this.sFile))
+                    if (System.IO.File.Exists(this.Filename))
                     {
                         clsTextReader rdr = new clsTextReader();
                         try
