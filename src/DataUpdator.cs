@@ -173,12 +173,12 @@ namespace CyvoLix
             {
                 // Remembers whether the connection was opened here, so that the finally block
                 // closes only a connection this call opened.
-                bool bLocal = !sql.dbConnect.Opened;
+                bool bLocal = sql.dbConnect != null && !sql.dbConnect.Opened;
                 if (bLocal)
                     sql.dbConnect.Open();
                 // Open can leave the connection closed without throwing. That case is reported as
                 // a missing connection rather than an exception.
-                if (sql.dbConnect.Opened)
+                if (sql.dbConnect != null && sql.dbConnect.Opened)
                 {
                     try
                     {
@@ -249,9 +249,10 @@ namespace CyvoLix
 								break;
 							}
 						}
-                        // The connection is closed as soon as the command completes, whether or
-                        // not this call opened it.
-                        this.CloseConnections();
+                        // The connection is closed as soon as the command completes, but only
+                        // when this call opened it.
+                        if (bLocal)
+                            this.CloseConnections();
                         propDescs[ID_Rows].objProperty.setProperty(ret);
                         propDescs[ID_Error].objProperty.setProperty(false);
                         // The handlers run inside the try. An exception thrown by a Finish handler
@@ -916,10 +917,14 @@ namespace CyvoLix
                 case IDM_Connect:
                     EPConnectionString connect = 
                         objAction.methodParams[0].getCoreValue() as EPConnectionString;
-                    // This sets Database directly, without calling OnPropertyChange, so the
-                    // Command keeps its previous connection object.
+                    // This sets Database and then calls OnPropertyChange, so the Command
+                    // receives the new connection object.
                     if (connect!=null)
+                    {
                         propDescs[ID_Connect].objProperty.setProperty(connect);
+                        bool bReloadConn = false;
+                        ((IProperties)this).OnPropertyChange(ID_Connect, connect, ref bReloadConn);
+                    }
                     break;
                 case IDM_Execute:
                     this.Execute();
