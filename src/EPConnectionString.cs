@@ -718,7 +718,8 @@ namespace CyvoLix
 			int nPos = s.IndexOf(name, 0);
 			while (nPos > 0)
 			{
-				for (int i=nPos-1;i>0;i--)
+				int i;
+				for (i=nPos-1;i>=0;i--)
 				{
 					if (s[i] != ' ')
 					{
@@ -733,6 +734,10 @@ namespace CyvoLix
 						}
 						break;
 					}
+				}
+				if (i < 0)
+				{
+					return nPos;
 				}
 			}
 			return nPos;
@@ -963,6 +968,7 @@ namespace CyvoLix
 			ecs.ServerType = byType;
 			ecs.AllowTop = this.AllowTop;
 			ecs.Delimeter = Delimeter;
+			ecs.UserAccount = sAccount;
 			return ecs;
 
 		}
