@@ -159,13 +159,22 @@ namespace CyvoLix
 			{}
 		}
 		/// <summary>
-		/// This runs on a thread-pool thread from System.Threading.Timer, not on the UI thread. The
-		/// state passed in is the control itself.
+		/// This runs on a thread-pool thread from System.Threading.Timer, not on the UI thread, so a
+		/// control with a window has showDate run on its UI thread. The state passed in is the
+		/// control itself.
 		/// </summary>
 		protected static void onTimerCall(object state)
 		{
 			EPDateTime obj = state as EPDateTime;
-			if(obj!=null)
+			if(obj!=null && obj.InvokeRequired)
+			{
+				try
+				{
+					obj.BeginInvoke(new MethodInvoker(obj.showDate));
+				}
+				catch(InvalidOperationException){}
+			}
+			else if(obj!=null)
 				obj.showDate();
 		}
 		/// <summary>
