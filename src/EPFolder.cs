@@ -88,10 +88,10 @@ namespace CyvoLix
 
         private string GetSpecialFolder(int folder)
         {
-            StringBuilder path = new StringBuilder(200);
+            StringBuilder path = new StringBuilder(260);
             // Flag 0 asks for the current path for the user. The return code is ignored, so a
-            // failure or an unknown folder gives an empty string. The 200-character buffer is
-            // below MAX_PATH (260), which long paths could overflow.
+            // failure or an unknown folder gives an empty string. The buffer holds MAX_PATH (260)
+            // characters, the size the call may write.
             SHGetFolderPath(IntPtr.Zero, folder, IntPtr.Zero, 0/*SHGFP_TYPE_CURRENT*/, path);
             return path.ToString();
         }
