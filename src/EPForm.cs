@@ -164,7 +164,7 @@ namespace CyvoLix
             {
                 if (p != null)
                 {
-                    obj.GetDescObject(ID_Left).objProperty.setProperty(c.Location.X + p.AutoScrollPosition.X);
+                    obj.GetDescObject(ID_Left).objProperty.setProperty(c.Location.X - p.AutoScrollPosition.X);
                 }
                 else
                 {
@@ -180,7 +180,7 @@ namespace CyvoLix
             {
                 if (p != null)
                 {
-                    obj.GetDescObject(ID_Top).objProperty.setProperty(c.Location.Y + p.AutoScrollPosition.Y);
+                    obj.GetDescObject(ID_Top).objProperty.setProperty(c.Location.Y - p.AutoScrollPosition.Y);
                 }
                 else
                 {
@@ -1071,7 +1071,7 @@ namespace CyvoLix
             if (WindowState == FormWindowState.Normal)
             {
                 ClientSize = new Size(nWidth, nHeight);
-                Location = new Point(nLeft, Top);
+                Location = new Point(nLeft, nTop);
             }
             ApplySizes(Controls);
         }
