@@ -479,8 +479,8 @@ namespace CyvoLix
 			System.Drawing.Drawing2D.Matrix M = new System.Drawing.Drawing2D.Matrix();
 			M.Rotate((float)angle);
 			float [] A = M.Elements;
-			double xq = A[0]*xp + A[1]*yp;
-			double yq = A[2]*xp + A[3]*yp;
+			double xq = A[0]*xp + A[2]*yp;
+			double yq = A[1]*xp + A[3]*yp;
 			xo = xq + xc;
 			yo = yq + yc;
 		}
