@@ -805,11 +805,12 @@ namespace CyvoLix
 					nCurRow = pivotTable.Rows.IndexOf(e.Row);
 					this.eAddNewRow.epHandler(this, new EventArgs());
 					// bNoRow stays true only if no row in the table has the same sort-field
-					// values. The new row is itself in the table by now, so a match can be the row
-					// itself.
+					// values. The new row is itself in the table by now, so it is skipped.
 					bool bNoRow = true;
 					for(int i=0; i<pivotTable.Rows.Count; i++)
 					{
+						if(pivotTable.Rows[i] == e.Row)
+							continue;
 						bNoRow = false;
 						for(int j=0; j<pivotDesc.sortFields.Count; j++)
 						{
@@ -1858,6 +1859,7 @@ namespace CyvoLix
 									}
 									bool bAvail;
 									EPField field;
+									int nIns = 1;
 									for(int k=0; k<valueStart; k++)
 									{
 										field = qData.Fields[pivotTable.Columns[k].ColumnName];
@@ -1874,20 +1876,21 @@ namespace CyvoLix
 											{
 												case dbLib.OLEDB:
 													if(field.OleDbType == System.Data.OleDb.OleDbType.DBTimeStamp)
-														cmdOLEInsert.Parameters[1+k].Value = DateTime.Now;
+														cmdOLEInsert.Parameters[nIns].Value = DateTime.Now;
 													else
-														cmdOLEInsert.Parameters[1+k].Value = pivotTable.Rows[i][field.Name];
+														cmdOLEInsert.Parameters[nIns].Value = pivotTable.Rows[i][field.Name];
 													break;
 												case dbLib.SQLNET:
-													cmdSQLInsert.Parameters[1+k].Value = pivotTable.Rows[i][field.Name];
+													cmdSQLInsert.Parameters[nIns].Value = pivotTable.Rows[i][field.Name];
 													break;
 												case dbLib.ODBCLIB:
 													if(field.GetOdbcDbType()==System.Data.Odbc.OdbcType.Timestamp)
-														cmdODBCInsert.Parameters[1+k].Value = DateTime.Now;
+														cmdODBCInsert.Parameters[nIns].Value = DateTime.Now;
 													else
-														cmdODBCInsert.Parameters[1+k].Value = pivotTable.Rows[i][field.Name];
+														cmdODBCInsert.Parameters[nIns].Value = pivotTable.Rows[i][field.Name];
 													break;
 											}
+											nIns++;
 										}
 									}
 									for(int k=0; k<pivotDesc.linkFields.Count; k++)
@@ -3769,7 +3772,7 @@ namespace CyvoLix
                         arr[2].Connect = obj;
                     }
                 }
-                return null;
+                return arr;
             }
         }
 
