@@ -523,9 +523,9 @@ namespace CyvoLix
 					}
                     if (Top > 0)
                         sSQL += "TOP " + Top.ToString() + " ";
-                    if (Percent)
+                    if (Top > 0 && Percent)
                         sSQL += "PERCENT ";
-                    if (WithTies)
+                    if (Top > 0 && WithTies)
                         sSQL += "WITH TIES ";
 
 					// Without a connection, field names use the Microsoft delimiter style.
@@ -613,7 +613,7 @@ namespace CyvoLix
         }
 		/// <summary>
 		/// Map matching parameters in the WHERE clause for use in parameterized queries and
-		/// append the parent table's join fields as '?' placeholders
+		/// append the parent table's join fields as '?' placeholders, or '@Pn' on SqlClient
 		/// </summary>
 		private string makeParamMap(EPParentTable pTable)
 		{
@@ -623,14 +623,14 @@ namespace CyvoLix
 			string sJoin = "";
 			if (pTable != null && pTable.JoinFields!=null && pTable.JoinFields.Length > 0)
 			{
-				// Each parent join field becomes a "?" placeholder and is added to paramMap in
+				// Each parent join field becomes a "?" placeholder (@Pn on SqlClient) and is added to paramMap in
 				// that same order, after the WHERE parameters, because "?" placeholders bind by
 				// position.
-				sJoin = connect.NameSep1 + pTable.JoinFields[0].field2.Name + connect.NameSep2 + "=?";
+				sJoin = connect.NameSep1 + pTable.JoinFields[0].field2.Name + connect.NameSep2 + (connect.ServerType == 1 ? "=@P" + paramMap.Count.ToString() : "=?");
 				paramMap.AddField(pTable.JoinFields[0].field2);
 				for (int i = 1; i < pTable.JoinFields.Length; i++)
 				{
-					sJoin += " AND " + connect.NameSep1 + pTable.JoinFields[i].field2.Name + connect.NameSep2+"=?";
+					sJoin += " AND " + connect.NameSep1 + pTable.JoinFields[i].field2.Name + connect.NameSep2+(connect.ServerType == 1 ? "=@P" + paramMap.Count.ToString() : "=?");
 					paramMap.AddField(pTable.JoinFields[i].field2);
 				}
 			}
