@@ -38,7 +38,7 @@ namespace CyvoLix
             {
                 info.AddValue("h", false);
             } 
-            else if (oValue is ISerializable)
+            else if (oValue is ISerializable || oValue.GetType().IsSerializable)
             {
                 // Key "h" marks whether a value follows; the reading constructor only looks for
                 // "T" and "V" when it is true.
@@ -50,7 +50,7 @@ namespace CyvoLix
                 info.AddValue("T", (Int32)eTypeCode);
                 // Primitive values like int or DateTime are handled by their type code alone, so
                 // only reference and other types need the qualified class name.
-                if (T.IsValueType)
+                if (T.IsValueType && eTypeCode != TypeCode.Object)
                 {
                     info.AddValue("V", oValue);
                 }
@@ -120,9 +120,7 @@ namespace CyvoLix
                                 oValue = info.GetInt64("V");
                                 break;
                         // Any non-primitive type, including value types like enums or structs,
-                        // reports TypeCode.Object, and that case reads key "C". A value type
-                        // written without "C" therefore fails here and is reported through the
-                        // catch.
+                        // reports TypeCode.Object, and that case reads key "C".
                         case TypeCode.Object:
                                 String sClsInfo = info.GetString("C");
                                 Type T = Type.GetType(sClsInfo);
