@@ -16,7 +16,7 @@ namespace CyvoLix
 		}
 
 		/// <summary>
-		/// With an image set, only the image is drawn at (1,1) and the base drawing is skipped;
+		/// With an image set, only the image is drawn at (1,1) within the item bounds and the base drawing is skipped;
 		/// with none, normal drawing applies.
 		/// </summary>
 		protected override void OnDrawItem(DrawItemEventArgs e)
@@ -26,7 +26,7 @@ namespace CyvoLix
 				base.OnDrawItem(e);
 				return;
 			}
-			e.Graphics.DrawImage(img,1,1);
+			e.Graphics.DrawImage(img,e.Bounds.X+1,e.Bounds.Y+1);
 		}
 	}
 }
