@@ -485,6 +485,17 @@ namespace CyvoLix
 					}
 				}
 			}
+			if(eventsWithHandlers != null)
+			{
+				foreach(object o in eventsWithHandlers.Values)
+				{
+					IEvent keyEvt = o as IEvent;
+					if(keyEvt != null && keyEvt.hasHandler())
+					{
+						return true;
+					}
+				}
+			}
 			return false;
 		}
 		string IEvent.handlerName()
@@ -533,16 +544,26 @@ namespace CyvoLix
 		{
 			clsEPBaseEvent eventClone = objEvent == null ? null : (objEvent as ICloneable).Clone() as clsEPBaseEvent;
 			IEvent[] events2 = null;
-			int n = Count;
+			int n = events == null ? 0 : events.Length;
 			if(n > 0)
 			{
 				events2 = new IEvent[n];
 				for(int i = 0; i < n; i ++)
 				{
-					events2[i] = (this[i] as ICloneable).Clone() as IEvent;
+					events2[i] = (events[i] as ICloneable).Clone() as IEvent;
 				}
 			}
-			clsMultiEvent clone = new clsMultiEvent(eventClone, events2);
+			KeyEvents clone = new KeyEvents(eventClone, events2);
+			clone.BaseEventID = BaseEventID;
+			if(eventsWithHandlers != null)
+			{
+				clone.eventsWithHandlers = new ListDictionary();
+				foreach(System.Collections.DictionaryEntry de in eventsWithHandlers)
+				{
+					ICloneable c = de.Value as ICloneable;
+					clone.eventsWithHandlers[de.Key] = c == null ? de.Value : c.Clone();
+				}
+			}
 			return clone;
 		}
 	}
