@@ -746,7 +746,7 @@ namespace CyvoLix
 					}
 				}
 			}
-			if (Tasks != null)
+			if (ItemType == 0 && Tasks != null)
 			{
 				for (int i = 0; i < Tasks.Length; i++)
 				{
@@ -1851,7 +1851,7 @@ namespace CyvoLix
 						row[0] = isTask ? -absID : absID;
 						row[1] = isTask;
 						row[2] = act.sName;
-						row[3] = k * 10;
+						row[3] = Tasks[i].actListElse.actList[k].order;
 						ds.Tables[1].Rows.Add(row);
 					}
 					return;
@@ -2183,7 +2183,7 @@ namespace CyvoLix
 								objA[k] = new ActionTaskHeader();
 								objs = objA;
 								objs[k].ActionID = ActID;
-								objs[k].IsAction = bIsTask;
+								objs[k].IsAction = !bIsTask;
 								objs[k].TaskID = Tasks[i].objTask.nTaskID;
 								objs[k].TaskName = Tasks[i].objTask.sTaskName;
 							}
