@@ -253,6 +253,7 @@ namespace CyvoLix
 		public IniContents config = new IniContents();
         public bool NameChecked = false;
 		private EventHandler onChanged = null;
+		private string checkedName = "";
 		public EPIniFile():
 			base()
 		{
@@ -322,6 +323,7 @@ namespace CyvoLix
                     if (clsAppGlobals.RunMode && !NameChecked)
                     {
                         NameChecked = true; /*Precaution against infinite loop, should not normally happen. If s is null. */
+                        checkedName = "";
                         bool bReady = true;
                         if (File.Exists(s))
                         {
@@ -375,12 +377,17 @@ namespace CyvoLix
                                         }
                                     }
                                     s = sfn;
+                                    checkedName = sfn;
                                 }
                             }
                             catch
                             {
                             }
                         }
+                    }
+                    else if (clsAppGlobals.RunMode && checkedName.Length > 0)
+                    {
+                        s = checkedName;
                     }
 				}
 				return s;
@@ -393,6 +400,7 @@ namespace CyvoLix
 					filename = value;
                 // Resets the check so the next read of Filename examines the new file.
                 NameChecked = false;
+                checkedName = "";
 			}
 		}
 		public override void SaveSettings()
