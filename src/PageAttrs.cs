@@ -90,8 +90,8 @@ namespace CyvoLix
                         nPageHeight = (int)(height * 10 * intoc);
                         break;
                     case enumPA_unit.Pixel:
-                        nPageWidth = (int)(width * 10 * intoc * dpiX);
-                        nPageHeight = (int)(height * 10 * intoc * dpiY);
+                        nPageWidth = (int)(width / dpiX * intoc * 10);
+                        nPageHeight = (int)(height / dpiY * intoc * 10);
                         break;
                 }
             }
