@@ -46,7 +46,7 @@ namespace CyvoLix
             if (clsAppGlobals.GetPageNameByInstanceID != null && page != null)
                 (page as IProperties).GetDescObject(0).objProperty.setProperty(
                     clsAppGlobals.GetPageNameByInstanceID(PageID));
-            if (!clsAppGlobals.pageLoadBuffer.RemovePage((page as Iepid).ID))
+            if (page != null && !clsAppGlobals.pageLoadBuffer.RemovePage((page as Iepid).ID))
                 clsAppGlobals.NotifyException(this, new Exception("page not found in the load buffer"));
             return page;
         }
@@ -224,6 +224,7 @@ namespace CyvoLix
         {
             performerObjects = null;
             performers = null;
+            appChildren = null;
             // input can be any combination of EPForms and performers
             if (ap != null && ap.Length > 0)
             {
@@ -319,7 +320,7 @@ namespace CyvoLix
                     performerObjects[i] = p;
                     // you should never have a page transferred as a performer collection
                     // IF pageLoadBuffer has ever been flushed
-                    if (!clsAppGlobals.pageLoadBuffer.RemovePage((p as Iepid).ID))
+                    if (p != null && !clsAppGlobals.pageLoadBuffer.RemovePage((p as Iepid).ID))
                         clsAppGlobals.NotifyException(this, new Exception("page not found in the load buffer"));
                 }
             }

@@ -399,6 +399,8 @@ namespace CyvoLix
 				PageData pd = new PageData();
 				pd.Data = copied;
 				EPForm p = pd.GetPage();
+				if(p == null)
+					return;
 				EPForm fresh = Project.CreatePage();
 				p.ID = fresh.ID;
 				p.InstanceName = fresh.InstanceName;
