@@ -87,6 +87,7 @@ namespace CyvoLix
                         if (nCount == 1)
                         {
                             performerObjects = null;
+                            nCount = 0;
                             return;
                         }
                         IPerformer[] arr = new IPerformer[nCount - 1];
@@ -102,6 +103,7 @@ namespace CyvoLix
                             }
                         }
                         performerObjects = arr;
+                        nCount--;
                         return;
                     }
                 }
