@@ -250,12 +250,12 @@ namespace CyvoLix
 			int n = info.GetInt32("n");
 			if ( n > 0 )  
 			{
-				pTypes = new Type[n];
 				for (int i = 0 ; i < n ; i++)
 				{
 					string s = info.GetString("i" + i.ToString());
-					// A name that cannot be resolved leaves a null entry in the array.
-					pTypes[i] = Type.GetType(s);
+					// A name that cannot be resolved is skipped.
+					Type t = Type.GetType(s);
+					if ( t != null ) AddType(t);
 				}
 			}
 		}
