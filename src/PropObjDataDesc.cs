@@ -3,7 +3,7 @@ using System.Windows.Forms;
 namespace CyvoLix
 {
     /// <summary>
-    /// The value accepted here is any IProperties object. It is shown as text only; there is no
+    /// The value accepted here is any IProperties object that is also an IPerformer. It is shown as text only; there is no
     /// dialog and no in-place editing.
     /// </summary>
     public class PropObjDataDesc : clsPropertyDesc,ICloneable
@@ -34,14 +34,14 @@ namespace CyvoLix
         #endregion
 
         /// <summary>
-        /// Null is rejected. Any IProperties is accepted, even though reads convert non-IPerformer
-        /// values to ObjData.
+        /// Null is rejected. An IProperties is accepted only when it is also an IPerformer, since reads
+        /// convert non-IPerformer values to ObjData.
         /// </summary>
         public static bool IsValidValue(object v)
         {
             if (v != null)
             {
-                if (v is IProperties)
+                if (v is IProperties && v is IPerformer)
                 {
                     return true;
                 }
