@@ -58,6 +58,7 @@ namespace CyvoLix
               if (dlg.ShowDialog(frmOwner) ==  DialogResult.OK)
               {
                   objProperty.setProperty(dlg.uFlag);
+                  retValue = dlg.uFlag;
                   return true;
               }
               return false;
