@@ -459,10 +459,9 @@ namespace CyvoLix
 				// when the array is shuffled.
 				for (i = 0; i < count; i++)
 				{
-					// A delimiter goes before every item after the first, judged by the text built
-					// so far. Because the check is str.Length > 0, leading items whose values are
-					// empty add no separator.
-					if (str.Length > 0)
+					// A delimiter goes before every item after the first, judged by the item
+					// position, so leading items whose values are empty still keep their separator.
+					if (i > 0)
 					{
 						str += delim;
 					}

@@ -98,7 +98,7 @@ namespace CyvoLix.Tests
 			f.On(0, FlowProject.IDE_PageClick, f.Task("Click", f.Action("Start", 20, 2)));
 			Program.Open(f.Save("loopfor"));
 			SampleProject.Click(Program.Run());
-			Assert.Equal("1 2 3 4 5", Text(5));
+			Assert.Equal(" 1 2 3 4 5", Text(5));
 		}
 
 		[Fact]
@@ -114,7 +114,7 @@ namespace CyvoLix.Tests
 			f.On(0, FlowProject.IDE_PageClick, f.Task("Click", f.Action("Start", 0, 26, 2)));
 			Program.Open(f.Save("loopwhile"));
 			SampleProject.Click(Program.Run());
-			Assert.Equal("1 2 3 4", Text(5));
+			Assert.Equal(" 1 2 3 4", Text(5));
 		}
 
 		[Fact]
@@ -189,7 +189,7 @@ namespace CyvoLix.Tests
 			f.On(0, FlowProject.IDE_PageClick, f.Task("Click", f.Action("Batch", 25, 12, FlowProject.Acts(f.AppendTo(5, 21, f.Ref(25, 2)), false))));
 			Program.Open(f.Save("eparray"));
 			SampleProject.Click(Program.Run());
-			Assert.Equal("red green blue", Text(5));
+			Assert.Equal(" red green blue", Text(5));
 		}
 
 		[Fact]
@@ -426,7 +426,7 @@ namespace CyvoLix.Tests
 			Do(21, 8, 1);
 			Do(21, 4, FlowProject.RefParam(FlowProject.Ref(page, 6, FlowProject.ID_BoxText)));
 			Do(21, 5, 3);
-			Assert.Equal("y; y", Get(21, 7));
+			Assert.Equal("; y; y", Get(21, 7));
 		}
 
 		[Fact]
