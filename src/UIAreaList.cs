@@ -35,7 +35,7 @@ namespace CyvoLix
 							obj.ID = ar.ID + 1;
 						ar = Next as UIArea;
 					}
-					Add(obj);
+					base.Add(obj);
 				}
 				else
 				{
@@ -50,7 +50,7 @@ namespace CyvoLix
 						}
 						ar = Next as UIArea;
 					}
-					Add(obj);
+					base.Add(obj);
 				}
 			}
 		}
