@@ -220,7 +220,7 @@ namespace CyvoLix
 		}
 		/// <summary>
 		/// Returns 0 on success, 1 when cabarc.exe is not beside the executable, and 2 when
-		/// starting or waiting on it throws. Blocks until cabarc exits.
+		/// starting or waiting on it throws or it exits with a nonzero code. Blocks until cabarc exits.
 		/// </summary>
 		public static ushort MakeCabFile(string sDir, string sCabFile, out string sErr)
 		{
@@ -239,16 +239,22 @@ namespace CyvoLix
 				// Drops the three-character drive root, so "C:\Data\Pack" gives the -P prefix
 				// "Data\Pack\" and stored names are relative to sDir.
 				string s3 = sDir.Substring(3);
-				string cmd = " -p -r -P " + MakePath(s3) + " N \"";
+				s3 = MakePath(s3);
+				string cmd = " -p -r -P \"" + s3 + (s3.Length > 0 ? "\\" : "") + "\" N \"";
 				cmd += sCabFile;
 				cmd += "\" ";
 				s3 = MakePath(sDir) + "*.*";
-				cmd += s3;
+				cmd += "\"" + s3 + "\"";
 				try
 				{
 					Process pp = Process.Start(csProductPath, cmd);
 					pp.WaitForExit();
 					sErr = "";
+					if(pp.ExitCode != 0)
+					{
+						usErrorID = KErrorExecuteProcess;
+						sErr = "cabarc.exe exited with code " + pp.ExitCode.ToString() + ".";
+					}
 				}
 				catch(Exception err)
 				{
@@ -261,7 +267,8 @@ namespace CyvoLix
 		}
 		/// <summary>
 		/// Nonzero codes: 1 when cabarc.exe is missing, 3 when the temp path is empty, 2 when the
-		/// process throws, and 4 when copying into sDir fails, with sErr set.
+		/// process throws or exits with a nonzero code, and 4 when copying into sDir fails, with
+		/// sErr set.
 		/// </summary>
 		public static ushort ExtractCabFile(string sDir, string sCabFile, out string sErr)
 		{
@@ -290,7 +297,12 @@ namespace CyvoLix
 					{
 						Process pp = Process.Start(csProductPath, cmd);
 						pp.WaitForExit();
-						if(XCopy(sTemp, sDir, out sErr))
+						if(pp.ExitCode != 0)
+						{
+							usErrorID = 2;
+							sErr = "cabarc.exe exited with code " + pp.ExitCode.ToString() + ".";
+						}
+						else if(XCopy(sTemp, sDir, out sErr))
 						{
 							sErr = "";
 						}
