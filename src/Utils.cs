@@ -180,6 +180,8 @@ namespace CyvoLix
 			{
 				st = "";
 			}
+			if(st.Length > 0)
+				fp = Path.ChangeExtension(Path.Combine(st, Guid.NewGuid().ToString("N")), ext);
             return fp;
         }
     }
