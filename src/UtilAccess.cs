@@ -33,9 +33,7 @@ namespace CyvoLix
 				}
 				else if(EPField.IsInteger(tp))
 				{
-					// Integers are compared as UInt64. A negative value fails to convert, so it
-					// never matches.
-					if(Convert.ToUInt64(v1) == Convert.ToUInt64(v2))
+					if(Convert.ToDecimal(v1) == Convert.ToDecimal(v2))
 						return true;
 				}
 				else if(EPField.IsNumber(tp))

@@ -247,8 +247,8 @@ namespace CyvoLix
                     }//end if
                     else if (IsUInteger(c2))
                     {
-                        ulong n1 = Convert.ToUInt64(v1);
-                        ulong n2 = Convert.ToUInt64(v2);
+                        decimal n1 = Convert.ToDecimal(v1);
+                        decimal n2 = Convert.ToDecimal(v2);
                         switch (logic)
                         {
                             case enumLogicType2.Equal:
@@ -271,7 +271,7 @@ namespace CyvoLix
                     long min1 = Convert.ToInt64(v1);
                     try
                     {
-                        long min2 = Convert.ToInt64(v2);
+                        double min2 = Convert.ToDouble(v2, System.Globalization.CultureInfo.InvariantCulture);
                         switch (logic)
                         {
                             case enumLogicType2.Equal:
@@ -297,8 +297,8 @@ namespace CyvoLix
                 {
                     if (IsInteger(c2))
                     {
-                        ulong n1 = Convert.ToUInt64(v1);
-                        ulong n2 = Convert.ToUInt64(v2);
+                        decimal n1 = Convert.ToDecimal(v1);
+                        decimal n2 = Convert.ToDecimal(v2);
                         switch (logic)
                         {
                             case enumLogicType2.Equal:
@@ -342,7 +342,7 @@ namespace CyvoLix
                     ulong umin1 = Convert.ToUInt64(v1);
                     try
                     {
-                        ulong umin2 = Convert.ToUInt64(v2);
+                        double umin2 = Convert.ToDouble(v2, System.Globalization.CultureInfo.InvariantCulture);
                     
                         switch (logic)
                         {
@@ -498,7 +498,7 @@ namespace CyvoLix
                 }//end switch
             }//end if
 
-            if (logic >= enumLogicType2.BeginWith)
+            if (logic >= enumLogicType2.Equal_NoCase || (logic >= enumLogicType2.Larger && logic <= enumLogicType2.SmallerEqual))
             {
                 text1 = text1.ToUpper();
                 text2 = text2.ToUpper();
