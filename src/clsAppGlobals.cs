@@ -643,20 +643,20 @@ namespace CyvoLix
         /// <param name="code">key sequence, null to disable</param>
         public static void SetExitCode(string code)
         {
-            if(code == null)
+            if(code == null || code.Length == 0)
             {
                 exitCode = null;
+                exitCodeIndexNext = 0;
                 return;
             }
 
             // The sequence is upper-cased and each char is narrowed to a byte, so it is meant to
             // be compared with upper-case key codes. Characters above 255 lose their high bits. An
-            // empty string gives a zero-length array, and then PushExitCode would index past the
-            // end.
+            // empty string disables the sequence, as null does.
             code = code.ToUpper();
             exitCode = new int[code.Length];
-            // exitCodeIndexNext is not reset here, so changing the sequence mid-entry keeps the
-            // old position; a shorter new sequence can leave it out of range.
+            // exitCodeIndexNext is reset, so a new sequence is entered from its first key.
+            exitCodeIndexNext = 0;
             for(int i=0;i<exitCode.Length;i++)
             {
                 exitCode[i] = (byte)code[i];
@@ -828,8 +828,7 @@ namespace CyvoLix
             if(f != null)
             {
                 // Form controls go through OnUpdateControlsActionName so that nested container
-                // controls are reached. RemoveActionFromHandlers visits only direct child
-                // controls.
+                // controls are reached. RemoveActionFromHandlers reaches them the same way.
                 for(j=0;j<f.Controls.Count;j++)
                 {
                     OnUpdateControlsActionName(f.Controls[j], TaskID, name, bIsAction);
@@ -954,9 +953,7 @@ namespace CyvoLix
             {
                 for(j=0;j<f.Controls.Count;j++)
                 {
-                    IPerformer child = f.Controls[j] as IPerformer;
-                    if(child != null)
-                        RemoveActionFromHandlers(child, TaskID, bIsAction);
+                    RemoveActionFromControls(f.Controls[j], TaskID, bIsAction);
                 }
 
                 if(f.Children != null)
@@ -978,6 +975,25 @@ namespace CyvoLix
                         if(sub != null)
                             RemoveActionFromHandlers(sub, TaskID, bIsAction);
                     }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Remove an action or task from a control and, for containers, its child controls.
+        /// </summary>
+        private static void RemoveActionFromControls(Control ctrl, int TaskID, bool bIsAction)
+        {
+            IPerformer p = ctrl as IPerformer;
+            if(p != null)
+                RemoveActionFromHandlers(p, TaskID, bIsAction);
+
+            IEPUIDesigner designer = ctrl as IEPUIDesigner;
+            if(designer != null && designer.IsContainer)
+            {
+                for(int i=0;i<ctrl.Controls.Count;i++)
+                {
+                    RemoveActionFromControls(ctrl.Controls[i], TaskID, bIsAction);
                 }
             }
         }
