@@ -227,11 +227,16 @@ namespace CyvoLix
                         sf.Alignment=StringAlignment.Center;
                         break;
                 }
-                return;
+                goto zFinished;
             }
             //for the first time ^ == LeftBottom, but it can be changed
             sf.FormatFlags |=StringFormatFlags.NoClip;
             float fBottom =0;
+            // measure text, find bottom bound
+            using(Bitmap bmpMeasure = new Bitmap(1,1))
+            using(Graphics gMeasure = Graphics.FromImage(bmpMeasure)) {
+                fBottom = gMeasure.MeasureString(text, font, rcBounds.Width, sf).Height;
+            }
             switch(align) {
                 case ContentAlignment.BottomRight :
                     sf.Alignment=StringAlignment.Far;
@@ -268,6 +273,7 @@ namespace CyvoLix
                     break;
             }
             if(rectTemp.Y<0)rectTemp.Y=0;
+        zFinished:
             path.AddString(
                 text,
                 font.FontFamily,
