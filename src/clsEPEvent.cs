@@ -60,8 +60,8 @@ namespace CyvoLix
 		}
 		protected static EPSTDEventArgs args = new EPSTDEventArgs();
 		/// <summary>
-		/// While set, an epHandler call on this instance is ignored. With no try/finally, an
-		/// exception from either call leaves it set.
+		/// While set, an epHandler call on this instance is ignored. It is cleared even if
+		/// either call throws.
 		/// </summary>
 		bool bFiring = false; // avoid reentry
 
@@ -71,6 +71,8 @@ namespace CyvoLix
 			if(!this.bFiring)
 			{
 				this.bFiring = true;
+				try
+				{
 				// 'Fire' the event.
 				// If for some reason this RUNTIME event cannot execute, it will not.
 
@@ -81,7 +83,11 @@ namespace CyvoLix
 					objEvent.EPEvent(sender, new EPSTDEventArgs());
 				}
 				objEvent.FireEvent(sender, new EPSTDEventArgs());
-				this.bFiring = false;
+				}
+				finally
+				{
+					this.bFiring = false;
+				}
 			}
 		}
 	}
