@@ -1126,8 +1126,8 @@ namespace CyvoLix
 			return null;
 		}
 		/// <summary>
-		/// Index 0 (Name) overwrites the menu text, so a Name change replaces the caption shown;
-		/// CreateMenus and OnDeserialize start at 1 to avoid this.
+		/// Index 1 (Text) sets the menu text; Name is not shown, so CreateMenus and OnDeserialize
+		/// start at 1.
 		/// </summary>
 		public void OnPropertyChange(int index, object rawData, ref bool bReload)
 		{
@@ -1137,10 +1137,10 @@ namespace CyvoLix
 				{
 					switch(index)
 					{
-						case ID_Name:
-							// the name is actually the text of menuItem
+						case ID_Text:
+							// the caption is the text of menuItem
 							if(mnuItem != null)
-								mnuItem.Text = clsProperty.ToString(propDescs[ID_Name].objProperty.getCoreValue());
+								mnuItem.Text = clsProperty.ToString(propDescs[ID_Text].objProperty.getCoreValue());
 							break;
 						case ID_Visible:
 							if(mnuItem != null)
