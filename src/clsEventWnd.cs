@@ -145,7 +145,11 @@ namespace CyvoLix
 			int nEventCount;
 			if (objMultiEvent != null)
 			{
-				nEventCount = objMultiEvent.Count;
+				nEventCount = 0;
+				for (int i = 0; i < objMultiEvent.Count; i++)
+				{
+					if (objMultiEvent[i] != null) nEventCount++;
+				}
 			}
 			else
 			{
