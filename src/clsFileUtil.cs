@@ -72,6 +72,7 @@ namespace CyvoLix
 			{
 				for(int i = 0;i < pathList.Length;i++)
 				{
+					DeleteSub(pathList[i]);
 					Directory.Delete(pathList[i], true);
 				}
 			}
