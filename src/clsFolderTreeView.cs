@@ -118,7 +118,8 @@ namespace CyvoLix
 				// The node path, lowercased, must be a prefix of sFolder, so sFolder is expected
 				// in lower case. The first match is expanded and searched deeper; the deepest
 				// match is returned, or null.
-				if (nLen <= sFolder.Length && sFol.CompareTo (sFolder.Substring(0, nLen)) == 0)
+				if (nLen <= sFolder.Length && sFol.CompareTo (sFolder.Substring(0, nLen)) == 0
+					&& (nLen == 0 || nLen == sFolder.Length || sFolder[nLen] == '\\' || sFol[nLen - 1] == '\\'))
 				{
 					loadNextLevel (nodeParent[i], fn);
 					found = nodeParent[i];

@@ -68,6 +68,8 @@ namespace CyvoLix
 			{
 				sRoot = Path.GetFullPath(RestrictToFolder);
 				od.InitialDirectory = sRoot;
+				if(!sRoot.EndsWith(Path.DirectorySeparatorChar.ToString()))
+					sRoot += Path.DirectorySeparatorChar;
 			}
 			if(clsAppGlobals.ShowModule(od, this) == DialogResult.OK)
 			{
