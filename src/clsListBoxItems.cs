@@ -408,8 +408,8 @@ public void RemoveAt(int index)
 }
 
 /// <summary>
-/// With an index inside the list this overwrites the slot at that index; only an index at or past
-/// the end, or an empty list, adds a slot.
+/// With an index inside the list this inserts at that index and shifts later items up; an index at
+/// or past the end, or an empty list, appends.
 /// </summary>
 public void Insert(int index, object value)
 {
@@ -433,6 +433,10 @@ public void Insert(int index, object value)
 	else
 	{
 		n0 = index;
+		clsListBoxItem[] tmp = new clsListBoxItem[items.Length + 1];
+		Array.Copy(items, 0, tmp, 0, index);
+		Array.Copy(items, index, tmp, index + 1, items.Length - index);
+		items = tmp;
 	}
 	if(value is clsListBoxItem)
 	{
