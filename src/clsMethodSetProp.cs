@@ -68,8 +68,9 @@ namespace CyvoLix
 					}
 					else{
 						object tmpObj=actParamDescs[1].objProperty.getCoreValue();
-						if(tmpObj!=null){
-							type2=oldPropDesc.objProperty.getCoreValue().GetType();
+						object oldCore=oldPropDesc.objProperty.getCoreValue();
+						if(tmpObj!=null && oldCore!=null){
+							type2=oldCore.GetType();
 							type1=tmpObj.GetType();
 							if(type1.Equals(type2) || type1.IsSubclassOf(type2)){
 								oldPropDesc.objProperty.setTypeAndValue(tmpObj);
