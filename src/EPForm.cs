@@ -2463,7 +2463,7 @@ namespace CyvoLix
                         }
                         break;
                     case ID_Center:
-                        if ((bool)(propDescs[ID_Center].objProperty.getValue()))
+                        if (clsProperty.ToBool(propDescs[ID_Center].objProperty.getValue()))
                         {
                             if (Parent == null)
                             {

@@ -194,7 +194,7 @@ namespace CyvoLix
             info.AddValue("Visible", clsProperty.ToBool(propDescs[5].objProperty.getCoreValue()));
             info.AddValue("ColorBK", clsProperty.ToColor(propDescs[8].objProperty.getCoreValue()).ToArgb());
             info.AddValue("ColorFR", clsProperty.ToColor(propDescs[9].objProperty.getCoreValue()).ToArgb());
-            enumSecurityTypes st = (enumSecurityTypes)propDescs[10].objProperty.getCoreValue();
+            enumSecurityTypes st = clsPropSecurity.ToSecurityType(propDescs[10].objProperty.getCoreValue());
             int value = (int)st;
             info.AddValue("Security", value);
             info.AddValue("Opacity", clsProperty.ToDouble(propDescs[11].objProperty.getCoreValue()));
@@ -230,7 +230,7 @@ namespace CyvoLix
                info.AddValue("MinSize", (object)new Size(30, 30), typeof(System.Drawing.Size));
             }
             info.AddValue("InTask", clsProperty.ToBool(propDescs[23].objProperty.getCoreValue()));
-            bool bValue = (bool)propDescs[24].objProperty.getValue();
+            bool bValue = clsProperty.ToBool(propDescs[24].objProperty.getValue());
             info.AddValue("Center", bValue);
             info.AddValue("TopMost", clsProperty.ToBool(propDescs[25].objProperty.getCoreValue()));
             info.AddValue("cKey", (object)propDescs[26].objProperty, typeof(clsPropTransColorKey));
@@ -269,8 +269,9 @@ namespace CyvoLix
             info.AddValue("prnAttrs", (object)propDescs[56].objProperty, typeof(PropPrintPageSize));
             info.AddValue("dock", clsProperty.ToInt(propDescs[57].objProperty.getCoreValue()));
          }
-         catch 
+         catch(Exception ex)
          {
+            clsAppGlobals.NotifyException(this, ex);
          }
       }
    }
