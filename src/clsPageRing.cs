@@ -119,10 +119,10 @@ namespace CyvoLix
                     i++;
                     bCond = true;
                 }
-                else if (i < nEnd)
+                else if ((i < nEnd) || (i == (pages.Length - 1)))
                 {
                     i++;
-                    if (i < 0)
+                    if (i >= pages.Length)
                     {
                         i = 0;
                     }
@@ -506,8 +506,12 @@ namespace CyvoLix
 						}
 						pages[nEnd] = null;
 						nEnd--;
+						if (nEnd < 0)
+						{
+							nEnd = pages.Length - 1;
+						}
 						bCond = true;
-						if (curIndex > i)
+						if ((curIndex > i) && (curIndex < nStart))
 						{
 							curIndex--;
 						}
@@ -549,6 +553,10 @@ namespace CyvoLix
 							if (curIndex > i)
 							{
 								curIndex--;
+							}
+							else if ((curIndex >= 0) && (curIndex < nStart))
+							{
+								curIndex = (curIndex > 0) ? (curIndex - 1) : (pages.Length - 1);
 							}
 							else if (curIndex == i)
 							{
@@ -817,7 +825,7 @@ namespace CyvoLix
 					curIndex--;
 					bCond = true;
 				}
-				else if (curIndex >= 0)
+				else if ((curIndex >= 0) && (curIndex != nStart))
 				{
 					curIndex--;
 					if (curIndex > nEnd)
