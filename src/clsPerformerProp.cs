@@ -292,6 +292,7 @@ namespace CyvoLix
                         clsAppGlobals.NotifyException(this, new Exception("Circular property reference detected. " + pOwner.InstanceName + "." + pOwner.GetPropertyName(PropertyID)));
                         v = "";
                         bCheck = false;
+                        n = callRecords.Add(rec);
                     }
                     else
                     {
