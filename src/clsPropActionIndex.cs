@@ -139,7 +139,10 @@ namespace CyvoLix
 		public override clsPropertyDesc Clone2() 
 		{
 			clsPropActionIndexDesc d = base.Clone2() as clsPropActionIndexDesc;
-			d.objOwner = (clsPropTasks)objOwner.Clone2();
+			if(objOwner!=null)
+			{
+				d.objOwner = (clsPropTasks)objOwner.Clone2();
+			}
 			return d;
 		}		
 
