@@ -68,8 +68,9 @@ namespace CyvoLix
 		{
 			clsEventID newEventID = new clsEventID();
 			// Goes through the EventOwner setter, which clones the owner, so the copy never shares
-			// the owner object. A null owner makes that setter throw.
-			newEventID.EventOwner = owner;
+			// the owner object. A null owner is left unset, because the setter would throw on it.
+			if(owner != null)
+				newEventID.EventOwner = owner;
 			newEventID.EventID = eventID;
 			return newEventID;
 		}
