@@ -198,11 +198,12 @@ namespace CyvoLix
 			if(selects != null)
 			{
 				int v = clsProperty.ToInt(objProperty.getCoreValue());
-				// The stored value is used directly as a position in selects. In writable mode,
-				// list positions and parameter indexes can differ.
-				if(v >= 0 && v < selects.Length)
+				// The stored value is a parameter index, so the entry carrying it is looked up.
+				// In writable mode, list positions and parameter indexes can differ.
+				for(int i = 0; i < selects.Length; ++i)
 				{
-					return v;
+					if(clsProperty.ToInt(selects[i].Value) == v)
+						return i;
 				}
 			}
 			return -1;
