@@ -383,20 +383,16 @@ namespace CyvoLix
 			}
 			else
 			{
-				// An index at or past the end appends the value. A lower index overwrites the
-				// entry at that index instead of shifting the others.
-				if(index >= files.Length)
+				// An index outside the list appends the value. An index inside it shifts the
+				// entries from that index up by one.
+				int n = files.Length;
+				Num = (index >= 0 && index < n) ? index : n;
+				clsPropFile[] a = new clsPropFile[n+1];
+				for(int i = 0; i < n; ++i)
 				{
-					Num = files.Length;
-					clsPropFile[] a = new clsPropFile[Num+1];
-					for(int i = 0; i < Num; ++i)
-					{
-						a[i] = files[i];
-					}
-					files = a;
+					a[i < Num ? i : i + 1] = files[i];
 				}
-				else
-					Num = index;
+				files = a;
 			}
 			if(value is clsPropFile)
 				files[Num] = (clsPropFile)value;
