@@ -60,8 +60,8 @@ namespace CyvoLix
 		public override clsPropertyDesc Clone2() 
 		{
 			clsPropTaskIndexDesc d = base.Clone2() as clsPropTaskIndexDesc;
-			// Throws when objOwner is null.
-			d.objOwner = (clsPropTasks)objOwner.Clone2();
+			// Leaves objOwner null when it is null.
+			d.objOwner = objOwner == null ? null : (clsPropTasks)objOwner.Clone2();
 			return d;
 		}		
 
