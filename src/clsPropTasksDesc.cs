@@ -26,6 +26,7 @@ namespace CyvoLix
 			{
 				retValue = dlg.objRet;
 				objProperty = dlg.objRet;
+				bRet = true;
 			}
 			return bRet;
 		}
