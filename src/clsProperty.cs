@@ -938,7 +938,7 @@ namespace CyvoLix
 								catch
 								{
 									double iv = Convert.ToDouble( oVal );
-									ret_val = (Int16)iv;
+									ret_val = checked( (Int16)iv );
 								}
 							}
 							else
@@ -958,7 +958,7 @@ namespace CyvoLix
 									ret_val = Convert.ToInt32( oVal );
 								}catch{
 									double iv = Convert.ToDouble( oVal );
-									ret_val = (Int32)iv;
+									ret_val = checked( (Int32)iv );
 								}
 							}
 							else
@@ -978,7 +978,7 @@ namespace CyvoLix
 								catch
 								{
 									double iv = Convert.ToDouble( oVal );
-									ret_val = (Int64)iv;
+									ret_val = checked( (Int64)iv );
 								}
 							}
 							else
