@@ -49,6 +49,7 @@ namespace CyvoLix
             int indx;
             char[] sNewline = null;
 
+        readBlock:
             if (this.nStart < this.sizeRead)
             {
                 // check last trailing CR, if any
@@ -60,7 +61,7 @@ namespace CyvoLix
                     if (this.cBuffer[this.nStart] == '\n')
                     {
                         this.nStart++;
-                        sLine = this.sBuffer;
+                        sLine = (this.sBuffer != null) ? this.sBuffer : "";
                         this.sBuffer = null;
                         return sLine;
                     }
@@ -140,8 +141,8 @@ namespace CyvoLix
                 this.sBuffer = null;
                 return sLine;
             }
-            // Recurses once per 4096-character block, so a very long line nests deeply.
-            return this.ReadLine();
+            // Goes round once per 4096-character block until a line ends.
+            goto readBlock;
         }
     }
 }
