@@ -379,6 +379,7 @@ namespace CyvoLix
 			int indexFile = FindIndexByID(fileReg.AssemblyID);
 			if(indexFile < 0)
 			{
+				clsTypeAssembly objRec = CreateAssemblyRec(fileReg);
 				if(assemblies == null)
 				{
 					assemblies = new clsTypeAssembly[1];
@@ -394,7 +395,7 @@ namespace CyvoLix
 					}
 					assemblies = tempArray;
 				}
-				assemblies[indexFile] = CreateAssemblyRec(fileReg);
+				assemblies[indexFile] = objRec;
 			}
 			return assemblies[indexFile];
 		}
@@ -530,6 +531,7 @@ namespace CyvoLix
 				else
 				{
 					int i;
+					clsTypeAssembly objRec = CreateAssemblyRec(objReg);
 					if(assemblies == null)
 					{
 						indexFile = 0;
@@ -546,7 +548,7 @@ namespace CyvoLix
 						assemblies = tempArray;
 					}
 					//create new assembly interface
-					assemblies[indexFile] = CreateAssemblyRec(objReg);
+					assemblies[indexFile] = objRec;
 					//add new type
 					bRet = assemblies[indexFile].CheckAddType(tp);
 					if(!bRet)
