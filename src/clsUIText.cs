@@ -531,7 +531,7 @@ namespace CyvoLix
                 strSQL = "SELECT Max(LanguageID)+1 FROM Languages";
                 cmdTmp.CommandText = strSQL;
                 obj = cmdTmp.ExecuteScalar();
-                if (obj != null)
+                if (obj != null && obj != DBNull.Value)
                 {
                     objLan.LangID = (int)obj;
 
