@@ -10,14 +10,14 @@ namespace CyvoLix
 		}
 
 		/// <summary>
-		/// Returns the text after the last '\', '/' or ':', or empty when none is found after
-		/// index 0; "C:\a\b.txt" and "/a/b.txt" give "b.txt" and "b.txt" gives "".
+		/// Returns the text after the last '\', '/' or ':', or the whole path when there is none;
+		/// "C:\a\b.txt", "/a/b.txt" and "b.txt" all give "b.txt".
 		/// </summary>
 		public static string GetFilename(string filePath)
 		{
-			string fName = "";
+			string fName = filePath;
 			int nLen = filePath.Length;
-			for (int i = nLen - 1; i > 0; i--)
+			for (int i = nLen - 1; i >= 0; i--)
 			{
 				if (filePath[i] == '\\' || filePath[i] == '/' || filePath[i] == ':')
 				{

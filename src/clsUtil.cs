@@ -55,9 +55,9 @@ namespace CyvoLix
 			if(path != null)
 			{
 				int i, len = path.Length;
-				// Index 0 is never tested, so a path with no '\\' or ':' after its first character
-				// yields "".
-				for(i=len-1; i>0; i--)
+				// A path with no '\\' or ':' is returned whole.
+				ret = path;
+				for(i=len-1; i>=0; i--)
 				{
 					if(path[i]=='\\' || path[i]==':')
 					{
