@@ -20,11 +20,11 @@ namespace CyvoLix
 		public PropertyID() { }
 
 		/// <summary>
-		/// Both operands must be non-null, because their fields are read without a check. Two ids
-		/// are equal when all three numbers match.
+		/// Two ids are equal when all three numbers match; null equals only null.
 		/// </summary>
 		public static bool operator ==(PropertyID o, PropertyID b)
 		{
+			if ((object)o == null || (object)b == null) return (object)o == (object)b;
 	    	if( (o.PageID == b.PageID) &&
 				(o.PerformerID == b.PerformerID) &&
 				(o.PropID == b.PropID) )
@@ -34,6 +34,7 @@ namespace CyvoLix
 
 		public static bool operator !=(PropertyID o, PropertyID b)
 		{
+			if ((object)o == null || (object)b == null) return (object)o != (object)b;
 	    	if( (o.PageID == b.PageID) &&
 				(o.PerformerID == b.PerformerID) &&
   			    (o.PropID == b.PropID) )

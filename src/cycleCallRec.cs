@@ -42,7 +42,8 @@ namespace CyvoLix
 
         public static bool operator ==(cycleCallRec op, cycleCallRec op2)
         {
-            // This dereferences both operands, so comparing with null through == or != throws.
+            // Null operands are compared by reference before any field is read.
+            if ((object)op == null || (object)op2 == null) return (object)op == (object)op2;
             return op2.PageID == op.PageID &&
                 op2.PerformerID == op.PerformerID &&
                 op2.PropertyID == op.PropertyID &&
@@ -51,6 +52,7 @@ namespace CyvoLix
         }
         public static bool operator !=(cycleCallRec op, cycleCallRec op2)
         {
+            if ((object)op == null || (object)op2 == null) return (object)op != (object)op2;
             return op2.PageID != op.PageID ||
                 op2.PerformerID != op.PerformerID ||
                 op2.PropertyID != op.PropertyID ||
