@@ -39,6 +39,7 @@ namespace CyvoLix {
 		public string sListFile = "";
 		public string[] sTempFolders = null;
 		private string[] txtUI = null;
+		private System.Collections.ArrayList copiedTempFolders = new System.Collections.ArrayList();
 		#endregion
 		//******************************************************
 		#region Construction
@@ -390,7 +391,7 @@ namespace CyvoLix {
 			if(dr == DialogResult.OK)
 			{
 				string filename = this.openFileDialog1.FileName;
-				string ext = System.IO.Path.GetExtension(filename);
+				string ext = System.IO.Path.GetExtension(filename).ToLower();
 				string[] dlls = null;
 				if (ext == ".dll")
 				{
@@ -585,6 +586,11 @@ namespace CyvoLix {
 					objResult.bOK = true;
 				}
 			}
+			else if (this.copiedTempFolders.Contains(sTemp))
+			{
+				// Folder already copied and installed
+				objResult.bOK = true;
+			}
 			else
 			{
 				// Copy files from temp folder to App folder
@@ -595,6 +601,7 @@ namespace CyvoLix {
 				// Install any .EXE files
 				if (objResult.bOK)
 				{
+					this.copiedTempFolders.Add(sTemp);
 					string[] sExeFiles = Directory.GetFiles(sTemp, "*.exe");
 					if (sExeFiles != null)
 					{
