@@ -322,6 +322,7 @@ namespace CyvoLix
 			if(clsAppGlobals.RequestProperty(this,null,ref objP,ref editVal))
 			{
 				this.objProp=objP;
+				this.lblData.Text=this.objProp.ToDispString();
 			}
 		}
 
