@@ -1030,18 +1030,18 @@ namespace CyvoLix
 			if(e.Button == MouseButtons.Left)
 			{
 				// The tree keeps at least 30 px and the separator stays at least 35 px above the
-				// bottom; the lists fill the rest less a 10 px margin. E.g. height 480, iTop 300:
-				// listBox1 top 304, height 166.
+				// description box; the lists fill the space down to it. E.g. description top 424,
+				// iTop 300: listBox1 top 304, height 120.
 				int iTop = lblSep.Top+e.Y-y0;
 				if(iTop > treeView1.Top+30)
 				{
-					if(iTop < ClientRectangle.Height-35)
+					if(iTop < txtDesc.Top-35)
 					{
 						lblSep.Top = iTop;
 						treeView1.Height = iTop-treeView1.Top;
 
 						listBox1.Top = iTop+lblSep.Height;
-						listBox1.Height = ClientRectangle.Height-iTop-lblSep.Height-10;
+						listBox1.Height = txtDesc.Top-iTop-lblSep.Height;
 
 						// The hidden event list follows the same bounds so switching views needs
 						// no relayout.
