@@ -284,9 +284,9 @@ namespace CyvoLix
                     txtEdit.SelectionStart = txtEdit.Text.Length;
                     return;
                 }
-                // Other printable keys are taken as their key code, so letters always arrive as
+                // Letter and digit keys are taken as their key code, so letters always arrive as
                 // upper case.
-                if(e.KeyValue>31 && e.KeyValue<127)
+                if((e.KeyValue>='0' && e.KeyValue<='9') || (e.KeyValue>='A' && e.KeyValue<='Z'))
                 {
                     txtEdit.Text = ((char)e.KeyValue).ToString();
                     txtEdit.Focus();
@@ -709,7 +709,10 @@ namespace CyvoLix
                             // A handler above may have removed the performer, so the steps after
                             // this stop here.
                             if(objPerformer==null)
+                            {
+                                btEdit.Enabled = true;
                                 return;
+                            }
 
                             if(bRedraw)
                             {
@@ -965,7 +968,7 @@ namespace CyvoLix
                             if(frm!=null)
                             {
                                 IPerformer pObjPerformer = objPerformer as IPerformer;
-                                if(pObjPerformer!=null)
+                                if(pObjPerformer!=null && clsAppGlobals.OnGetUIdesigner!=null)
                                 {
                                     UID = clsAppGlobals.OnGetUIdesigner(pObjPerformer,frm);
                                     if(UID!=null)
@@ -997,11 +1000,20 @@ namespace CyvoLix
         protected System.Threading.Timer tm = null;
 
         /// <summary>
-        /// Runs on a thread-pool thread about 100 ms after an edit and fires once; if no form is
-        /// found the timer is kept.
+        /// The timer fires once on a thread-pool thread about 100 ms after an edit, and the work
+        /// is handed to the UI thread; if no form is found the timer is kept.
         /// </summary>
         private void bringFormToFront(object state)
         {
+            if(InvokeRequired)
+            {
+                try
+                {
+                    BeginInvoke(new System.Threading.TimerCallback(bringFormToFront), new object[]{state});
+                }
+                catch(InvalidOperationException){}
+                return;
+            }
             Form frm = FindForm();
             if(frm!=null)
             {
