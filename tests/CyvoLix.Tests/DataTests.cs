@@ -178,6 +178,11 @@ namespace CyvoLix.Tests
 			t = (DataTable)pivot.DataSource;
 			Assert.Equal(new object[] { "North", 11, 20, DBNull.Value }, t.Rows[0].ItemArray);
 			Assert.Equal(new object[] { "South", 1, 9, 7 }, t.Rows[1].ItemArray);
+			// the user adds a row for a new region
+			t.Rows.Add(new object[] { "East", 4, DBNull.Value, DBNull.Value });
+			Press(5);
+			t = (DataTable)pivot.DataSource;
+			Assert.Equal(new object[] { "East", 4, DBNull.Value, DBNull.Value }, t.Select("region = 'East'")[0].ItemArray);
 		}
 
 		/// <summary>
@@ -232,7 +237,7 @@ namespace CyvoLix.Tests
 		[Fact]
 		public void QueryRowsRoundTripThroughTextFiles()
 		{
-			DataProject.Exec("UPDATE items SET name = 'kiwi, gold' WHERE name = 'pear'");
+			DataProject.Exec("UPDATE items SET name = 'kiwi, gold' WHERE name = 'pear'", "UPDATE items SET name = '' WHERE name = 'banana'");
 			DataProject p = new DataProject();
 			DataQuery q = p.AddQuery(10, "qItems", DataProject.Query("SELECT name, qty FROM items ORDER BY id"));
 			DTDestTextFile dest = new DTDestTextFile();
@@ -240,6 +245,8 @@ namespace CyvoLix.Tests
 			System.IO.File.Delete(dest.sFile);
 			dest.delimiter = enumSourceTextDelimiter.Comma;
 			dest.HasHeader = true;
+			dest.ReceiveData(q.GetTable(), false);
+			// written again over the file, which keeps its header
 			dest.ReceiveData(q.GetTable(), false);
 			DTSSourceText src = new DTSSourceText();
 			src.sFile = dest.sFile;
@@ -249,7 +256,17 @@ namespace CyvoLix.Tests
 			Assert.Equal(new string[] { "name", "qty" }, new string[] { t.Columns[0].ColumnName, t.Columns[1].ColumnName });
 			Assert.Equal(4, t.Rows.Count);
 			Assert.Equal(new object[] { "apple", "3" }, t.Rows[0].ItemArray);
+			Assert.Equal(new object[] { "", "7" }, t.Rows[1].ItemArray);
 			Assert.Equal(new object[] { "kiwi, gold", "5" }, t.Rows[3].ItemArray);
+			// an empty line whose CR ends the reader's first block of 4096 characters
+			System.IO.File.WriteAllText(dest.sFile, "name,qty\r\n" + new string('a', 4081) + ",3\r\n\r\nkiwi,5\r\n");
+			src = new DTSSourceText();
+			src.sFile = dest.sFile;
+			src.delimiter = enumSourceTextDelimiter.Comma;
+			src.HasHeader = true;
+			t = src.DataSource;
+			Assert.Equal(3, t.Rows.Count);
+			Assert.Equal(new object[] { "kiwi", "5" }, t.Rows[2].ItemArray);
 		}
 	
 		/// <summary>
