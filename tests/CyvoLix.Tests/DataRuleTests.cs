@@ -47,6 +47,7 @@ namespace CyvoLix.Tests
 				+ " GROUP BY name, qty HAVING count(*) > ? ORDER BY name", sql);
 			Assert.Equal(new string[] { "factor", "min", "name", "min", "min" }, Array.ConvertAll(new int[] { 0, 1, 2, 3, 4 }, i => q.paramMap[i].Name));
 			Assert.Equal(0, q.Top);
+			Assert.Equal("SELECT name FROM items ORDER BY name", Parse("SELECT TOP 5 PERCENT WITH TIES name FROM items ORDER BY name").SelectQuery(null));
 		}
 
 		[Fact]
@@ -135,6 +136,10 @@ namespace CyvoLix.Tests
 			props.setProperty(DataUpdator.ID_SQL, null, "SELECT name FROM items");
 			Assert.Equal(true, props.getProperty(DataUpdator.ID_Error, null));
 			Assert.Equal("Only an INSERT, UPDATE or DELETE statement can be used here.", props.getProperty(DataUpdator.ID_ErrorMsg, null));
+			// one run without a database
+			du = new DataUpdator();
+			Do(du, 2);		// Execute
+			Assert.Equal("Database connection not set", ((IProperties)du).getProperty(DataUpdator.ID_ErrorMsg, null));
 		}
 	}
 }
