@@ -33,6 +33,26 @@ namespace CyvoLix.Tests
 			Assert.True(page1.Visible);
 			Assert.False(page2.Visible);
 			page1.Close();
+
+			// a ring of three that has wrapped: of four pages the first is dropped, and the others
+			// lie in slots 1, 2 and 0
+			clsPageRing ring = new clsPageRing(3);
+			EPForm[] f = new EPForm[4];
+			for(int i = 0; i < f.Length; i++)
+			{
+				f[i] = new EPForm();
+				f[i].ID = 9001 + i;
+				ring.AddPage(f[i]);
+			}
+			int n = 0;
+			ring.ActOnAllPages(delegate(EPForm p) { n++; });
+			Assert.Equal(3, n);
+			ring.SetCurPage(f[1], false);
+			Assert.False(ring.MoveBack());
+			Assert.True(ring.RemovePage(f[3]));
+			Assert.Same(f[1], ring.GetCurPage());
+			Assert.True(ring.RemovePage(f[1]));
+			Assert.Same(f[2], ring.FindPageByID(f[2].ID));
 		}
 
 		[Fact]
