@@ -106,6 +106,9 @@ namespace CyvoLix.Tests
 			page.ContextMenu.MenuItems[0].PerformClick();
 			Assert.Equal("Hello clicked", status());
 
+			// a new name leaves the caption shown
+			find(VisualProject.ItemHelp).setProperty(0, null, "mnuHelp");
+			Assert.Equal("Help", mm.MenuItems[1].Text);
 			exec(find(VisualProject.ItemHelp), 3);
 			Assert.False(mm.MenuItems[1].Visible);
 		}
