@@ -79,6 +79,15 @@ namespace CyvoLix.Tests
 			Button dots = props.Controls.OfType<Button>().Single();
 			Assert.True(dots.Visible);
 			Assert.True(row.Contains(dots.Bounds));
+			// an arrow key leaves the editor of a text row, Left, as it is
+			row = props.GetItemRectangle(1);
+			typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(props, new object[] { new MouseEventArgs(MouseButtons.Left, 1, row.X + 150, row.Y + 5, 0) });
+			props.Refresh();
+			TextBox edit = props.Controls.OfType<TextBox>().Single();
+			Assert.True(edit.Visible);
+			string left = edit.Text;
+			typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(props, new object[] { new KeyEventArgs(Keys.Down) });
+			Assert.Equal(left, edit.Text);
 			designer.Close();
 		}
 
