@@ -133,6 +133,17 @@ namespace CyvoLix.Tests
 			clsAppGlobals.OnDeleteHandler(page, click);
 			Assert.Null(clsDesignHooks.FindHandler(lib, page, click));
 			Assert.Null(click.getBaseEvent().getTask());
+
+			// a task deleted from the project is taken from a performer inside the group box too
+			clsGroupBox inner = new clsGroupBox();
+			((IPerformer)inner).ID = SampleProject.BoxID + 1;
+			((IPerformer)inner).ParentID = page.ID;
+			box.Controls.Add(inner);
+			IEvent press = ((IPerformer)inner).getEventByIndex(0);
+			clsDesignHooks.AssignHandler(lib, inner, press, t, true);
+			Assert.Same(lib.GetTask(t, false), press.getBaseEvent().getTask());
+			lib.DelAction(t, false);
+			Assert.Null(press.getBaseEvent().getTask());
 		}
 
 		[Fact]
