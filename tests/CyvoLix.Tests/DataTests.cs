@@ -8,8 +8,9 @@ using Xunit;
 namespace CyvoLix.Tests
 {
 	/// <summary>
-	/// The database jobs J12-J16, each in a project saved, reopened and played through the start,
-	/// against the PostgreSQL server tests/dbserver starts (see DataProject for its settings).
+	/// The database performers (query, updator, stored procedure, pivot) and text files, each in
+	/// a project saved, reopened and played through the start, against the PostgreSQL server
+	/// tests/dbserver starts (see DataProject for its settings).
 	/// </summary>
 	public class DataTests
 	{

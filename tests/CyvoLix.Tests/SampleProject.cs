@@ -5,7 +5,7 @@ using System.Windows.Forms;
 namespace CyvoLix.Tests
 {
 	/// <summary>
-	/// The run issue's sample, made through the project's own API: Page1 holds a group box (ID 5);
+	/// The sample project, made through the project's own API: Page1 holds a group box (ID 5);
 	/// Page1's Click runs a task whose enable condition picks the then-list (set the box's text to
 	/// "Clicked", show Page2) or the else-list (set it to "Else"); Page2's Click runs the
 	/// application's Back. The other project builders derive from it: its lib, page, Place, Task

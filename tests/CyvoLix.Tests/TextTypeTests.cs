@@ -9,7 +9,7 @@ using Xunit;
 namespace CyvoLix.Tests
 {
 	/// <summary>
-	/// UI texts and languages (J25), performer-type files (J26).
+	/// UI texts and languages, performer-type files.
 	/// </summary>
 	public class TextTypeTests
 	{

@@ -199,7 +199,7 @@ namespace CyvoLix.Tests
 		}
 
 		/// <summary>
-		/// The whole sample: every visual performer of issue 8 on one page.
+		/// The whole sample: every visual performer on one page.
 		/// </summary>
 		public static string Make(string folder)
 		{
