@@ -216,6 +216,7 @@ namespace CyvoLix
             {
                 if (NeedSerialize(ctrl))
                 {
+                    Int64 pos = stream.Position;
                     try
                     {
                         formatter.Serialize(stream, ctrl);
@@ -223,6 +224,11 @@ namespace CyvoLix
                     catch (Exception e)
                     {
                         clsAppGlobals.NotifyException(this, e);
+                        // Its counted place holds an empty string, read back as no control
+                        // with no children.
+                        stream.SetLength(pos);
+                        formatter.Serialize(stream, String.Empty);
+                        return;
                     }
                     IEPUIDesigner c = ctrl as IEPUIDesigner;
                     if (c != null && c.IsContainer)

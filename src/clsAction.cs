@@ -975,6 +975,7 @@ namespace CyvoLix
             {
                 for (int i = 0; i < this.methodParams.Length; i++)
                 {
+                    long pos = ms.Position;
                     try
                     {
                         formatter.Serialize(ms, methodParams[i]);    // 把结构体变为二进制流
@@ -982,6 +983,9 @@ namespace CyvoLix
                     catch (System.Exception ex)
                     {
                         clsAppGlobals.NotifyException(this, ex);
+                        // an empty parameter keeps the later ones in their places
+                        ms.SetLength(pos);
+                        formatter.Serialize(ms, new clsProperty());
                     }
                 }
                 // end for

@@ -140,13 +140,12 @@ namespace CyvoLix
 				case 25:cur=Cursors.UpArrow;break;
 				case 26:cur=Cursors.VSplit;break;
 				case 27:cur=Cursors.WaitCursor;break;
-				default:cur=Cursors.Default;break;
+				default:cur=Cursors.Default;n=0;break;
 			}
 			EPCursor v=new EPCursor();
 			v.cur=cur;
-			// The name comes from Cursor.ToString, not from the list, so it may not equal the
-			// list's sName, for example "ApplicationStarting" for index 1.
-			v.Name=cur.ToString();
+			// The name is the list's sName, which ToInt and SelectIndex match.
+			v.Name=clsPropCursorDesc.IntToString(n);
 			return v;
 		}
 		public override string ToDispString()

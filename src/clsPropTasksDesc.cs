@@ -14,7 +14,7 @@ namespace CyvoLix
 		public clsPropTasksDesc()
 		{
 		}
-		public clsPropTasksDesc(int idx, bool commonProp, object sample)
+		public clsPropTasksDesc(int idx, bool commonProp, object sample):base(idx, commonProp, sample)
 		{
 		}
 		public override bool showSelectionDialog(Form frmOwner,ref object retValue)

@@ -277,6 +277,8 @@ namespace CyvoLix
                bool bStarted = bCloneStarted;
 		       if(!bCloneStarted)
 					bCloneStarted = true;
+               try
+               {
                clsTask task;
                if (er == null)
                    task = new clsTask(er);
@@ -310,12 +312,16 @@ namespace CyvoLix
                     else
                        task.ParentTask = ((ICloneable)ParentTask).Clone() as clsTask;
 				}
+                return task;
+               }
+               finally
+               {
 				if(!bStarted)
 				{
                     clonedTasks.Clear();
 					bCloneStarted = false;
 				}
-                return task;
+               }
 			} 
 		}
 

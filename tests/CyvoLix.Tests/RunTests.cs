@@ -175,6 +175,17 @@ namespace CyvoLix.Tests
 			lib.LoadTasks();
 			clsTask task = lib.GetTask(1, false);
 			Assert.Equal(new string[] { "B", "C", "A" }, Array.ConvertAll(task.objActions, a => a.sName));
+			// a clone that fails midway leaves nothing behind for the next one
+			task.objActions[1] = null;
+			Assert.Throws<NullReferenceException>(() => task.Clone());
+			task.objActions[1] = new clsAction();
+			Assert.Equal(3, ((clsTask)task.Clone()).objActions.Length);
+			// a parameter that cannot be written keeps the later ones in their places
+			clsAction withParams = new clsAction(), read = new clsAction();
+			withParams.addParam(new clsProperty(new System.Diagnostics.Stopwatch()));
+			withParams.addParam(new clsProperty(5));
+			read.ReadParameters(withParams.WriteParameters());
+			Assert.Equal(5, read.methodParams[1].getCoreValue());
 		}
 	}
 }
